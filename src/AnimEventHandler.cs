@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AnimEventHandler : MonoBehaviour
+{
+    public void OnAnimFinished()
+    {
+        LoadingView.Instance?.OnStoryFinished();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AudioPlayComponent : MonoBehaviour
+{
+    public string clipName;
+
+    void OnEnable()
+    {
+        AudioManager.PlayClip(clipName, 1f);
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class AvatarFlagChecker : GameBehaviour
+{
+    public GameObject flagObj;
+    public WindowOpenBtn openBtn;
+
+    [Inject]
+    private AvatarComponent avatarComponent { get; set; }
+
+    protected override void Start()
+    {
+        base.Start();
+        CheckState();
+    }
+
+    [ListenEventType(AvatarEvent.OnAddAvatar)]
+    private void CheckState()
+    {
+        var list = avatarComponent.GetAvatarListByState(AvatarData.State.UnLock);
+        if (flagObj)
+            flagObj.SetActive(list.Count > 0);
+
+    }
+}

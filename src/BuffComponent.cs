@@ -1,0 +1,167 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using GameConfig;
+using System.Numerics;
+using Dorrimex.Framework;
+
+[System.Serializable]
+public class BuffComponent : EntityComponent
+{
+    [Serialize(Key = "buffs", IsProperty = false)]
+    public readonly Dictionary<int, BuffData> buffs = new Dictionary<int, BuffData>();
+    public List<BuffData> removeList = new List<BuffData>();
+
+    public BuffComponent() { }
+
+    public BuffComponent(System.Runtime.Serialization.SerializationInfo info,
+        System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
+    public event System.Action OnBuffChange;
+
+    public void AddBuff(int id)
+    {
+        var buff = new BuffData();
+        buff.id = id;
+        buff.timer = buff.Vo.BuffTime;
+        AddBuff(buff);
+    }
+
+    public void AddBuff(BuffData buff)
+    {
+        if (!buffs.ContainsKey(buff.id))
+        {
+            buffs.Add(buff.id, buff);
+            Dispatch(BuffEvent.OnAddBuff, buff);
+        }
+        else
+        {
+            var b = buffs[buff.id];
+            b.timer += buff.timer;
+            b.timer = Mathf.Min(buff.Vo.BuffMaxTime, b.timer);
+            Dispatch(BuffEvent.OnBuffUpdate, b);
+        }
+        OnBuffChange?.Invoke();
+    }
+
+    public BuffData GetBuff(int id)
+    {
+        if (buffs.ContainsKey(id))
+        { 
+            return buffs[id];
+        }
+        return null;
+     
+    }
+
+    public bool HasBuff(BuffType buffType)
+    {
+        return GetBuffsByType(buffType).Count > 0;
+    }
+
+    public bool HasBuff(int id)
+    {
+        return buffs.ContainsKey(id);
+    }
+
+    public void RemoveBuff(int id)
+    {
+        if (buffs.ContainsKey(id))
+        {
+            var data = buffs[id];
+            buffs.Remove(id);
+            Dispatch(BuffEvent.OnRemoveBuff, data);
+            OnBuffChange?.Invoke();
+        }
+    }
+
+    public float GetValueByType(BuffType type)
+    {
+
+        var value = buffs.Where(a => a.Value.Vo.BuffKind.Equals((int)type)).Select(a=>a.Value);
+
+        var v = 0f;
+        foreach (var i in value)
+        {
+            v += i.Vo.Vaule;
+        }
+        if (GetModule<StateModel>().Vip)
+        {
+            if (type == BuffType.EarningsMultiplied)
+            {
+                v += 0.2f;
+            }
+            else if (type == BuffType.SpeedMultiplied)
+            {
+                v += 0.5f;
+            }
+        }
+
+        if (type == BuffType.EarningsMultiplied)
+        {
+            var rate = GetCom<StoreComponent>().CurrentInfo.EarningRate;
+            if (rate > 0)
+            {
+                v += rate;
+            }
+        }
+        return v;
+    }
+
+    public float GetBuffTimeByType(BuffType type)
+    {
+        var value = GetBuffsByType(type);
+        var time = -1f;
+        if (value.Count > 0)
+        {
+            time = value.Max(a => a.timer);
+        }
+        return time;
+    }
+
+    public List<BuffData> GetBuffsByType(BuffType type)
+    {
+        return buffs.Where(a => a.Value.Vo.BuffKind.Equals((int)type)).Select(a => a.Value).ToList();
+    }
+
+    float autotime = 0;
+    public override void Update(float deltaTime)
+    {
+        base.Update(deltaTime);
+        foreach (var b in buffs)
+        {
+            b.Value.timer -= deltaTime;
+            if (b.Value.timer <= 0)
+            {
+                removeList.Add(b.Value);
+            }
+
+            if (b.Value.BuffType.Equals(BuffType.AutoMerge))
+            {
+                if (UIManager.CurrentWindowType.Equals(WindowType.Main) && !GetModule<GuideModel>().IsGuiding)
+                {
+                    autotime += deltaTime;
+                }
+
+                if (autotime >= 1.5f)
+                {
+                    GetCom<ShopComponent>().AutoMerge();
+                    autotime = 0f;
+                }
+
+            }
+
+        }
+
+        if (removeList.Count > 0)
+        {
+            foreach (var i in removeList)
+            {
+                Dispatch(LanterMes.BuffEnd, i.BuffType);
+                RemoveBuff(i.id);
+            }
+            removeList.Clear();
+        }
+
+    }
+
+}

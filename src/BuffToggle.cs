@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BuffToggle : GameBehaviour
+{
+    [Inject] private BuffComponent BuffComponent { get; set; }
+    public BuffType buffType;
+
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+        UpdateView();
+    }
+
+    [ListenAllEvent(typeof(BuffEvent))]
+    void UpdateView()
+    {
+        bool b = BuffComponent.HasBuff(buffType);
+        gameObject.SetActive(b);
+    }
+}

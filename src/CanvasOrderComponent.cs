@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CanvasOrderComponent : MonoBehaviour
+{
+    public int localOrder = 1;
+    
+    public void SetOrder(int order)
+    {
+        GetComponent<Canvas>().sortingOrder = order + localOrder;
+    }
+}

@@ -1,0 +1,79 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using DG.Tweening;
+
+public class CoinSpawner : MonoBehaviour, IPointerClickHandler
+{
+    public GameObject coin_prefab;
+    public Transform coin_root;
+    
+    public int count = 10;
+    public float speed = 0.1f;
+
+    public int SpawnTimes = 10;
+
+    int spawnID;
+    public System.Action<int> OnSpawnStart;
+    public System.Action<int> OnFirstCoinDestory;
+    public System.Action<int> OnLastCoinDestory;
+
+    Dictionary<int, int> dic = new Dictionary<int, int>();
+    void OnEnable()
+    {
+        spawnID = 0;
+        dic.Clear();
+    }
+
+    #region IPointerClickHandler implementation
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        if(spawnID >= SpawnTimes )
+        {
+            return;
+        }
+        spawnID += 1;
+        dic[spawnID] = 0;
+
+        OnSpawnStart?.Invoke(spawnID);
+        var pos =  eventData.pressEventCamera.ScreenToWorldPoint(eventData.position);
+        StartCoroutine(Play(pos));
+    }
+    #endregion
+
+    IEnumerator Play(Vector3 pos)
+    {
+        pos.z = 0;
+        var id = spawnID;
+        for (int i = 0; i < count; i++)
+        {
+            var obj = Instantiate(coin_prefab, coin_root);
+            var coin = obj.GetComponent<CoinMovement>();
+            coin.Index = i;
+            coin.ID = id;
+            coin.onDestory = delegate
+            {
+                dic[coin.ID]++;
+                if(dic[coin.ID] == 1)
+                {
+                    OnFirstCoinDestory?.Invoke(coin.ID);
+                }
+                if(dic[coin.ID] == count)
+                {
+                    OnLastCoinDestory?.Invoke(coin.ID);
+                    if(coin.ID == SpawnTimes)
+                    {
+                        gameObject.SetActive(false);
+                    }
+                    print(coin.ID);
+                }
+                coin.onDestory = null;
+            };
+            obj.transform.position = pos;
+            obj.gameObject.SetActive(true);
+            yield return new WaitForSeconds(speed);
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using Dorrimex;
+using Dorrimex.AD;
+using Dorrimex.Extension;
+using GameConfig;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public interface IConfigData
+{
+    T GetConfig<T>() where T : Config;
+}
+public class ConfigManager : Singleton<ConfigManager>, IConfigData
+{
+
+    BasicDate basicConfic;
+
+    public BasicDate BasicConfic
+    {
+        get
+        {
+            if(basicConfic == null)
+            {
+                basicConfic = GetConfig<BasicDateCfg>()[1];
+            }
+            return basicConfic;
+        }
+    }
+
+    Dictionary<Type, Config> configs = new Dictionary<Type, Config>();
+
+    public T GetConfig<T>() where T:Config
+    {
+        Type type = typeof(T);
+        return GetConfig(type) as T;
+    }
+
+    Config GetConfig(Type type)
+    {
+        if(!configs.ContainsKey(type))
+        {
+            Config config = Singleton<ResourcesManager>.Instance.LoadAsset<Config>($"Configs/{type.Name}");
+            if(config == null) return null;
+            configs.Add(type, config);
+            config.Init();
+        }
+        return configs[type];
+    }
+}

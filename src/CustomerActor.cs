@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class CustomerActor : Actor
+{
+    public override void SetData(Customer customer, ActorFactory factory)
+    {
+        base.SetData(customer, factory);
+        if (customer.nextIndex >= factory.posTrans.Count)
+        {
+            DoAction(DestoryActor, 0.1f);
+            return;
+        }
+
+        MoveToIndex(factory.posTrans.Count - 1, customer.moveSpeed).OnComplete(DestoryActor).SetSpeedBased();
+    }
+}

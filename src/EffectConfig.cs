@@ -1,0 +1,124 @@
+/*
+ * Holds effect prefabs and spawns them from PoolSpawnManager. Each named helper plays one prefab
+ * field, while PlayEffect can also look up a prefab by EffectAsset key. Every path goes through
+ * the GameObject overload, which spawns the prefab, centers it on the parent and starts its
+ * EffectController. Callers return the instance to the pool with DeSpawn.
+ */
+using System;
+using UnityEngine;
+using RotaryHeart.Lib.SerializableDictionary;
+using Dorrimex;
+
+
+public class EffectConfig : BaseScriptConfig<EffectConfig>
+{
+    public EffectAssetDic effectAssets;
+    public GameObject boxBorn;
+    public GameObject merge;
+    public GameObject expPar;
+    public GameObject expUp;
+    public GameObject putOn;
+    public GameObject dragElement;
+    public GameObject click;
+    public GameObject drag;
+    public GameObject Lottery;
+
+    public GameObject DragElementEffect(Transform parent)
+    {
+        var res = PlayEffect(dragElement, parent);
+        return res;
+    }
+
+    public GameObject BoxBornEffect(Transform parent)
+    {
+        var res = PlayEffect(boxBorn, parent);
+        return res;
+    }
+
+    public GameObject MergeEffect(Transform parent)
+    {
+        var res = PlayEffect(merge, parent);
+        return res;
+    }
+    public GameObject ExpEffect(Transform parent)
+    {
+        var res = PlayEffect(expPar, parent);
+        return res;
+    }
+    public GameObject ExpUpEffect(Transform parent)
+    {
+        var res = PlayEffect(expUp, parent);
+        return res;
+    }
+
+    public GameObject PutOnEffect(Transform parent)
+    {
+        var res = PlayEffect(putOn, parent);
+        return res;
+    }
+
+    /// <summary>
+    /// Returns null for a key that has no entry in effectAssets, and otherwise forwards the mapped
+    /// prefab.
+    /// </summary>
+    public GameObject PlayEffect(EffectAsset type, Transform parent = null)
+    {
+        if (effectAssets.ContainsKey(type))
+        {
+            return PlayEffect(effectAssets[type], parent);
+        }
+
+        return null;
+    }
+    /// <summary>
+    /// Returns null without spawning when the prefab is unassigned, so the named helpers return
+    /// null when their field is left empty.
+    /// </summary>
+    public GameObject PlayEffect(GameObject obj, Transform parent = null)
+    {
+        if (!obj)
+        {
+            return null;
+        }
+        GameObject go = PoolSpawnManager.Instance.Spawn(obj, parent);
+
+        // The position is reset only when a parent is given, which places the effect at the
+        // parent's origin; an unparented instance keeps the position the pool gave it.
+        if (parent)
+        {
+            go.transform.localPosition = Vector3.zero;
+        }
+        EffectController controller = go.GetComponent<EffectController>();
+        if (controller)
+        {
+            controller.Play();
+        }
+        return go;
+    }
+
+    /// <summary>
+    /// Hands a spawned effect back to the pool instead of destroying it.
+    /// </summary>
+    public void DeSpawn(GameObject obj)
+    {
+        PoolSpawnManager.Instance.DeSpawn(obj);
+    }
+
+    [Serializable]
+    public class EffectAssetDic : SerializableDictionaryBase<EffectAsset, GameObject> { }
+    public enum EffectAsset
+    {
+        PointClick,
+        RewardIcon,
+        Boots,
+        DeleteElement,
+        Coins,
+        SigninEffect,
+        CustomerTime,
+        BigAvatarEffect,
+        SmaleAvatarEffect,
+        SuperShelf,
+        StoreLvUp
+
+    }
+}

@@ -1,0 +1,21 @@
+using Dorrimex;
+using System;
+using System.Collections.Generic;
+
+public class EntityManager : Singleton<EntityManager>
+{
+    private HashSet<IEntity> entities = new HashSet<IEntity>();
+
+    private List<IEntity> add_list = new List<IEntity>();
+
+    public T CreatEntity<T>() where T : IEntity
+    {
+        T entity = Activator.CreateInstance<T>();
+        return entity;
+    }
+
+    public void AddEntity(IEntity entity)
+    {
+        add_list.Add(entity);
+    }
+}

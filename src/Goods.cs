@@ -1,0 +1,55 @@
+using GameConfig;
+using System;
+using System.Runtime.Serialization;
+
+[Serializable]
+public class Goods : Base, ISerializable
+{
+  private ElemtValue vo;
+
+  public Goods()
+  {
+  }
+
+  public Goods(SerializationInfo info, StreamingContext context)
+  {
+    Extend.Deserialize(this, info);
+  }
+
+  [Serialize("level", false)]
+  public int level { get; set; }
+
+  [Serialize("buyTimes", false)]
+  public int buyTimes { get; set; }
+
+  public double originalPrice
+  {
+    get
+    {
+      float num1 = 0;
+      if (this.level == 1)
+        num1 = Singleton<ConfigManager>.Instance.BasicConfic.increase1;
+      else
+        num1 = Singleton<ConfigManager>.Instance.BasicConfic.increase2;
+      double num2 = Vo.sanckGold * Math.Pow((double) (num1 + 1f), (double) buyTimes);
+      return num2;
+    }
+  }
+
+  public QualityType quality => (QualityType) this.Vo.QualityType;
+
+  public ElemtValue Vo
+  {
+    get
+    {
+      if (this.vo == null || this.vo.id != this.level)
+        this.vo = this.GetConfig<ElemtValueCfg>()[this.level];
+      return this.vo;
+    }
+  }
+
+  public void GetObjectData(SerializationInfo info, StreamingContext context)
+  {
+    Extend.Serialize(this, info);
+  }
+}

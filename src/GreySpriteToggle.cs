@@ -1,0 +1,55 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using Dorrimex.Util;
+/// <summary>
+/// 灰色图片设置
+/// </summary>
+public class GreySpriteToggle : MonoBehaviour {
+    
+    public Image image;
+
+    bool _value;
+
+    Material material;
+	// Use this for initialization
+	void Awake () {
+        if(!image)
+        {
+            image = GetComponent<Image>();
+
+            material = image.material;
+        }
+	}
+
+    public static void SetValue(GameObject obj,bool isGrey)
+    {
+
+        var image = obj.GetComponent<Image>();
+        if (!image) return;
+
+        var comp = image.gameObject.GetOrAddComponent<GreySpriteToggle>();
+        comp.Value = isGrey;
+    }
+
+    
+
+    //灰色
+    public bool Value
+    {
+        get { return _value; }
+        set { _value = value; SetMaterial(); }
+    }
+
+    void SetMaterial()
+    {
+        if (!_value)
+        {
+            image.material = material;
+        }
+        else
+        {
+            image.material = ResourcesManager.Instance.LoadAsset<Material>("Material/GreySprite");
+        }
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Lists tutorial flow events for a guide starting, moving to the next step and ending.
+/// </summary>
+public enum GuideEvent
+{
+    OnGuideStart,
+    OnGuideNext,
+    OnGuideEnd,
+}

@@ -1,0 +1,104 @@
+using Badge;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using System.Runtime.Serialization;
+[Serializable]
+public class ModuleManager : Singleton<ModuleManager>, IContext, ISerializable
+{
+    [Serialize("Version")]
+    public string Version = string.Empty;
+
+    [Serialize("modulelList")]
+    List<Module> modulelList = new List<Module>();
+
+    Dictionary<Type, Module> dic = new Dictionary<Type, Module>();
+
+
+    public ModuleManager()
+    {
+    }
+
+    public ModuleManager(SerializationInfo info, StreamingContext context)
+    {
+        this.Deserialize(info);
+    }
+
+    public T GetModule<T>() where T : Module
+    {
+        Type type = typeof(T);
+        return GetModule(type) as T;
+    }
+    public Module GetModule(Type type)
+    {
+        if(!dic.ContainsKey(type))
+        {
+            Module model = Activator.CreateInstance(type) as Module;
+            dic.Add(type, model);
+        }
+        return dic[type];
+    }
+
+    /// <summary>
+    /// 初始化
+    /// </summary>
+    public void Init()
+    {
+        Version = Application.version;
+        foreach(var m in modulelList)
+        {
+            dic[m.GetType()] = m;
+        }
+        CreatModels();
+        foreach(var module in dic.Values)
+        {
+            module.Init();
+        }
+    }
+
+    public override void Update(float time)
+    {
+        base.Update(time);
+        foreach(var module in dic.Values)
+        {
+            module.Update(time);
+        }
+    }
+    public void GetObjectData(SerializationInfo info, StreamingContext context)
+    {
+        modulelList.Clear();
+        foreach(var m in dic.Values)
+        {
+            modulelList.Add(m);
+        }
+        this.Serialize(info);
+    }
+
+    public void AddModel<T>(T model) where T : Module
+    {
+        Type type = typeof(T);
+        if(!dic.ContainsKey(type))
+        {
+            dic.Add(typeof(T), model);
+        }
+    }
+
+    void CreatModels()
+    {
+        var types = TypeExtend.GetSubTypes(typeof(Module));
+        foreach(var t in types)
+        {
+            if(!dic.ContainsKey(t))
+            {
+                Module module = Activator.CreateInstance(t) as Module;
+                dic.Add(t, module);
+            }
+        }
+    }
+
+    public void ClearAllModel()
+    {
+        dic = new Dictionary<Type, Module>();
+    }
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class MoveController : MonoBehaviour
+{
+    Vector3 rigth = new Vector3(-1, 1, 1);
+    Vector3 left = new Vector3( 1, 1, 1);
+    public float Speed;
+    Vector3 targetPos;
+    bool isMove;
+
+    public void MoveToPos(Vector3 pos)
+    {
+        targetPos = pos;
+        isMove = true;
+    }
+
+    void Update()
+    {
+        if(isMove)
+        {
+            var length = Vector3.Distance(targetPos, transform.position);
+            if(length <= 0.1f)
+            {
+                isMove = false;
+            }
+            else
+            {
+                Vector3 dir = targetPos - transform.position;
+                Vector3 tragetDir = dir.normalized;
+
+                if (tragetDir.x > 0)
+                {
+                    transform.localScale = rigth;
+                }
+                else
+                {
+                    transform.localScale = left;
+                }
+
+                Vector3 offset = (tragetDir * Speed * Time.deltaTime);
+                if(offset.magnitude > dir.magnitude)
+                {
+                    offset = dir;
+                }
+                offset.z -= Speed / 100;
+                transform.position = transform.position + offset;
+            }
+        }
+    }
+}

@@ -1,0 +1,102 @@
+/*
+ * Pools copies of a template object as inactive children of this object. Init stores the template
+ * and pre-creates one idle copy. Spawn takes the first idle copy, or makes one, and removes it
+ * from the idle list. DeSpawn calls OnDespawn on each IDespawnHandler on the copy and its active
+ * children, then hides it and returns it to the pool. Init must run before Spawn, since a copy
+ * cannot be made from a null template.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 对预制体对象池化的助手
+/// </summary>
+public class PoolPrefab : GameBehaviour
+{
+
+
+    public GameObject Prefab { get; set; }
+
+    /// <summary>
+    /// Holds idle copies only; spawned copies are not tracked.
+    /// </summary>
+    List<GameObject> prefabs = new List<GameObject>();
+
+
+    public void Init(GameObject prefab)
+    {
+        this.Prefab = prefab;
+        CreatPrefab();
+    }
+
+    public GameObject Spawn(Transform parent)
+    {
+        GameObject go;
+        if (prefabs.Count > 0)
+        {
+            go = prefabs[0];
+        }
+        else
+        {
+            go = CreatPrefab();
+        }
+
+        // CreatPrefab has already added the new copy to the list, so it is removed here in both
+        // branches.
+        prefabs.Remove(go);
+
+        if (parent)
+        {
+            //重置层级
+            Transform[] childs = go.GetComponentsInChildren<Transform>();
+            foreach (Transform child in childs)
+            {
+                child.gameObject.layer = parent.gameObject.layer;
+            }
+            go.transform.SetParent(parent);
+            go.transform.localScale = Vector3.one;
+        }
+        go.SetActive(true);
+
+        return go;
+    }
+
+    public void DeSpawn(GameObject obj)
+    {
+        if (!obj)
+            return;
+        //执行对象池回收的代码 调用回收物体的OnDespawn
+        IDespawnHandler[] hs = obj.GetComponentsInChildren<IDespawnHandler>();
+        if (hs != null)
+        {
+            foreach (IDespawnHandler h in hs)
+            {
+                h.OnDespawn();
+            }
+        }
+
+        obj.SetActive(false);
+
+        // Only position is reset here; scale is reset by Spawn when a parent is given.
+        obj.transform.SetParent(transform);
+
+        obj.transform.localPosition = Vector3.zero;
+        prefabs.Add(obj);
+    }
+
+    GameObject CreatPrefab()
+    {
+
+        GameObject go = GameObject.Instantiate(Prefab, transform);
+
+        go.transform.SetParent(this.transform);
+        go.transform.localPosition = Vector3.zero;
+        go.SetActive(false);
+
+
+        prefabs.Add(go);
+
+        return go;
+    }
+
+}

@@ -1,0 +1,96 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PriceTextCtr : GameBehaviour
+{
+    [Inject] private StateModel stateModel { get; set; }
+    private bool isInit;
+    private Color color;
+    private Text text;
+    private BuyType type;
+    private double value;
+    private bool setColor;
+    private bool flag;
+
+    protected override bool ListenEventOnlyActive => true;
+
+    protected override void Awake()
+    {
+        base.Awake();
+    }
+
+    void Init()
+    {
+        if (isInit) return;
+        isInit = true;
+        text = GetComponent<Text>();
+        color = text.color;
+    }
+
+    public void SetValue(BuyType type, double value, bool setColor = true)
+    {
+        Init();
+        this.type = type;
+        this.value = value;
+        this.setColor = setColor;
+        flag = true;
+        UpdateView();
+    }
+
+
+    public void SetText(string text)
+    {
+        Init();
+        this.text.color = color;
+        this.text.text = text;
+        flag = false;
+    }
+
+
+    [ListenEventType(GameStateEvent.OnMoneyUpdate)]
+    [ListenEventType(GameStateEvent.OnDiamondUpdate)]
+    void UpdateView()
+    {
+        if (!flag) return;
+        string t = string.Empty;
+        switch (type)
+        {
+            case BuyType.Glod:
+                t = value.NumberToString();
+                if (setColor)
+                {
+                    if (stateModel.CurrentMoney.Value >= new System.Numerics.BigInteger(value))
+                    {
+                        text.color = color;
+                    }
+                    else
+                    {
+                        text.color = Color.red;
+                    }
+                }
+
+                break;
+            case BuyType.Dimond:
+                t = value.ToString();
+                if (setColor)
+                {
+                    if (stateModel.Diamond.Value >= value)
+                    {
+                        text.color = color;
+                    }
+                    else
+                    {
+                        text.color = Color.red;
+                    }
+                }
+
+                break;
+            default:
+                t = value.ToString();
+                break;
+        }
+
+        if (!setColor) text.color = color;
+        text.text = t;
+    }
+}

@@ -1,0 +1,76 @@
+using Dorrimex.Analysis;
+using GameConfig;
+using System;
+using System.Runtime.Serialization;
+
+[Serializable]
+public class SigninComponent : EntityComponent
+{
+  [Serialize("IsSignined", false)]
+  public bool IsSignined;
+  [Serialize("SignidedCount", false)]
+  public readonly Property<int> SignidedCount = new Property<int>(0);
+
+  public SigninComponent()
+  {
+  }
+
+  public SigninComponent(SerializationInfo info, StreamingContext context)
+    : base(info, context)
+  {
+  }
+
+  public bool NeedSignin => !this.IsSignined && this.SignidedCount.Value < 7;
+
+  public void Signin()
+  {
+    if (this.IsSignined || this.SignidedCount.Value >= 7)
+      return;
+    this.IsSignined = true;
+    ++this.SignidedCount.Value;
+    GameConfig.Signin signin = this.GetConfig<SigninCfg>()[this.SignidedCount.Value];
+    this.AddReward((SigninRewardType) signin.type, signin.value);
+    if (this.SignidedCount.Value == 7)
+      this.AddReward((SigninRewardType) signin.type2, signin.value2);
+    AnalysisManager.Instance.Event("Login", "Days", (object) this.SignidedCount);
+    this.Dispatch<SigninEvent>(SigninEvent.OnSignined, (object) this.SignidedCount.Value);
+  }
+
+  private void AddReward(SigninRewardType type, int value)
+  {
+    RewardComponent com = this.GetCom<RewardComponent>();
+    switch (type)
+    {
+      case SigninRewardType.Boots:
+        com.AddBoostsReward(value);
+        break;
+      case SigninRewardType.Diamond:
+        com.AddReward(new RewardData(RewardSource.Sing)
+        {
+          type = RewardType.Dimond,
+          value = value
+        });
+        AnalysisManager.Instance.Event("DiamondOutPut", "Type", (object) "Sign", "Count", (object) value);
+        break;
+      case SigninRewardType.Box:
+        com.AddReward(new RewardData(RewardSource.Sing)
+        {
+          type = RewardType.Box,
+          value = value
+        });
+        break;
+      case SigninRewardType.Avatar:
+        com.AddReward(new RewardData(RewardSource.Sing)
+        {
+          type = RewardType.Avatar,
+          value = value
+        });
+        AvatarData avatardata = this.GetCom<AvatarComponent>().GetAvatardata(value);
+        AnalysisManager.Instance.Event("SkinsOutput", "Type", (object) (avatardata.Type.ToString() + avatardata.ID.ToString()), "Way", (object) "Sign");
+        break;
+    }
+  }
+
+  [ListenEventType(GameStateEvent.OnNewDay)]
+  private void OnNewDay() => this.GetCom<SigninComponent>().IsSignined = false;
+}

@@ -1,0 +1,195 @@
+using Dorrimex.Binding;
+using Dorrimex.Extension;
+using Dorrimex.MVC;
+using Dorrimex.Util;
+
+using DG.Tweening;
+
+using TouchScript.Gestures;
+
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class SkinPhotoView : UIWindow
+{
+    public GameObject state0;
+    public GameObject state1;
+    public Image image;
+    public Text text_lab;
+    public Text name_lab;
+    public Text time_lab;
+    public Text btn_lab;
+
+    public Text buttom_lab;
+
+    public Transform name_root;
+    public Transform title_root;
+
+    int state = 0;
+    bool isFliping = false;
+    SkinPhotoData photoData;
+    bool flag;
+    [Inject]
+    SkinPhotoComponent photoComponent { get; set; }
+
+    [Inject]
+    AvatarComponent avatarComponent { get; set; }
+
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+
+        isFliping = false;
+        state0.transform.DOKill();
+        state1.transform.DOKill();
+        state0.transform.localScale = Vector3.one;
+        state1.transform.localScale = new Vector3(0, 1, 1);
+        state = 0;
+    }
+
+    public override void OnShow()
+    {
+        base.OnShow();
+
+        flag = false;
+
+        if (ViewData == null)
+        {
+           var arr = photoComponent.GetPhotos();
+
+            if(arr.Length == GetConfig<GameConfig.SkinPhotoInfoCfg>().Count)
+            {
+                photoData = arr[arr.Length - 1];
+            }
+            else
+            {
+                photoData = new SkinPhotoData() {ID = arr.Length + 1, time = TimeManager.Now };
+                photoComponent.AddPhoto(photoData);
+            }
+
+            btn_lab.SetTerm("UI/ShopPhoto_Store");
+            buttom_lab.enabled = true;
+
+            flag = true;
+            Dorrimex.Analysis.AnalysisManager.Instance.Event("Album", "Type", photoData.ID,"State", "Show");
+        }
+        else
+        {
+            photoData = ViewData as SkinPhotoData;
+            btn_lab.SetTerm("UI/Confirm");
+            buttom_lab.enabled = false;
+        }
+
+
+        UpdateView();
+    }
+
+    public override void RefreshView()
+    {
+        base.RefreshView();
+        UpdateView();
+    }
+
+    public override void Close()
+    {
+        if (flag)
+        {
+            transform.DOScale(Vector3.zero, 0.5f);
+            transform.DOLocalMove(new Vector3(-300, 600f, 0), 0.5f).onComplete = () =>
+            {
+                base.Close();
+            };
+
+
+        }
+        else
+        {
+            base.Close();
+        }
+    }
+
+
+    void UpdateView()
+    {
+        if (photoData == null)
+            return;
+
+        image.sprite = LoadAsset<Sprite>(photoData.Vo.spritePath);
+        var child1 =  name_root.GetChilds<Text>();
+        var child2 = title_root.GetChilds<Text>();
+        for (int i = 0; i < child1.Count; i++)
+        {
+            int id = photoData.Vo.skins[i];
+            var avatarData = avatarComponent.GetAvatardata(id);
+            if (avatarData == null) continue;
+            child2[i].SetTerm("UI/SkinPhoto_" + avatarData.Type);
+            child1[i].SetTerm(avatarData.Vo.name_Keys ,avatarData.Vo.Name);
+            bool own = avatarData.state.Value == AvatarData.State.Owned;
+            child1[i].color = own ? Color.green : Color.red ;
+
+            var trigger = child1[i].transform.GetOrAddComponent<EventTrigger>();
+            trigger.triggers.Clear();
+            var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick, callback = new EventTrigger.TriggerEvent() };
+            entry.callback.AddListener((data) => OnClickSkinName(id));
+            trigger.triggers.Add(entry);
+        }
+
+
+
+        text_lab.SetTerm(photoData.Vo.textID, photoData.Vo.textID);
+        name_lab.text = photoData.Vo.name;
+        time_lab.text = photoData.time.ToShortDateString();
+    }
+
+    private void OnClickSkinName(int id)
+    {
+        var panel = UIManager.Instance.ShowView(WindowType.DIY_Shop, null) as UIPanel;
+        if(panel)
+        {
+            panel.SetChildPanel(avatarComponent.GetAvatardata(id).Type.ToString());
+        }
+    }
+
+    public void LinkToAvatarView()
+    {
+        int[] skins = photoData.Vo.skins;
+
+        UIManager.Instance.ShowView(WindowType.DIY_Shop ,skins);
+
+    }
+
+    public void Flip()
+    {
+
+        if (isFliping) return;
+
+        isFliping = true;
+
+        if (state == 0)
+        {
+            state = 1;
+            state0.transform.DOScaleX(0, 0.2f).onComplete = () =>
+            {
+                state1.transform.DOScaleX(1f, 0.2f).onComplete = () =>
+                {
+                    isFliping = false;
+                };
+            };
+        }
+        else
+        {
+            state = 0;
+            state1.transform.DOScaleX(0, 0.2f).onComplete = () =>
+            {
+                state0.transform.DOScaleX(1f, 0.2f).onComplete = () =>
+                {
+                    isFliping = false;
+                };
+            };
+
+
+        }
+    }
+
+}

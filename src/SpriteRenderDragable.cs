@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+using UnityEngine.EventSystems;
+using System;
+
+public class SpriteRenderDragable : GameBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+{
+    public bool active = true;
+
+    public float speed = 20;
+
+    Vector3 curpos = Vector3.zero;
+
+    public bool IsDraging { get; private set; }
+
+    public event Action onBeginDrag;
+
+    public event Action onEndDrag;
+    Vector3 startPos;
+    UnityEngine.Rendering.SortingGroup sg;
+
+    public void OnBeginDrag(PointerEventData eventData)
+    {
+        if (!active || IsDraging)
+            return;
+        startPos = transform.position;
+        IsDraging = true;
+        sg = GetComponent<UnityEngine.Rendering.SortingGroup>();
+        if(sg == null)
+        {
+            sg = gameObject.AddComponent<UnityEngine.Rendering.SortingGroup>();
+        }
+        sg.sortingLayerName = "drag";
+        sg.sortingOrder = 100;
+
+        if (onBeginDrag != null)
+            onBeginDrag.Invoke();
+    }
+
+    public void OnDrag(PointerEventData eventData)
+    {
+        if (!active) return;
+        curpos = GetWorldPos(eventData);
+    }
+
+    Vector3 GetWorldPos(PointerEventData eventData)
+    {
+        if (eventData.pressEventCamera)
+            return eventData.pressEventCamera.ScreenToWorldPoint(eventData.position);
+        else
+            return eventData.position;
+    }
+
+    public void OnEndDrag(PointerEventData eventData)
+    {
+        if (!active || !IsDraging)
+            return;
+        curpos = GetWorldPos(eventData);
+        IsDraging = false;
+
+        Destroy(sg);
+
+        if (onEndDrag != null)
+            onEndDrag.Invoke();
+        List<RaycastResult> results = new List<RaycastResult>();
+        EventSystem.current.RaycastAll(eventData, results);
+        IDropable target = null;
+        for (int i = 0; i < results.Count; i++)
+        {
+            GameObject hitObj = results[i].gameObject;
+            if (hitObj == this.gameObject)
+                continue;
+
+            IDropable dropable = hitObj.GetComponent<IDropable>();
+            if (dropable == null)
+                continue;
+            target = dropable;
+            break;
+        }
+
+        if (target != null)
+        {
+            target.OnDrop(gameObject, eventData);
+        }
+
+    }
+
+    void Update()
+    {
+        if (curpos != Vector3.zero && IsDraging && active)
+        {
+            curpos.z = startPos.z;
+            transform.position = Vector3.Lerp(transform.position, curpos, Time.deltaTime * speed);
+        }
+    }
+
+    
+
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Dorrimex.Event;
+using Dorrimex.Extension;
+using GameConfig;
+
+public class TechnologyBarView : GameBehaviour
+{
+    public ScrollLoop scrollLoop;
+
+    public UnityEngine.GameObject itemPrefab;
+    [Inject]
+    private TechnologyComponent TechnologyComponent { get; set; }
+
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+        UpdateView();
+    }
+
+    [ListenEventType(TechnologyEvent.OnCurLevelUpdate)]
+    private void UpdateView()
+    {
+        TechnologyValueCfg cfg = GetConfig<TechnologyValueCfg>();
+        var result = new List<TechnologyValue>();
+        foreach (var type in Enum.GetValues(typeof(TechnologyType)))
+        {
+            var value = cfg.Find(a => a.Level == TechnologyComponent.curLevels[(TechnologyType)type] + 1
+            && a.BuffName1 == (int)type);
+
+            if (value != null)
+            {
+                result.Add(value);
+            }
+        }
+
+        foreach(var type in Enum.GetValues(typeof(TechnologyType)))
+        {
+            var tempList = cfg.Where(a => a.Level < TechnologyComponent.curLevels[(TechnologyType)type] + 1
+             && a.BuffName1 == (int)type).ToList();
+            tempList.Sort((v1,v2) => v2.Level.CompareTo(v1.Level));
+            result.AddRange(tempList);
+        }
+
+        foreach (var type in Enum.GetValues(typeof(TechnologyType)))
+        {
+            var tempList = cfg.Where(a => a.Level > TechnologyComponent.curLevels[(TechnologyType)type] + 1
+             && a.BuffName1 == (int)type);
+
+            result.AddRange(tempList);
+        }
+
+        scrollLoop.InitChilds(result.Count, itemPrefab, (i, o) =>
+        {
+            var itemLoop = o.GetComponent<TechnologyBarItem>();
+            itemLoop.SetData(result[i]);
+        });
+    }
+}

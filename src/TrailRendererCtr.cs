@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class TrailRendererCtr : MonoBehaviour {
+
+    TrailRenderer trail;
+    void Awake()
+    {
+        trail = GetComponent<TrailRenderer>();
+    }
+
+	void OnDisable () {
+
+        trail.Clear();
+    }
+}

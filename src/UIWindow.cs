@@ -1,0 +1,105 @@
+using UnityEngine;
+using Dorrimex.UI;
+using Dorrimex.Mvc;
+using Dorrimex.Util;
+using UnityEngine.UI;
+
+public class UIWindow : View
+{
+    public Button close;
+
+    //需要挡住UI时，mask为true， close_onclick_mask 为点击空白关闭
+    public bool mask = false;
+    public bool close_onclick_mask = true;
+    public bool isShowTopBar = true;
+
+    public WindowType Type { get; set; }
+    public int sortingOrder { get; set; }
+
+    public System.Action onClose { get; set; }
+    /// <summary>
+    /// 判断界面的开启状态
+    /// 主要用在动画播放完成后的回调处理
+    /// </summary>
+    public bool IsShowing { get; set; }
+
+    public object ViewData { get; set; }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        if (close)
+        {
+            close.onClick.AddListener(Close);
+            //在面板的关闭按钮上挂载标识符
+            close.gameObject.GetOrAddComponent<ViewIdentity>().Identity = new Identity
+            {
+                type = typeof(WindowType).Name,
+                value = Type.ToString(),
+                localID = "closeBtn"
+            };
+        }
+    }
+
+    public void SortLayer()
+    {
+        var _c = this.gameObject.GetOrAddComponent<Canvas>();
+
+        //设置父子Canvas sortingLayer统一
+        _c.overrideSorting = true;
+        _c.sortingLayerID = UIManager.Instance.UIRoot.sortingLayerID;
+        _c.additionalShaderChannels = UIManager.Instance.UIRoot.additionalShaderChannels;
+
+        _c.sortingOrder = sortingOrder;
+        var ui = this.gameObject.GetOrAddComponent<GraphicRaycaster>();
+
+        Canvas[] canvas = this.GetComponentsInChildren<Canvas>(true);
+        foreach (Canvas c in canvas)
+        {
+            if (c == _c) continue;
+            CanvasOrderComponent comp = c.gameObject.GetComponent<CanvasOrderComponent>();
+            if (comp == null)
+            {
+                comp = c.gameObject.AddComponent<CanvasOrderComponent>();
+                comp.localOrder = c.sortingOrder;
+                c.overrideSorting = true;
+                c.sortingLayerID = _c.sortingLayerID;
+            }
+            comp.SetOrder(sortingOrder);
+        }
+
+        EffectController[] effects = this.GetComponentsInChildren<EffectController>(true);
+        foreach (EffectController e in effects)
+        {
+            e.sortingLayer = _c.sortingLayerID;
+            e.SortOrder();
+        }
+    }
+
+    public virtual void OnShow()
+    {
+
+    }
+
+    public virtual void OnClose()
+    {
+        if (onClose != null) onClose();
+    }
+
+    public virtual void RefreshView()
+    {
+
+    }
+
+    public virtual void Close()
+    {
+        UIManager.Instance.CloseView(this);
+    }
+
+    public virtual void OnClickMask()
+    {
+        if (close_onclick_mask) Close();
+    }
+
+
+}

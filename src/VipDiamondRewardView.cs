@@ -1,0 +1,36 @@
+using Dorrimex.Event;
+
+public class VipDiamondRewardView : View
+{
+    [Inject]
+    private RewardComponent RewardComponent { get; set; }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        RewardComponent.VipDiamondReward.OnValueChange += VipDiamondReward_OnValueChange;
+        UpdateState();
+    }
+
+    private void VipDiamondReward_OnValueChange(int arg1, int arg2)
+    {
+        UpdateState();
+    }
+
+    private void UpdateState()
+    {
+        if (RewardComponent.VipDiamondReward > 0)
+        {
+            gameObject.SetActive(true);
+        }
+        else
+        {
+            gameObject.SetActive(false);
+        }
+    }
+
+    public void OnClick()
+    {
+        RewardComponent.GetVipDailyReward();
+    }
+}
