@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker for framework objects.
+/// </summary>
+public interface IObject
+{
+}
