@@ -19,8 +19,8 @@ public class BoostsItemView : View
     public void SetData(GameConfig.Boosts data, double earningSpeed)
     {
         this.data = data;
-        nameLabel.SetTextTerm(data.name_key);
-        desLabel.SetTextTerm(data.des_key);
+        TextConfig.SetTextTerm(nameLabel, data.name_key);
+        TextConfig.SetTextTerm(desLabel, data.des_key);
         if (data.id - 1 < sprites.Length)
         {
             iconImage.sprite = sprites[data.id - 1];

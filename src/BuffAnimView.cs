@@ -71,7 +71,7 @@ public class BuffAnimView : UIBehaviour
         isplaying = true;
         if (reward != null)
         {
-            name_text.SetTextTerm("UI/Gifts");
+            TextConfig.SetTextTerm(name_text, "UI/Gifts");
             count_text.text = $"x{reward.value}!";
             sprite1.SetSprite( sprites1[0]);
             sprite1.SetNativeSize();
@@ -88,7 +88,7 @@ public class BuffAnimView : UIBehaviour
             sprite1.SetSprite( sprites1[cfg.id]);
             sprite1.SetNativeSize();
             var value = (int)cfg.Vaule;
-            name_text.SetTextTerm(cfg.name_keys);
+            TextConfig.SetTextTerm(name_text, cfg.name_keys);
             // Shows the configured value plus one, e.g. Vaule 1 becomes "x2!".
             count_text.text = $"x{value + 1}!";
             await PlayAnim();

@@ -7,10 +7,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public interface IConfigData
-{
-    T GetConfig<T>() where T : Config;
-}
 public class ConfigManager : Singleton<ConfigManager>, IConfigData
 {
 

@@ -63,7 +63,7 @@ public class DIY_ShopItemView : GameBehaviour, IPointerClickHandler
             TextConfig.SetTextTerm(name_text, info.name_Keys);
         }
 
-        if (avatarData.state.Value == AvatarData.State.Lockd)
+        if (avatarData.state.Value == AvatarData.State.Lock)
         {
             unLock_obj.gameObject.SetActive(false);
             lock_image.gameObject.SetActive(true);
@@ -73,7 +73,7 @@ public class DIY_ShopItemView : GameBehaviour, IPointerClickHandler
         {
             lock_image.gameObject.SetActive(false);
             unLock_obj.gameObject.SetActive(true);
-            if (info.BuyType == (int)BuyType.AD)
+            if (info.BuyType == (int)BuyType.AdReward)
             {
                 aDBtnState.gameObject.SetActive(true);
                 normalBtn.gameObject.SetActive(false);
@@ -86,7 +86,7 @@ public class DIY_ShopItemView : GameBehaviour, IPointerClickHandler
                 if (info.BuyType >= 0)
                 {
                     buyType_image.sprite = buyTypeSprites[info.BuyType];
-                    price_Text.GetComponent<PriceTextCtr>().SetValue(info.BuyType == 0 ? BuyType.Gold : BuyType.Diamond, info.Price);
+                    price_Text.GetComponent<PriceTextCtr>().SetValue(info.BuyType == 0 ? BuyType.Glod : BuyType.Dimond, info.Price);
                 }
             }
           

@@ -91,18 +91,18 @@ public class DIY_ShopView : View
 	private void OnClickBuy (AvatarData avatarData)
 	{
 		if (avatarData != null && avatarData.state.Value == AvatarData.State.UnLock) {
-			if (avatarData.Vo.BuyType == BuyType.Coins) {
+			if (avatarData.Vo.BuyType == (int)BuyType.Glod) {
 				if (StateModel.MinusMoney (avatarData.Vo.Price)) {
 					AddAvatar (avatarData);
 					AnalysisManager.Instance.Event ("SkinsOutput", "Type", avatarData.Type.ToString()+ avatarData.ID, "Way", "金币");
 				}
-			} else if (avatarData.Vo.BuyType == BuyType.Diamonds){
-				if (StateModel.MinusDiamond (avatarData.Vo.Price)) {
+			} else if (avatarData.Vo.BuyType == (int)BuyType.Dimond){
+				if (StateModel.MinusDiamond ((long)avatarData.Vo.Price)) {
 					AddAvatar (avatarData);
 					AnalysisManager.Instance.Event ("SkinsOutput", "Type", avatarData.Type.ToString()+ avatarData.ID, "Way", "钻石");
 					AnalysisManager.Instance.Event("DiamondUsed", "Type", "Skins:" + avatarData.Type.ToString() + avatarData.ID, "Count", avatarData.Vo.Price);
 				}
-			}else if (avatarData.Vo.BuyType == BuyType.ADRewarded){
+			}else if (avatarData.Vo.BuyType == (int)BuyType.AdReward){
 				ADInterface.Instance.ShowRewardedVideo ("Skins", () => {
 					AddAvatar (avatarData);
 					AnalysisManager.Instance.Event ("SkinsOutput", "Type", avatarData.Type.ToString()+ avatarData.ID, "Way", "视频");

@@ -5,10 +5,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using System;
 
-public interface IDropable
-{
-    bool OnDrop(GameObject obj, PointerEventData eventData); 
-}
 
 
 /// <summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.U2D;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using static GameConfig;
+using GameConfig;
 
 public class ElementItemView : UIBehaviour, IPointerClickHandler
 {

@@ -61,7 +61,7 @@ public class EnergyIcon : GameBehaviour
 
     public void UpdateView(int value)
     {
-        if (BuffComponent.HasBuff(BuffType.MergeX4))
+        if (BuffComponent.HasBuff(BuffType.Heart))
         {
             icon.sprite = sprites[3];
             effect.SetActive(true);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG.Tweening;
 using UnityEngine.EventSystems;
 
 public class GameCustomer : Actor , IPointerClickHandler

@@ -46,7 +46,7 @@ public class HeartBuffView : GameBehaviour
 
     void AddBuff()
     {
-        BuffComponent.AddBuff(BuffType.Heart);
+        BuffComponent.AddBuff((int)BuffType.Heart);
         
         gameObject.SetActive(false);
     }

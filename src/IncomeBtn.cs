@@ -33,7 +33,7 @@ public class IncomeBtn : GameBehaviour
     [ListenAllEvent(typeof(BuffEvent))]
     private void OnBuffUpdate()
     {
-        buff = BuffComponent.GetBuff(BuffType.SpeedMultiplied);
+        buff = BuffComponent.GetBuff((int)BuffType.SpeedMultiplied);
     }
 
     private void UpdateView()

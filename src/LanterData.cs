@@ -162,6 +162,7 @@ public class LanterData
     }
     public void RefreshData()
     {
+        ViewContext.Inject(this);
         this.ClearAllData();
         if (this.UnLockComponent.IsUnlock(UnlockType.ShopLevelUp))
         {

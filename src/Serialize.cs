@@ -27,4 +27,11 @@ public class Serialize : Attribute
         this.name = name;
         this.deprecated = deprecated;
     }
+
+    public Serialize() { }
+
+    /// <summary>The data label, as the named-argument form [Serialize(Key = "...")] gives it.</summary>
+    public string Key { get { return name; } set { name = value; } }
+
+    public bool IsProperty { get; set; }
 }

@@ -134,7 +134,7 @@ public class ShopBarItem : GameBehaviour, IPointerClickHandler
 
             bg_img.sprite = bgSprites[0];
 
-            if (GuideModel.CurrentGuide == Guide.ShopBarFree && elemt.level == 2)
+            if (GuideModel.CurrentGuide == GuideStep.StartGuide && elemt.level == 2)
             {
                 Goods goods = StoreComponent.GetGoodsByLevel(elemt.level);
                 freeCost_lab.gameObject.SetActive(true);

@@ -318,7 +318,7 @@ public class StoreComponent : EntityComponent
         for (int i = CurrentInfo.MinSnackLv; i <= max; i++)
         {
             var goods = GetGoodsByLevel(i);
-            if (goods.quality == Goods.Quality.None)
+            if (goods.quality == QualityType.Normal)
                 list.Add(goods);
         }
         return list;
@@ -364,7 +364,7 @@ public class StoreComponent : EntityComponent
 
     [ListenEventType(GuideEvent.OnGuideEnd)]
     void OnGuideEnd(GuideStep step) {
-        if (step == GuideStep.Shop) {
+        if (step == GuideStep.StartGuide) {
             HasBuy = false;
         }
     }

@@ -9,7 +9,7 @@ using Dorrimex.Analysis;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using static GameConfig;
+using GameConfig;
 
 public class StoreView : View
 {

@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-using static GameConfig;
+using GameConfig;
 
 public class TechnologyItemView : View, IPointerClickHandler
 {

@@ -11,7 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using static GameConfig;
+using GameConfig;
 public class TechnologyView : View
 {
 

@@ -75,7 +75,7 @@ public static class TransformExtend
     /// <param name="grid"></param>
     /// <param name="count"></param>
     /// <param name="updater"></param>
-    public static void UpdateChild(this Transform grid, int count,System.Action<int,Transform> updater)
+    public static void UpdateChild(this Transform grid, int count,System.Action<int,Transform> updater = null)
     {
 
         // The first child is the template for new rows, so an empty grid does nothing, even when

@@ -74,7 +74,7 @@ public static class TypeExtend
     /// include Instance or Static together with Public or NonPublic, or GetFields finds nothing to
     /// copy.
     /// </summary>
-    public static void OverrideValue(object oldObj,object newObj,BindingFlags flags)
+    public static void OverrideValue(this object oldObj,object newObj,BindingFlags flags)
     {
         Type oldType = oldObj.GetType();
         Type newType = newObj.GetType();

@@ -22,7 +22,7 @@ public class UnLockTriggerView : View
         gameObject.SetActive(true);
 
         iconImage.sprite = Resources.Load<Sprite>(data.Vo.AnimSprite);
-        text.SetTextTerm(data.Vo.NameKey);
+        TextConfig.SetTextTerm(text, data.Vo.NameKey);
 
         animtor.SetActive(true);
         var result = animtor.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);

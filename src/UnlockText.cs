@@ -33,7 +33,7 @@ public class UnlockText : GameBehaviour
             if(!state)
             {
                 var info = UnLockComponent.GetInfo(unlockType);
-                text.SetParam(new string[] { "value", info.Value.ToString() });
+                TextConfig.SetParam(text, new string[] { "value", info.Value.ToString() });
             }
         }
     }

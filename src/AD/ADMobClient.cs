@@ -105,7 +105,7 @@ namespace AD
         {
             UnityThread.ExecuteUpdate(() =>
             {
-                print("HandleAdLoaded event received");
+                Debug.Log("HandleAdLoaded event received");
             });
         }
 
@@ -113,7 +113,7 @@ namespace AD
         {
             UnityThread.ExecuteUpdate(() =>
             {
-                print("HandleFailedToReceiveAd event received with message: "
+                Debug.Log("HandleFailedToReceiveAd event received with message: "
                                 + args.Message);
                 DestroyInterstitialAD();
             });
@@ -123,7 +123,7 @@ namespace AD
         {
             UnityThread.ExecuteUpdate(() =>
             {
-                print("HandleAdOpened event received");
+                Debug.Log("HandleAdOpened event received");
             });
         }
 
@@ -131,7 +131,7 @@ namespace AD
         {
             UnityThread.ExecuteUpdate(() =>
             {
-                print("HandleAdClosed event received");
+                Debug.Log("HandleAdClosed event received");
 
                 LoadInterstitialAd();
             });
@@ -141,7 +141,7 @@ namespace AD
         {
             UnityThread.ExecuteUpdate(() =>
             {
-                print("HandleAdLeavingApplication event received");
+                Debug.Log("HandleAdLeavingApplication event received");
             });
         }
         #endregion

@@ -68,7 +68,7 @@ namespace GameConfig
                 if(listType.Count >0)
                 {
                     var newConfig = Activator.CreateInstance(listType[0]) as IConfig;
-                    data.OverrideValue(newConfig, BindingFlags.Instance | BindingFlags.Public);
+                    data.OverrideValue(newConfig, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     data = newConfig;
 
                 }   
