@@ -101,7 +101,7 @@ namespace UnityEngine
             Time.Reset();
         }
 
-        static void WithContext(Action action)
+        internal static void WithContext(Action action)
         {
             var previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(context);

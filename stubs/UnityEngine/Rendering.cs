@@ -37,10 +37,65 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
+
+        /// <summary>Nothing is drawn, so what is read back is blank.</summary>
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void Apply() { }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active { get; set; }
+
+        public RenderTexture(int width, int height, int depth)
+        {
+            this.width = width;
+            this.height = height;
+        }
     }
 
     public static class ImageConversion
     {
+        /// <summary>A PNG of the texture's size; its pixels are blank (transparent), nothing being drawn.</summary>
+        public static byte[] EncodeToPNG(this Texture2D tex)
+        {
+            var raw = new byte[(tex.width * 4 + 1) * tex.height];
+            var png = new System.IO.MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+            var header = new byte[13];
+            WriteInt(header, 0, tex.width);
+            WriteInt(header, 4, tex.height);
+            header[8] = 8;
+            header[9] = 6;
+            Chunk(png, "IHDR", header);
+            var packed = new System.IO.MemoryStream();
+            using (var z = new System.IO.Compression.ZLibStream(packed, System.IO.Compression.CompressionLevel.Fastest, true)) z.Write(raw, 0, raw.Length);
+            Chunk(png, "IDAT", packed.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        static void WriteInt(byte[] b, int at, int v)
+        {
+            b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
+        }
+
+        static void Chunk(System.IO.Stream s, string type, byte[] data)
+        {
+            var b = new byte[data.Length + 12];
+            WriteInt(b, 0, data.Length);
+            System.Text.Encoding.ASCII.GetBytes(type, 0, 4, b, 4);
+            Array.Copy(data, 0, b, 8, data.Length);
+            uint crc = 0xFFFFFFFF;
+            for (int i = 4; i < data.Length + 8; i++)
+            {
+                crc ^= b[i];
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+            }
+            WriteInt(b, data.Length + 8, (int)~crc);
+            s.Write(b, 0, b.Length);
+        }
+
         /// <summary>Keeps the bytes; there is nothing to decode them for.</summary>
         public static bool LoadImage(this Texture2D tex, byte[] data)
         {
@@ -77,6 +132,10 @@ namespace UnityEngine
         }
 
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
+        public RenderTexture targetTexture { get; set; }
+
+        /// <summary>Nothing is drawn.</summary>
+        public void Render() { }
         public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
 
         float UnitsPerPixel { get { return 2 * m_OrthographicSize / Screen.height; } }
@@ -228,6 +287,16 @@ namespace UnityEngine.U2D
             if (!sprites.TryGetValue(name, out var sprite)) sprites[name] = sprite = new Sprite { name = name };
             return sprite;
         }
+    }
+}
+
+namespace UnityEngine.Profiling
+{
+    /// <summary>There is no profiler to record the samples.</summary>
+    public static class Profiler
+    {
+        public static void BeginSample(string name) { }
+        public static void EndSample() { }
     }
 }
 

@@ -1,0 +1,93 @@
+using System;
+using Dorrimex.Async;
+
+namespace Dorrimex.AD
+{
+    /// <summary>
+    /// Drives the ad client (AD.ADMobClient). Its events arrive on the ad network's threads, so they
+    /// are handled on the main thread, where they become this manager's events and the result of
+    /// the current show: a rewarded video reports true on close only if the reward was earned.
+    /// </summary>
+    public class ADManager
+    {
+        public static ADManager Instance { get; private set; }
+
+        public event Action OnRewardedVedioCloseed;
+        public event Action<bool> OnRewardedVideoLoaded;
+        public event Action OnRewardedVedioShowed;
+
+        readonly ADClient client = new global::AD.ADMobClient();
+        Action<bool> onRewardDone;
+        Action<bool> onInterstitialDone;
+        bool rewardEarned;
+
+        public static void Init()
+        {
+            Instance = new ADManager();
+            Instance.client.callBack += e => UnityThread.ExecuteUpdate(() => Instance.OnADEvent(e));
+            Instance.client.Init();
+        }
+
+        public bool IsRewardedVideoReady()
+        {
+            return client.IsRewardVideoReady();
+        }
+
+        public void ShowRewardedVideo(Action<bool> onDone)
+        {
+            onRewardDone = onDone;
+            rewardEarned = false;
+            client.ShowRewardedVideo();
+        }
+
+        public bool IsInterstitialReady()
+        {
+            return client.IsInterstitialReady();
+        }
+
+        public void ShowInterstitial(Action<bool> onDone)
+        {
+            onInterstitialDone = onDone;
+            client.ShowInterstitialAd();
+        }
+
+        void OnADEvent(ADEvent e)
+        {
+            switch (e)
+            {
+                case ADEvent.OnRewardVideoLoadFinish:
+                    OnRewardedVideoLoaded?.Invoke(true);
+                    break;
+                case ADEvent.OnRewardVideoLoadFail:
+                    OnRewardedVideoLoaded?.Invoke(false);
+                    break;
+                case ADEvent.OnRewardVideoOpen:
+                    OnRewardedVedioShowed?.Invoke();
+                    break;
+                case ADEvent.OnUserEarnedReward:
+                    rewardEarned = true;
+                    break;
+                case ADEvent.OnRewardVideoClose:
+                    OnRewardedVedioCloseed?.Invoke();
+                    FinishReward(rewardEarned);
+                    break;
+                case ADEvent.OnRewardVideoShowFail:
+                    FinishReward(false);
+                    break;
+                case ADEvent.OnInterstitialAdClose:
+                    var done = onInterstitialDone;
+                    onInterstitialDone = null;
+                    done?.Invoke(true);
+                    break;
+            }
+        }
+
+        void FinishReward(bool earned)
+        {
+            var done = onRewardDone;
+            onRewardDone = null;
+            rewardEarned = false;
+            done?.Invoke(earned);
+        }
+    }
+}
