@@ -1,6 +1,9 @@
 // The start: registers the scenes "Start" and "Main", loads "Start" as the Unity player does, runs
-// frames for the simulated seconds given on the command line (default 30), then quits, which saves.
+// frames at 60 a second of real time for the seconds given on the command line (default 30), as a
+// device does, then quits, which saves.
+using System.Diagnostics;
 using System.Globalization;
+using System.Threading;
 using UnityEngine;
 
 public static class Program
@@ -10,7 +13,13 @@ public static class Program
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 30;
         Scenes.Register();
         EnginePlayer.LoadScene("Start");
-        EnginePlayer.Run(seconds);
+        var clock = Stopwatch.StartNew();
+        for (int frame = 1; frame * EnginePlayer.FrameTime <= seconds; frame++)
+        {
+            EnginePlayer.Step();
+            int ahead = (int)(frame * EnginePlayer.FrameTime * 1000 - clock.ElapsedMilliseconds);
+            if (ahead > 0) Thread.Sleep(ahead);
+        }
         EnginePlayer.Quit();
     }
 }

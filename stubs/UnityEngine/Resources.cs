@@ -3,7 +3,8 @@
 //  - A ScriptableObject asset is a JSON file whose name is the class's name; its keys are the
 //    serialized field names; a reference to another asset is its Resources path.
 //  - A prefab is a JSON object: {"name", "active", "rect", "layer", "position", "scale", "size",
-//    "components": [{"type": "ClassName", field: value, ...}], "children": [ ...same... ]}; a
+//    "components": [{"type": "ClassName", field: value, ...}], "children": [ ...same... ]} ("$type"
+//    names the class instead where the component has a field named "type"); a
 //    reference to an object inside the prefab is a path from its root ("/", "/Child/Grandchild"),
 //    any other string is a Resources path. With no file, a path whose last segment names a
 //    MonoBehaviour gives a blank prefab carrying it. Prefabs get the blank fill (Serializer.cs).
@@ -71,7 +72,7 @@ namespace UnityEngine
             {
                 var mb = Serializer.FindType(name);
                 if (mb != null && typeof(MonoBehaviour).IsAssignableFrom(mb) && !mb.IsAbstract)
-                    return BuildPrefab(path, new JObject { ["components"] = new JArray(new JObject { ["type"] = mb.FullName }) });
+                    return BuildPrefab(path, new JObject { ["components"] = new JArray(new JObject { ["$type"] = mb.FullName }) });
             }
             return null;
         }
@@ -144,9 +145,12 @@ namespace UnityEngine
             }
             foreach (JObject c in (JArray)data["components"] ?? new JArray())
             {
-                var type = Serializer.FindType((string)c["type"]) ?? throw new InvalidDataException("Unknown component type " + c["type"]);
+                var fields = (JObject)c.DeepClone();
+                var typeName = fields["$type"] ?? fields["type"];
+                fields.Remove(fields["$type"] != null ? "$type" : "type");
+                var type = Serializer.FindType((string)typeName) ?? throw new InvalidDataException("Unknown component type " + typeName);
                 var component = typeof(Transform).IsAssignableFrom(type) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
-                pending.Add((component, c));
+                pending.Add((component, fields));
             }
             foreach (JObject child in (JArray)data["children"] ?? new JArray())
                 BuildObject(child, go.transform, "GameObject", pending);

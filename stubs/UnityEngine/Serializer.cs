@@ -66,12 +66,14 @@ namespace UnityEngine
                 || typeof(Texture).IsAssignableFrom(t) || t == typeof(Material) || t == typeof(RuntimeAnimatorController);
         }
 
-        /// <summary>Finds a type by its full or simple name, the game's own types first.</summary>
+        /// <summary>Finds a type by its full or simple name among the game's and the engine's types, the game's first.</summary>
         public static Type FindType(string name)
         {
             if (typeCache.TryGetValue(name, out var found)) return found;
             var assemblies = AppDomain.CurrentDomain.GetAssemblies()
                 .OrderBy(a => a == typeof(Object).Assembly ? 1 : 0).ToArray();
+            var stubs = typeof(Object).Assembly;
+            assemblies = assemblies.Where(a => a == stubs || a.GetReferencedAssemblies().Any(n => n.Name == stubs.GetName().Name)).ToArray();
             found = assemblies.Select(a => a.GetType(name, false)).FirstOrDefault(t => t != null);
             if (found == null)
                 foreach (var a in assemblies)
