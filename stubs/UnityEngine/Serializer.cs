@@ -80,7 +80,8 @@ namespace UnityEngine
                 {
                     Type[] types;
                     try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-                    found = types.FirstOrDefault(t => t.Name == name && !t.IsGenericTypeDefinition);
+                    found = types.FirstOrDefault(t => t.Name == name && !t.IsGenericTypeDefinition)
+                        ?? types.FirstOrDefault(t => string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase) && !t.IsGenericTypeDefinition);
                     if (found != null) break;
                 }
             typeCache[name] = found;
