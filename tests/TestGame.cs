@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -52,8 +53,36 @@ static class TestGame
     {
         Reset();
         EnginePlayer.LoadScene("Start");
-        Assert.True(EnginePlayer.RunUntil(() => GameManager.Instance && GameManager.Instance.isInitialized, 30), "the game did not reach Main");
+        Assert.True(WaitFor(() => GameManager.Instance && GameManager.Instance.isInitialized), "the game did not reach Main");
         EnginePlayer.Run(0.5f);
+    }
+
+    /// <summary>
+    /// Runs frames until the condition holds, letting a little real time pass with each frame, as the
+    /// game's background work (loading and saving) takes real time.
+    /// </summary>
+    public static bool WaitFor(Func<bool> condition, float maxSeconds = 30)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!condition())
+        {
+            if (clock.Elapsed.TotalSeconds > maxSeconds) return false;
+            EnginePlayer.Step();
+            System.Threading.Thread.Sleep(1);
+        }
+        return true;
+    }
+
+    /// <summary>Plays the StartGuide through with taps: the story's lines, then the talk.</summary>
+    public static void PlayStartGuide()
+    {
+        Assert.True(WaitFor(() =>
+        {
+            if (GuideView.currentGuide is StoryGuideItemView) EventSystem.Tap(GuideView.Instance.storyView.gameObject);
+            else if (GuideView.currentGuide is TalkGuideItemView) EventSystem.Tap(GuideView.Instance.talkObj);
+            EnginePlayer.Run(1);
+            return Module<GuideModel>().IsFinished(GuideStep.StartGuide);
+        }), "the StartGuide did not finish");
     }
 
     public static void NoErrors()
