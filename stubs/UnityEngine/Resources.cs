@@ -4,7 +4,8 @@
 //    serialized field names; a reference to another asset is its Resources path.
 //  - A prefab is a JSON object: {"name", "active", "rect", "layer", "position", "scale", "size",
 //    "components": [{"type": "ClassName", field: value, ...}], "children": [ ...same... ]} ("$type"
-//    names the class instead where the component has a field named "type"); a
+//    names the class instead where the component has a field named "type"; a child written as
+//    {"prefab": "path", "name", "active", "position"} is a copy of another prefab); a
 //    reference to an object inside the prefab is a path from its root ("/", "/Child/Grandchild"),
 //    any other string is a Resources path. With no file, a path whose last segment names a
 //    MonoBehaviour gives a blank prefab carrying it. Prefabs get the blank fill (Serializer.cs).
@@ -100,9 +101,10 @@ namespace UnityEngine
         {
             var pending = new List<(Component, JObject)>();
             GameObject root;
+            bool outer = EnginePlayer.creatingAsset;
             EnginePlayer.creatingAsset = true;
             try { root = BuildObject(data, null, path.Split('/').Last(), pending); }
-            finally { EnginePlayer.creatingAsset = false; }
+            finally { EnginePlayer.creatingAsset = outer; }
             cache[path] = root;
             Serializer.Resolver resolve = (reference, type) =>
             {
@@ -124,12 +126,20 @@ namespace UnityEngine
                 foreach (var (component, fields) in pending) Serializer.Populate(component, fields, resolve);
                 Serializer.BlankFill(root);
             }
-            finally { EnginePlayer.creatingAsset = false; }
+            finally { EnginePlayer.creatingAsset = outer; }
             return root;
         }
 
         static GameObject BuildObject(JObject data, Transform parent, string defaultName, List<(Component, JObject)> pending)
         {
+            if (data["prefab"] != null)
+            {
+                var nested = (GameObject)Serializer.Instantiate(Load<GameObject>((string)data["prefab"]), parent);
+                nested.name = (string)data["name"] ?? ((string)data["prefab"]).Split('/').Last();
+                nested.m_Active = (bool?)data["active"] ?? nested.m_Active;
+                if (data["position"] != null) nested.transform.localPosition = (Vector3)Serializer.Convert(data["position"], typeof(Vector3), null);
+                return nested;
+            }
             bool rect = (bool?)data["rect"] ?? parent is RectTransform;
             string name = (string)data["name"] ?? defaultName;
             var go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
