@@ -16,8 +16,15 @@ public static class Scenes
 
     static void BuildStart()
     {
-        new GameObject("DebugView", typeof(RectTransform)).AddComponent<DebugView>();
+        var debug = new GameObject("DebugView", typeof(RectTransform)).AddComponent<DebugView>();
         var manager = new GameObject("GameManager").AddComponent<GameManager>();
+        // The debug panel stays on in Main with GameManager; its reload keeps the save, guide and story.
+        debug.transform.SetParent(manager.transform);
+        debug.loadData = Child("loadData", debug.transform, 0, 0).AddComponent<Toggle>();
+        debug.storyToggle = Child("storyToggle", debug.transform, 0, 0).AddComponent<Toggle>();
+        debug.guideToggle = Child("guideToggle", debug.transform, 0, 0).AddComponent<Toggle>();
+        debug.loadData.isOn = debug.storyToggle.isOn = debug.guideToggle.isOn = true;
+        Child("reload", debug.transform, 0, 0).AddComponent<Button>().onClick.AddListener(debug.LoadScene);
         manager.preLoadObjs = new[]
         {
             Resources.Load<GameObject>("Prefabs/Preload/ADInterface"),

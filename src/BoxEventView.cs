@@ -36,13 +36,13 @@ public class BoxEventView : UIWindow
 
     void GetReward()
     {
-        Close();
         RewardData rewardData = new RewardData(RewardSource.RandomEvent)
         {
             type = RewardType.Box,
             value = 4
         };
         rewardComponent.AddReward(rewardData);
+        Close();
         Singleton<Dorrimex.Analysis.AnalysisManager>.Instance.Event("RandomOutPut",
             new EventProperties {{"Type", "*4 snack"}});
     }

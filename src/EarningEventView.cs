@@ -29,12 +29,12 @@ public class EarningEventView : UIWindow
 
 	private void GetReward()
 	{
-		Close ();
 		RewardData rd = new RewardData (RewardSource.RandomEvent) {
 			type = RewardType.Buff,
 			value = 1
 		};
 		this.RewardComponent.AddReward (rd);
+		Close ();
 		AnalysisManager.Instance.Event ("RandomOutPut", "Type", "coins*5");
 	}
 

@@ -4,7 +4,8 @@ using System.Runtime.Serialization;
 
 /// <summary>
 /// Holds components, which are saved with it. Init creates every component before any component's
-/// Init runs, so components can reach their siblings from Init.
+/// Init runs, so components can reach their siblings from Init; a sibling reached before its own
+/// Init has run is initialised then (a loaded Reward reaches Buff and Store while it initialises).
 /// </summary>
 [Serializable]
 public class Entity : SerializableObject, IEntity
@@ -25,7 +26,7 @@ public class Entity : SerializableObject, IEntity
         InitComponents();
         foreach (var component in components)
         {
-            component.Init(this);
+            if (component.parent == null) component.Init(this);
         }
     }
 
@@ -38,7 +39,7 @@ public class Entity : SerializableObject, IEntity
     /// </summary>
     public T AddComponent<T>() where T : EntityComponent, new()
     {
-        T component = GetComponent<T>();
+        T component = components.Find(c => c.GetType() == typeof(T)) as T;
         if (component == null)
         {
             component = new T();
@@ -54,7 +55,9 @@ public class Entity : SerializableObject, IEntity
 
     public EntityComponent GetComponent(Type type)
     {
-        return components.Find(c => c.GetType() == type);
+        var component = components.Find(c => c.GetType() == type);
+        if (component != null && component.parent == null) component.Init(this);
+        return component;
     }
 
     public virtual void Update(float deltaTime)

@@ -119,6 +119,7 @@ public class ShopComponent : EntityComponent
     TableSlot tableSlot = new TableSlot();
     tableSlot.pos = this.tableSlots.Count;
     this.tableSlots.Add(tableSlot);
+    this.Dispatch<GameEvent>(GameEvent.OnAddTableSlot);
     Dorrimex.Analysis.AnalysisManager.Instance.Event("RegionUnlock", "Type", (object) "Synthetic", "Count", (object) this.tableSlots.Count);
   }
 
@@ -315,6 +316,7 @@ public class ShopComponent : EntityComponent
       slot.element.Value = element;
       this.UpdateMaxLevelElement(element);
       this.UpdateCustomSpeed();
+      this.Dispatch<GameEvent>(GameEvent.OnAddElement);
     }
   }
 
@@ -408,6 +410,7 @@ public class ShopComponent : EntityComponent
     else
     {
       this.RemoveEle(e);
+      this.Dispatch<GameEvent>(GameEvent.OnDeleteElement);
     }
   }
 

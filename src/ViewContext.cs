@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 
 /// <summary>
-/// Fills and clears the [Inject] properties of an object, including private ones of its base
+/// Fills the [Inject] properties of an object, including private ones of its base
 /// classes. Modules come from the current ModuleManager; components and the shop from the current
 /// shop, which is null until the world exists.
 /// </summary>
@@ -17,12 +17,11 @@ public static class ViewContext
         }
     }
 
+    /// <summary>
+    /// Keeps the values: the callers' OnDestroy still unhooks from them after base.OnDestroy().
+    /// </summary>
     public static void DeInject(object target)
     {
-        foreach (var property in InjectProperties(target.GetType()))
-        {
-            property.SetValue(target, null);
-        }
     }
 
     static IEnumerable<PropertyInfo> InjectProperties(Type type)

@@ -24,7 +24,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly List<Object> destroyQueue = new List<Object>();
-        static readonly MainThreadContext context = new MainThreadContext();
+        static MainThreadContext context = new MainThreadContext();
         static string requestedScene;
         static AsyncOperation requestedOperation;
         static float fixedTimer;
@@ -94,10 +94,11 @@ namespace UnityEngine
                 coroutines.Clear();
                 invokes.Clear();
                 destroyQueue.Clear();
-                context.Drain();
                 requestedScene = null;
                 requestedOperation = null;
             });
+            // Work still running from before (a save on another thread) ends with the old process.
+            context = new MainThreadContext();
             Time.Reset();
         }
 

@@ -126,11 +126,16 @@ namespace UnityEngine
             SetSiblingIndex(0);
         }
 
+        /// <summary>A child by name, or a descendant by a path such as "a/b".</summary>
         public Transform Find(string n)
         {
-            foreach (var c in children)
-                if (c.name == n) return c;
-            return null;
+            var t = this;
+            foreach (var part in n.Split('/'))
+            {
+                t = t.children.Find(c => c.name == part);
+                if (t == null) return null;
+            }
+            return t;
         }
     }
 

@@ -5,15 +5,16 @@ namespace Dorrimex.Async
 {
     /// <summary>
     /// Runs actions on the main thread, in the next frame: they are posted to the main thread's
-    /// SynchronizationContext, captured when the class is first used, so that first use must be on
-    /// the main thread (the ad client's first callbacks, raised while ADInterface.Awake starts it).
+    /// SynchronizationContext, the one current at the last call made on the main thread (calls from
+    /// other threads have none of their own).
     /// </summary>
     public static class UnityThread
     {
-        static readonly SynchronizationContext mainContext = SynchronizationContext.Current;
+        static SynchronizationContext mainContext;
 
         public static void ExecuteUpdate(Action action)
         {
+            mainContext = SynchronizationContext.Current ?? mainContext;
             mainContext.Post(state => action(), null);
         }
     }
