@@ -314,8 +314,10 @@ public class CollectionJobsTests
     {
         NewGame();
         var tech = TestGame.Shop<TechnologyComponent>();
-        var view = Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/Store/Panels/TechnologyView"),
-            UIManager.Instance.UIRoot.transform).GetComponent<TechnologyView>();
+        var store = (UIPanel)UIManager.Instance.ShowView(WindowType.Store);
+        EventSystem.Tap(store.toggleRoot.GetChild(1).gameObject);
+        var view = store.GetPanel("TechnologyView").GetComponent<TechnologyView>();
+        Assert.True(view.gameObject.activeInHierarchy);
         TechnologyItemView Row(TechnologyType type, int level) => view.parent.GetChilds<TechnologyItemView>()
             .First(r => r.gameObject.activeSelf && r.data.BuffName1 == (int)type && r.data.Level == level);
         Assert.Equal("LV.1", view.level.text);
@@ -329,6 +331,8 @@ public class CollectionJobsTests
         Assert.Equal(WindowType.Menu, UIManager.CurrentWindowType);
         BackToMain();
 
+        UIManager.Instance.ShowView(WindowType.Store);
+        EventSystem.Tap(store.toggleRoot.GetChild(1).gameObject);
         State.AddMoney(1000);
         money = State.CurrentMoney.Value;
         EventSystem.Tap(view.buyBtn.gameObject);
