@@ -77,9 +77,10 @@ public static class Scenes
             view.obstacle = Child("obstacle", view.transform, 0, 0);
             view.obstacle.AddComponent<SpriteRenderer>();
             view.unlockLab = Child("unlockLab", view.obstacle.transform, 0, 0).AddComponent<TextMeshPro>();
+            view.board = Child("board", view.transform, 0, 0);
             for (int j = 0; j < 2; j++)
             {
-                var slot = Child("ShelfSlotItem" + j, view.transform, -0.4f + 0.8f * j, 0).AddComponent<ShelfSlotItem>();
+                var slot = Child("ShelfSlotItem" + j, view.board.transform, -0.4f + 0.8f * j, 0).AddComponent<ShelfSlotItem>();
                 slot.gameObject.AddComponent<ViewIdentity>().Identity = new Identity { type = nameof(CustomIdentity), value = nameof(CustomIdentity.ShelfSlot), localID = (i * 2 + j).ToString() };
                 slot.curElement = Child("curElement", slot.transform, 0, 0).AddComponent<ShelElementItem>();
                 slot.curElement.spriteRoot = Child("spriteRoot", slot.curElement.transform, 0, 0).transform;
