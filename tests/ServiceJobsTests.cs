@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -26,20 +25,12 @@ public class ServiceJobsTests
     static bool Recorded(string name, string key, string value) =>
         AnalysisManager.Instance.Recorded.Any(e => e.Name == name && e.Properties.TryGetValue(key, out var v) && v == value);
 
-    /// <summary>
-    /// A process start: the billing wrapper is made anew (no listeners of an earlier run). A new game
-    /// also comes with a store account that owns nothing.
-    /// </summary>
+    /// <summary>A new game also comes with a store account that owns nothing.</summary>
     static void Boot(bool newGame)
     {
-        var iap = UnityIAPManager.Instance;
-        const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
-        typeof(UnityIAPManager).GetField("onPurchaseFailed", flags).SetValue(iap, null);
-        typeof(UnityIAPManager).GetField("onPurchaseSuccess", flags).SetValue(iap, null);
-        ((IList)typeof(UnityIAPManager).GetField("initListeners", flags).GetValue(iap)).Clear();
         if (newGame)
         {
-            ((HashSet<string>)typeof(UnityIAPManager).GetField("owned", flags).GetValue(iap)).Clear();
+            ((HashSet<string>)typeof(UnityIAPManager).GetField("owned", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UnityIAPManager.Instance)).Clear();
             TestGame.NewGame();
             TestGame.PlayStartGuide();
         }
@@ -200,7 +191,7 @@ public class ServiceJobsTests
         var charm = OpenCharm();
         // The ad system starts as the preloaded ADInterface does at boot (on the player loop, where its
         // loader keeps running); its first ad loads on its first frame.
-        EnginePlayer.WithContext(() => UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Preload/ADInterface"), GameManager.Instance.transform));
+        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Preload/ADInterface"), GameManager.Instance.transform);
         EventSystem.Tap(WatchButton(charm));
         Assert.Equal("NoAd", Toast.text.text);
         EnginePlayer.Step();

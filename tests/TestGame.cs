@@ -30,6 +30,8 @@ static class TestGame
     {
         EnginePlayer.Shutdown();
         EnginePlayer.Exceptions.Clear();
+        // The test's own calls into the game run on the game's main thread, as the loop's do.
+        System.Threading.SynchronizationContext.SetSynchronizationContext(EnginePlayer.MainContext);
         foreach (var type in typeof(GameManager).Assembly.GetTypes())
         {
             for (var t = type.BaseType; t != null; t = t.BaseType)

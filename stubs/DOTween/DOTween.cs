@@ -30,6 +30,7 @@ namespace DG.Tweening
         static TweenManager()
         {
             EnginePlayer.Ticked += Update;
+            EnginePlayer.Ended += tweens.Clear;
         }
 
         internal static void Add(Tween t)

@@ -58,6 +58,13 @@ public class UnityIAPManager
     UnityIAPManager()
     {
         EnginePlayer.Ticked += Tick;
+        EnginePlayer.Ended += () =>
+        {
+            onPurchaseFailed = null;
+            onPurchaseSuccess = null;
+            initListeners.Clear();
+            requests.Clear();
+        };
     }
 
     public void BuyProduct(string productId)

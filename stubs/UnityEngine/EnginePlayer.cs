@@ -37,6 +37,12 @@ namespace UnityEngine
         /// <summary>Called once per frame after Update, with the scaled and unscaled frame time (tweens run here).</summary>
         internal static event Action<float, float> Ticked;
 
+        /// <summary>Called by Shutdown: what the other stand-ins hold for the ended process goes with it.</summary>
+        internal static event Action Ended;
+
+        /// <summary>The main thread's context, where `await` continues (a test's own code runs in it too).</summary>
+        internal static SynchronizationContext MainContext { get { return context; } }
+
         public static string ActiveScene { get; private set; }
 
         public static void RegisterScene(string name, Action build)
@@ -99,6 +105,7 @@ namespace UnityEngine
             });
             // Work still running from before (a save on another thread) ends with the old process.
             context = new MainThreadContext();
+            Ended?.Invoke();
             Time.Reset();
         }
 
