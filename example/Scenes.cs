@@ -16,10 +16,11 @@ public static class Scenes
 
     static void BuildStart()
     {
-        var debug = new GameObject("DebugView", typeof(RectTransform)).AddComponent<DebugView>();
-        var manager = new GameObject("GameManager").AddComponent<GameManager>();
-        // The debug panel stays on in Main with GameManager; its reload keeps the save, guide and story.
-        debug.transform.SetParent(manager.transform);
+        // The debug panel lives with GameManager, so it stays on in Main, and starts before it, so the
+        // log stays on; its reload keeps the save, guide and story.
+        var root = new GameObject("GameManager");
+        var debug = root.AddComponent<DebugView>();
+        var manager = root.AddComponent<GameManager>();
         debug.loadData = Child("loadData", debug.transform, 0, 0).AddComponent<Toggle>();
         debug.storyToggle = Child("storyToggle", debug.transform, 0, 0).AddComponent<Toggle>();
         debug.guideToggle = Child("guideToggle", debug.transform, 0, 0).AddComponent<Toggle>();
