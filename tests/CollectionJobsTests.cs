@@ -13,8 +13,7 @@ public class CollectionJobsTests
     static AvatarComponent Avatars => TestGame.Shop<AvatarComponent>();
     static ShopComponent Shop => TestGame.Shop<ShopComponent>();
     static string Message => EnginePlayer.Find<MessageEventView>().First().text.text;
-    static GameObject Find(Component root, string path) =>
-        path.Split('/').Aggregate(root.transform, (t, n) => t.Find(n)).gameObject;
+    static GameObject Find(Component root, string path) => root.transform.Find(path).gameObject;
     static GameObject MainButton(string name) => Find(EnginePlayer.Find<MainView>().First(), "ButtomGroup/obj/" + name);
 
     static void NewGame()

@@ -19,7 +19,7 @@ public class EventJobsTests
     static RewardComponent Rewards => TestGame.Shop<RewardComponent>();
     static UIWindow Current => UIManager.CurrentWindow;
     static string Message => EnginePlayer.Find<MessageEventView>().First().text.text;
-    static GameObject Child(Component c, string path) => path.Split('/').Aggregate(c.transform, (t, name) => t.Find(name)).gameObject;
+    static GameObject Child(Component c, string path) => c.transform.Find(path).gameObject;
     static int[] Table => Shop.tableSlots.Select(t => t.element.Value).Where(e => e != null).Select(e => e.Level).OrderBy(l => l).ToArray();
     static int RewardSnacks => Shop.tableSlots.Count(t => t.element.Value != null && t.element.Value.sourceType == Element.SourceType.Reward);
 

@@ -20,7 +20,7 @@ public class ServiceJobsTests
     /// <summary>The table's add-slot button (it offers VIP), beside the table slots.</summary>
     static GameObject AddSlotButton => IdentityManager.Instance.Get("CustomIdentityTableSlot0").Result.transform.parent.Find("addButton").gameObject;
 
-    static GameObject Find(Transform root, string path) => path.Split('/').Aggregate(root, (t, name) => t.Find(name)).gameObject;
+    static GameObject Find(Transform root, string path) => root.Find(path).gameObject;
 
     static bool Recorded(string name, string key, string value) =>
         AnalysisManager.Instance.Recorded.Any(e => e.Name == name && e.Properties.TryGetValue(key, out var v) && v == value);

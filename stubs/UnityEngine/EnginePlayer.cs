@@ -311,12 +311,7 @@ namespace UnityEngine
         internal static void Call(object target, MethodInfo method, object[] args)
         {
             if (method == null) return;
-            try
-            {
-                var result = method.Invoke(target, args);
-                if (result is IEnumerator routine && target is MonoBehaviour mb && method.Name == "Start")
-                    StartCoroutine(mb, routine);
-            }
+            try { method.Invoke(target, args); }
             catch (TargetInvocationException e) { Report(e.InnerException); }
         }
 

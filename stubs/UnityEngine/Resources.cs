@@ -78,7 +78,7 @@ namespace UnityEngine
             return null;
         }
 
-        static bool IsArt(Type type)
+        internal static bool IsArt(Type type)
         {
             return type == typeof(Sprite) || type == typeof(AudioClip) || typeof(Texture).IsAssignableFrom(type)
                 || type == typeof(Material) || type == typeof(SpriteAtlas) || type == typeof(RuntimeAnimatorController);

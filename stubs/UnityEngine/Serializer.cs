@@ -60,12 +60,6 @@ namespace UnityEngine
             return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
         }
 
-        static bool IsArt(Type t)
-        {
-            return t == typeof(Sprite) || t == typeof(UnityEngine.U2D.SpriteAtlas) || t == typeof(AudioClip)
-                || typeof(Texture).IsAssignableFrom(t) || t == typeof(Material) || t == typeof(RuntimeAnimatorController);
-        }
-
         /// <summary>Finds a type by its full or simple name among the game's and the engine's types, the game's first.</summary>
         public static Type FindType(string name)
         {
@@ -293,7 +287,7 @@ namespace UnityEngine
             {
                 var type = f.FieldType;
                 if (!typeof(Object).IsAssignableFrom(type) || (Object)f.GetValue(c)) continue;
-                if (IsArt(type))
+                if (Resources.IsArt(type))
                 {
                     f.SetValue(c, Resources.Placeholder(f.Name, type));
                     continue;
