@@ -662,6 +662,7 @@ public class ShopComponent : EntityComponent
     return level > 0 && level < this.GetConfig<GameConfig.ElemtValueCfg>().Count;
   }
 
+  [ListenEventType(InputEvent.AutoMerge)]
   public void AutoMerge()
   {
     Element[] canMergeElement = this.FindCanMergeElement();

@@ -449,7 +449,7 @@ public class EventJobsTests
     }
 
     [Fact]
-    public void TheAutoMergeButtonOpensItsWindowWhoseAdGivesTheBuffThatMergesAPairEveryOneAndAHalfSecondsOnMain()
+    public void TheAutoMergeButtonOpensItsWindowWhoseAdGivesTheBuffThatMergesAPairAtATapAndEveryOneAndAHalfSecondsOnMain()
     {
         NewGame();
         Put(3, 0);
@@ -460,19 +460,22 @@ public class EventJobsTests
         Tap(Child(window, "aDBtnState/freeBtn"));
         Assert.Equal(WindowType.Main, UIManager.CurrentWindowType);
         Assert.True(Buffs.HasBuff(BuffType.AutoMerge));
+        // A buff holder's tap merges a pair at once.
         Tap(button);
         Assert.Equal(WindowType.Main, UIManager.CurrentWindowType);
+        Assert.Equal(new[] { 1, 1, 2, 3 }, Table);
 
         EnginePlayer.Run(1.3f);
-        Assert.Equal(new[] { 1, 1, 1, 1, 3 }, Table);
-        EnginePlayer.Run(0.2f);
         Assert.Equal(new[] { 1, 1, 2, 3 }, Table);
+        EnginePlayer.Run(0.2f);
+        Assert.Equal(new[] { 2, 2, 3 }, Table);
         UIManager.Instance.ShowView(WindowType.Charm);
         EnginePlayer.Run(2);
-        Assert.Equal(new[] { 1, 1, 2, 3 }, Table);
+        Assert.Equal(new[] { 2, 2, 3 }, Table);
         UIManager.Instance.Back();
         EnginePlayer.Run(1.6f);
-        Assert.Equal(new[] { 2, 2, 3 }, Table);
+        Assert.Equal(new[] { 3, 3 }, Table);
+        UIManager.Instance.CloseView(WindowType.LevelUp);
 
         // Gems buy it too, refused without them.
         Buffs.RemoveBuff(3);

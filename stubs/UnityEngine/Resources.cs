@@ -7,8 +7,7 @@
 //    names the class instead where the component has a field named "type"; a child written as
 //    {"prefab": "path", "name", "active", "position"} is a copy of another prefab); a
 //    reference to an object inside the prefab is a path from its root ("/", "/Child/Grandchild"),
-//    any other string is a Resources path. With no file, a path whose last segment names a
-//    MonoBehaviour gives a blank prefab carrying it. Prefabs get the blank fill (Serializer.cs).
+//    any other string is a Resources path. Prefabs get the blank fill (Serializer.cs).
 //  - The art is missing: any path asked for as a Sprite, AudioClip, texture, material, atlas or
 //    animator controller gives a blank placeholder of that name.
 using System;
@@ -68,14 +67,7 @@ namespace UnityEngine
                 }
                 return BuildPrefab(path, data);
             }
-            if (IsArt(type)) return Placeholder(name, type);
-            if (wantsObject)
-            {
-                var mb = Serializer.FindType(name);
-                if (mb != null && typeof(MonoBehaviour).IsAssignableFrom(mb) && !mb.IsAbstract)
-                    return BuildPrefab(path, new JObject { ["components"] = new JArray(new JObject { ["$type"] = mb.FullName }) });
-            }
-            return null;
+            return IsArt(type) ? Placeholder(name, type) : null;
         }
 
         internal static bool IsArt(Type type)
