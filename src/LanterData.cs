@@ -162,7 +162,6 @@ public class LanterData
     }
     public void RefreshData()
     {
-        ViewContext.Inject(this);
         this.ClearAllData();
         if (this.UnLockComponent.IsUnlock(UnlockType.ShopLevelUp))
         {

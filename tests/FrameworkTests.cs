@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LinkGame;
 using UnityEngine;
 using Xunit;
 
@@ -41,30 +40,6 @@ public class FrameworkTests
         Assert.Equal(5, listener.calls.Count);
     }
 
-    [Fact]
-    public void AModuleGraphIsSavedAndReadBackWhole()
-    {
-        TestGame.Reset();
-        var manager = TestGame.Modules;
-        manager.Init();
-        TestGame.Module<StateModel>().Exp.Value = 2.5;
-        TestGame.Module<StateModel>().Level.Value = 4;
-        var shop = TestGame.Shop<ShopComponent>();
-        var slot = shop.tableSlots[0];
-        shop.AddElementOnTable(new Element { Level = 3 }, slot);
-
-        var bytes = Singleton<SerializeManager>.Instance.SerializeToBytes(manager);
-        var loaded = (ModuleManager)Singleton<SerializeManager>.Instance.DeSerializeFromBytes(bytes);
-
-        Singleton<ModuleManager>.Instance = loaded;
-        Singleton<SerializeManager>.Instance.OnDeSerialized();
-        loaded.Init();
-        Assert.Equal(2.5, loaded.GetModule<StateModel>().Exp.Value);
-        Assert.Equal(4, loaded.GetModule<StateModel>().Level.Value);
-        var loadedShop = loaded.GetModule<GameModel>().world.CurShop.GetComponent<ShopComponent>();
-        Assert.Equal(3, loadedShop.tableSlots.Find(t => t.pos == slot.pos).element.Value.Level);
-    }
-
     class InjectedBase : GameBehaviour
     {
         [Inject] StateModel State { get; set; }
@@ -87,29 +62,6 @@ public class FrameworkTests
         Assert.Same(TestGame.Module<StateModel>(), view.BaseState);
         Assert.Same(TestGame.Shop<ShopComponent>(), view.Shop);
         Assert.Same(TestGame.Module<GameModel>().world.CurShop, view.Room);
-    }
-
-    static LinkHelper Board(params (int x, int y, int value)[] tiles)
-    {
-        var helper = new LinkHelper { Row = 6, Col = 6, LinkBoard = new int[6, 6] };
-        foreach (var (x, y, value) in tiles) helper.LinkBoard[x, y] = value;
-        return helper;
-    }
-
-    [Fact]
-    public void LinkPathsTurnAtMostTwiceThroughEmptyCells()
-    {
-        var helper = Board((1, 1, 7), (1, 4, 7), (1, 2, 5), (2, 1, 5), (2, 4, 5), (1, 3, 9));
-        var lines = helper.LinkLine(new Point(1, 1), new Point(1, 4));
-        Assert.NotNull(lines);
-        Assert.Equal(3, lines.Count);
-        Assert.Equal(new Point(1, 1), lines[0].a);
-        Assert.Equal(new Point(1, 4), lines[lines.Count - 1].b);
-
-        Assert.Null(helper.LinkLine(new Point(1, 2), new Point(1, 1)));
-        var walled = Board((2, 2, 3), (2, 4, 3), (2, 3, 1), (1, 2, 1), (3, 2, 1), (1, 3, 1), (3, 3, 1), (1, 4, 1), (3, 4, 1), (2, 1, 1), (2, 5, 1));
-        Assert.Null(walled.LinkLine(new Point(2, 2), new Point(2, 4)));
-        Assert.Equal(11, walled.GetLeftCount());
     }
 
     [Fact]

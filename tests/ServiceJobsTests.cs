@@ -22,8 +22,12 @@ public class ServiceJobsTests
 
     static GameObject Find(Transform root, string path) => root.Find(path).gameObject;
 
-    static bool Recorded(string name, string key, string value) =>
-        AnalysisManager.Instance.Recorded.Any(e => e.Name == name && e.Properties.TryGetValue(key, out var v) && v == value);
+    /// <summary>The analytics events of that name that the game logged ("[Analysis] name key=value, key=value").</summary>
+    static string[] Events(string name) => TestGame.Log.Split(Environment.NewLine).Where(l => l.StartsWith("[Analysis] " + name + " ")).ToArray();
+
+    static int Count(string name, string key, string value) => Events(name).Count(l => (l + ",").Contains($" {key}={value},"));
+
+    static bool Recorded(string name, string key, string value) => Count(name, key, value) > 0;
 
     /// <summary>A new game also comes with a store account that owns nothing.</summary>
     static void Boot(bool newGame)
@@ -147,7 +151,7 @@ public class ServiceJobsTests
         Assert.True(State.Vip.Value);
         Assert.True(State.IsVipGiftGived);
         Assert.False(member.button.gameObject.activeSelf);
-        Assert.Equal(1, AnalysisManager.Instance.Recorded.Count(e => e.Name == "Member" && e.Properties["State"] == "Success"));
+        Assert.Equal(1, Count("Member", "State", "Success"));
         ui.Back();
         Assert.Equal(slots + 2, TestGame.Shop<ShopComponent>().tableSlots.Count);
         Assert.False(AddSlotButton.activeSelf);
@@ -364,8 +368,8 @@ public class ServiceJobsTests
     public void TheGamesEventsReachAnalyticsWithTheirValues()
     {
         Boot(true);
-        var launch = AnalysisManager.Instance.Recorded.First(e => e.Name == "GameLaunch");
-        Assert.True(Math.Abs((DateTime.Parse(launch.Properties["LocalTime"]) - DateTime.Now).TotalMinutes) < 5);
+        var launch = Events("GameLaunch").First();
+        Assert.True(Math.Abs((DateTime.Parse(launch.Substring(launch.IndexOf("LocalTime=") + 10)) - DateTime.Now).TotalMinutes) < 5);
         Assert.True(Recorded("Guide", "Step", "1"));
         EventSystem.Tap(Hud.Find("SettingBtn").gameObject);
         Assert.True(Recorded("UI_Interview", "Type", "SettingView(Clone)"));
@@ -383,21 +387,14 @@ public class ServiceJobsTests
     }
 
     [Fact]
-    public void TheDebugButtonAddsGold()
-    {
-        Boot(true);
-        var money = State.CurrentMoney.Value;
-        Cheat(DebugView.ValueType.金币, "500");
-        Assert.Equal(money + 500, State.CurrentMoney.Value);
-        TestGame.NoErrors();
-    }
-
-    [Fact]
-    public void TheDebugViewSetsGemsLevelSnacksAndTimeScaleAndReloadsTheSavedGame()
+    public void TheDebugViewAddsGoldSetsGemsLevelSnacksAndTimeScaleAndReloadsTheSavedGame()
     {
         Boot(true);
         try
         {
+            var money = State.CurrentMoney.Value;
+            Cheat(DebugView.ValueType.金币, "500");
+            Assert.Equal(money + 500, State.CurrentMoney.Value);
             Cheat(DebugView.ValueType.钻石, "77");
             Assert.Equal(77, State.Diamond.Value);
             Cheat(DebugView.ValueType.等级, "4");

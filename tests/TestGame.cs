@@ -25,10 +25,16 @@ static class TestGame
     public static T Module<T>() where T : Module => Modules.GetModule<T>();
     public static T Shop<T>() where T : EntityComponent => Module<GameModel>().world.CurShop.GetComponent<T>();
 
+    static StringWriter log = new StringWriter();
+
+    /// <summary>What the game has written to the console since the last reset.</summary>
+    public static string Log { get { lock (Console.Out) return log.ToString(); } }
+
     /// <summary>What a process start clears: every object and every singleton of the game.</summary>
     public static void Reset()
     {
         EnginePlayer.Shutdown();
+        Console.SetOut(log = new StringWriter());
         EnginePlayer.Exceptions.Clear();
         // The test's own calls into the game run on the game's main thread, as the loop's do.
         System.Threading.SynchronizationContext.SetSynchronizationContext(EnginePlayer.MainContext);

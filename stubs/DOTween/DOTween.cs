@@ -87,12 +87,7 @@ namespace DG.Tweening
                 }
                 try
                 {
-                    if (t.isBackwards)
-                    {
-                        t.Goto(t.elapsed - step, true);
-                        if (t.elapsed <= 0) t.isPlaying = false;
-                    }
-                    else t.Goto(t.elapsed + step, true);
+                    t.Goto(t.elapsed + step, true);
                 }
                 catch (Exception e)
                 {

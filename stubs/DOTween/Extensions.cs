@@ -82,7 +82,6 @@ namespace DG.Tweening
             if (!t.active) return;
             t.Rewind();
             t.elapsedDelay = 0;
-            t.isBackwards = false;
             t.isPlaying = true;
         }
 
@@ -94,15 +93,7 @@ namespace DG.Tweening
         public static void PlayForward(this Tween t)
         {
             if (!t.active) return;
-            t.isBackwards = false;
             if (!t.isComplete) t.isPlaying = true;
-        }
-
-        internal static void PlayBackwards(this Tween t)
-        {
-            if (!t.active) return;
-            t.isBackwards = true;
-            if (t.elapsed > 0) t.isPlaying = true;
         }
 
         public static bool IsPlaying(this Tween t)

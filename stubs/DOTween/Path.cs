@@ -32,7 +32,6 @@ namespace DG.Tweening
                     Array.Copy(path, 0, wps, 1, path.Length);
                 }
                 var p = new Path(wps);
-                t.endValue = p;
                 if (t.isSpeedBased) t.duration = p.length / t.duration;
                 int waypoint = -1;
                 return eased =>

@@ -29,7 +29,6 @@ namespace DG.Tweening
 
         internal bool active = true;
         internal bool isPlaying = true;
-        internal bool isBackwards;
         internal bool isComplete;
         internal bool startupDone;
         internal int createdFrame;
@@ -248,8 +247,6 @@ namespace DG.Tweening.Core
     {
         public DOGetter<T1> getter;
         public DOSetter<T1> setter;
-        public T2 endValue;
-        public TPlugOptions plugOptions;
 
         internal TweenerCore() { }
     }

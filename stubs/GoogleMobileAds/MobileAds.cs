@@ -54,12 +54,6 @@ namespace GoogleMobileAds.Api
             e.handlers.Add(handler);
             return e;
         }
-
-        public static AdErrorEvent operator -(AdErrorEvent e, Delegate handler)
-        {
-            e.handlers.Remove(handler);
-            return e;
-        }
     }
 
     public class InterstitialAd

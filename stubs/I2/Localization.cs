@@ -1,9 +1,7 @@
 // Stand-in for I2 Localization's runtime (I2.Loc): LocalizationManager, Localize,
 // LocalizationParamsManager and TermData, the parts the game's partial copy in src/I2/Loc lacks.
 // No language source is loaded, so no term is known: GetTranslation and GetTermData answer null and
-// a Localize leaves its text as it is. Localize keeps its terms, LocalizationParamsManager its
-// parameters.
-using System.Collections.Generic;
+// a Localize leaves its text as it is. Localize keeps its term.
 using UnityEngine;
 
 namespace I2.Loc
@@ -29,28 +27,18 @@ namespace I2.Loc
     public class Localize : MonoBehaviour
     {
         public string Term { get; private set; }
-        public string SecondaryTerm { get; private set; }
 
         public void SetTerm(string primary, string secondary)
         {
             Term = primary;
-            SecondaryTerm = secondary;
         }
     }
 
     public class LocalizationParamsManager : MonoBehaviour
     {
-        readonly Dictionary<string, string> parameters = new Dictionary<string, string>();
-
-        public string GetParameterValue(string ParamName)
-        {
-            return parameters.TryGetValue(ParamName, out var value) ? value : null;
-        }
-
         /// <summary>With localize set, the Localize on this object would apply the term again; no term is known here.</summary>
         public void SetParameterValue(string ParamName, string ParamValue, bool localize = true)
         {
-            parameters[ParamName] = ParamValue;
         }
     }
 }

@@ -11,8 +11,6 @@ public class LocalNotify
     {
         public int DelaySeconds { get; internal set; }
         public string Text { get; internal set; }
-        public string Title { get; internal set; }
-        public string Subtitle { get; internal set; }
         public DateTime FireTime { get; internal set; }
     }
 
@@ -27,7 +25,7 @@ public class LocalNotify
 
     public void RegisterScheduleNotification(int delaySeconds, string text, string title, string subtitle)
     {
-        registered.Add(new Notification { DelaySeconds = delaySeconds, Text = text, Title = title, Subtitle = subtitle });
+        registered.Add(new Notification { DelaySeconds = delaySeconds, Text = text });
     }
 
     public void SetScheduleNotification()

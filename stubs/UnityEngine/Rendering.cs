@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's rendering, audio and animation components. Nothing is drawn or
 // played: these hold the values the game sets (sprites, colours, sorting, clips, volumes, animator
-// states) and answer what it reads. The Camera maps screen pixels to the world orthographically.
+// bools) and answer what it reads. The Camera maps screen pixels to the world orthographically.
 using System;
 using System.Collections.Generic;
 
@@ -9,11 +9,9 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Rect rect { get; private set; } = new Rect(0, 0, 100, 100);
-        public Texture2D texture { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
+            return new Sprite { rect = rect, name = texture != null ? texture.name : "" };
         }
     }
 
@@ -30,8 +28,6 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        internal byte[] data;
-
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
             this.width = width;
@@ -96,10 +92,9 @@ namespace UnityEngine
             s.Write(b, 0, b.Length);
         }
 
-        /// <summary>Keeps the bytes; there is nothing to decode them for.</summary>
+        /// <summary>There is nothing to decode the bytes for.</summary>
         public static bool LoadImage(this Texture2D tex, byte[] data)
         {
-            tex.data = data;
             return data != null;
         }
     }
@@ -112,7 +107,7 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public string text { get; internal set; }
+        public string text { get; }
         public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); } }
     }
 
@@ -218,16 +213,14 @@ namespace UnityEngine
         }
 
         public MainModule main { get; } = new MainModule { maxParticles = 1000 };
-        public bool isPlaying { get; private set; }
-
-        public void Play(bool withChildren) { isPlaying = true; }
+        public void Play(bool withChildren) { }
         public int GetParticles(Particle[] particles) { return 0; }
         public void SetParticles(Particle[] particles, int size) { }
     }
 
     public struct AnimatorStateInfo
     {
-        public float length { get; internal set; }
+        public float length { get; }
     }
 
     public class Animator : Behaviour
@@ -236,11 +229,9 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1;
 
-        /// <summary>The state last asked for; states take no time, there being no clips.</summary>
-        public string CurrentState { get; private set; }
-
-        public void Play(string stateName) { CurrentState = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { CurrentState = stateName; }
+        /// <summary>States take no time, there being no clips.</summary>
+        public void Play(string stateName) { }
+        public void Play(string stateName, int layer, float normalizedTime) { }
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { return bools.TryGetValue(name, out var v) && v; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(); }
@@ -248,9 +239,8 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class AudioSource : Behaviour

@@ -15,7 +15,7 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
@@ -56,11 +56,6 @@ namespace UnityEngine
             if (unityLogger.logEnabled) Console.WriteLine(message);
         }
 
-        public static void LogWarning(object message)
-        {
-            if (unityLogger.logEnabled) Console.WriteLine("Warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             if (unityLogger.logEnabled) Console.WriteLine("Error: " + message);
@@ -99,7 +94,6 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
@@ -111,8 +105,8 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static int VibrateCount { get; private set; }
-        public static void Vibrate() { VibrateCount++; }
+        /// <summary>There is no motor here to run.</summary>
+        public static void Vibrate() { }
     }
 
     public static class PlayerPrefs

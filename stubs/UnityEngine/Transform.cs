@@ -23,18 +23,12 @@ namespace UnityEngine
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } }
 
         public Vector3 position
         {
             get { return m_Parent != null ? m_Parent.TransformPoint(m_LocalPosition) : m_LocalPosition; }
             set { m_LocalPosition = m_Parent != null ? m_Parent.InverseTransformPoint(value) : value; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return m_Parent != null ? m_Parent.rotation * m_LocalRotation : m_LocalRotation; }
-            set { m_LocalRotation = m_Parent != null ? Quaternion.Inverse(m_Parent.rotation) * value : value; }
         }
 
         public Vector3 lossyScale
@@ -63,7 +57,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return m_Parent; }
-            set { SetParent(value); }
         }
 
         public Transform root
@@ -119,11 +112,6 @@ namespace UnityEngine
         public void SetAsLastSibling()
         {
             SetSiblingIndex(int.MaxValue);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
         }
 
         /// <summary>A child by name, or a descendant by a path such as "a/b".</summary>

@@ -4,13 +4,11 @@ using UnityEngine;
 namespace Dorrimex.Analysis
 {
     /// <summary>
-    /// Analytics events. There is no analytics back-end here, so each event is written to the log
-    /// and kept in Recorded, its values turned into strings with ToString().
+    /// Analytics events. There is no analytics back-end here, so each event is written to the log,
+    /// its values turned into strings with ToString().
     /// </summary>
     public class AnalysisManager : Singleton<AnalysisManager>
     {
-        public List<(string Name, Dictionary<string, string> Properties)> Recorded { get; } = new List<(string Name, Dictionary<string, string> Properties)>();
-
         public void Event(string eventName)
         {
             Record(eventName, new Dictionary<string, string>());
@@ -51,7 +49,6 @@ namespace Dorrimex.Analysis
 
         void Record(string eventName, Dictionary<string, string> properties)
         {
-            Recorded.Add((eventName, properties));
             var text = new List<string>();
             foreach (var property in properties)
             {
