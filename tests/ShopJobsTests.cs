@@ -201,7 +201,7 @@ public class ShopJobsTests
         EventSystem.Tap(view.freeBtn.gameObject);
         Assert.True(TestGame.WaitFor(() => UIManager.CurrentWindowType == WindowType.ElementConfirm, 10));
         Assert.Empty(Snacks());
-        EventSystem.Tap(UIManager.CurrentWindow.close.gameObject);
+        EventSystem.Tap(UIManager.CurrentWindow.transform.Find("okBtn").gameObject);
         Assert.True(TestGame.WaitFor(() => Snacks().Count == 1, 5));
         Assert.Equal(5 + 2, Snacks()[0].Level);
         TestGame.NoErrors();
