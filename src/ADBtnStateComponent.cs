@@ -72,6 +72,8 @@ public class ADBtnStateComponent : GameBehaviour {
 
         if (GuideView.IsGuiding)
             State = BtnState.Guide;
+        else if (IsVideoReady != null && !IsVideoReady())
+            State = BtnState.NoAD;
         else
             State = BtnState.Ready;
 

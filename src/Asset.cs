@@ -324,10 +324,11 @@ public class Asset
 
         }
 
-        // A non-empty error makes this return null, which callers handle with null-conditional
-        // access.
+        // A non-empty error releases the request and makes this return null, which callers handle
+        // with null-conditional access.
         if (!wwr.error.IsNullOrEmpty())
         {
+            wwr.Dispose();
             return null;
         }
 

@@ -15,6 +15,7 @@ public class AvatarFlagChecker : GameBehaviour
     }
 
     [ListenEventType(AvatarEvent.OnAddAvatar)]
+    [ListenEventType(AvatarEvent.OnAvatarUnlock)]
     private void CheckState()
     {
         var list = avatarComponent.GetAvatarListByState(AvatarData.State.UnLock);

@@ -94,6 +94,7 @@ public class BuffAnimView : UIBehaviour
             await PlayAnim();
         }
         isplaying = false;
+        ShowAnim();
     }
     async Task PlayAnim()
     {

@@ -39,6 +39,8 @@ public class DIY_ShopView : View
 	[ListenEventType (AvatarEvent.OnAddAvatar)]
 	void OnEvent (AvatarData data)
 	{
+		if (data.Type != type)
+			return;
 		DIY_ShopItemView item = grid.GetChild (data.ID - 1).GetComponent<DIY_ShopItemView> ();
 		item.UpdateView ();
 	}

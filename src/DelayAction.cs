@@ -41,6 +41,7 @@ public class DelayAction : MonoBehaviour {
     public void DoAction()
     {
         StopAllCoroutines();
+        num = 0;
         StartCoroutine(Action());
     }
 

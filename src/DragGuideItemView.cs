@@ -1,7 +1,8 @@
 /*
  * A drag guide step. It finds its start and end objects, places the drag mask on the start and the
  * optional drop mask on the end, and registers the drag mask with GuideMask. It then loops a
- * finger animation from start to end. StopAnim removes the mask and stops the finger.
+ * finger animation from start to end, unless StopAnim came while the lookups were pending. StopAnim
+ * removes the mask and stops the finger.
  */
 using Dorrimex.Util;
 using DG.Tweening;
@@ -17,10 +18,12 @@ public class DragGuideItemView : GuideItem
     public Identity startID;
     public Identity endID;
     private DragFingerAnimator fingerAnimator;
+    private bool isStopped;
     
     public override async void PlayAnim()
     {
         base.PlayAnim();
+        isStopped = false;
         // Transforms assigned in the inspector take precedence over the identity lookups.
         if (!start)
         {
@@ -32,6 +35,8 @@ public class DragGuideItemView : GuideItem
             var endObj = await Singleton<IdentityManager>.Instance.Get(endID);
             end = endObj.transform;
         }
+        if (isStopped)
+            return;
 
         dragMask.position = start.position;
         if (dropMask)
@@ -51,6 +56,7 @@ public class DragGuideItemView : GuideItem
     public override void StopAnim()
     {
         base.StopAnim();
+        isStopped = true;
         GuideMask.Instance.RemoveMask(dragMask);
         if (fingerAnimator != null)
         {

@@ -97,7 +97,7 @@ public class EnergyIcon : GameBehaviour
         else
         {
             bg1.SetActive(false);
-            bg0.SetActive(false);
+            bg0.SetActive(true);
             time_text.transform.parent.gameObject.SetActive(false);
         }
     }

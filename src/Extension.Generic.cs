@@ -130,7 +130,7 @@ public static class Extend
 
         int unitIndex = 0;
         //替换为数值表同一表示方法，1000等于1K
-        while (value > 1000)
+        while (value >= 1000)
         {
             value = value / 1000;
             unitIndex++;
@@ -186,7 +186,7 @@ public static class Extend
         BigInteger tmpIntValue = new BigInteger(1000);
 
         BigInteger tmp0 = value;
-        while (value > 1000)
+        while (value >= 1000)
         {
             tmp0 = value;
             value = value / tmpIntValue;

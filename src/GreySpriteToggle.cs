@@ -17,9 +17,8 @@ public class GreySpriteToggle : MonoBehaviour {
         if(!image)
         {
             image = GetComponent<Image>();
-
-            material = image.material;
         }
+        material = image.material;
 	}
 
     public static void SetValue(GameObject obj,bool isGrey)

@@ -418,10 +418,9 @@ public class MaxElementLvUpGuideTrigger : GuideTrigger
     [ListenEventType(UIEvent.OnCurrentUIChange, EventType.EventPriority.LOW)]
     private bool OnCurrentUIChange(UIWindow win)
     {
-        if (win.Type == WindowType.Main && flag)
+        if (win.Type == WindowType.Main && flag && Play())
         {
             flag = false;
-            Play();
             return true;
         }
         return false;

@@ -1,5 +1,6 @@
 using GameConfig;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 
@@ -104,7 +105,7 @@ public class LanterData
         {
             if (this.LanterMessage[i].lanterEvent == lantermessage.lanterEvent)
             {
-                if(this.LanterMessage[i].info == lantermessage.info)
+                if(this.LanterMessage[i].info.SequenceEqual(lantermessage.info))
                 {
                     return false;
                 }
@@ -118,7 +119,7 @@ public class LanterData
     {
         if (lantermessage.lanterEvent == LanterEvent.ShopCanLevelUP)
         {
-            if (this.StoreComponent.CanLevelUp && this.StoreComponent.IsUpgrading)
+            if (this.StoreComponent.CanLevelUp && !this.StoreComponent.IsUpgrading)
             {
                 return true;
             }

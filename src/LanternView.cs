@@ -63,11 +63,11 @@ public class LanternView : GameBehaviour
     }
     IEnumerator UpdateTime()
     {
-        while (this.StoreComponent.IsUpgrading)
+        while (true)
         {
             
             this.time = (int)(this.StoreComponent.LevelUpTime - TimeManager.Now).TotalSeconds;
-            if(this.StoreComponent.CurrentInfo.StoreLevelInfo.BroadcastTime == time)
+            if(this.StoreComponent.IsUpgrading && this.StoreComponent.CurrentInfo.StoreLevelInfo.BroadcastTime == time)
             {
                 LanterData.instance.AddData(LanterEvent.ShopLevelUping, false, true, Color.red, ComprobarTime(time));
             }
@@ -92,7 +92,7 @@ public class LanternView : GameBehaviour
     private void EarningChange(System.Numerics.BigInteger obj)
     {
         this.shopearning = (float)this.ShopComponent.TotleEarning.Value;
-        if (this.shopearning >= this.TargetRival.TotleEarning)
+        if (this.TargetRival != null && this.shopearning >= this.TargetRival.TotleEarning)
         {
             int num = this.TargetRival.id % 3;
             if (num == 1)
@@ -113,6 +113,10 @@ public class LanternView : GameBehaviour
             if (this.TargetRival.id < earningRewards.Count)
             {
                 this.TargetRival = earningRewards[TargetRival.id];
+            }
+            else
+            {
+                this.TargetRival = null;
             }
         }
     }

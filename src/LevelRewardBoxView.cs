@@ -55,6 +55,6 @@ public class LevelRewardBoxView : UIBehaviour
         animation.Append(box.DOScale(Vector3.one, 0.25f));
         animation.Append(box.DOMove(end.position, 1));
         animation.AppendCallback(() => { box.gameObject.SetActive(false); });
-        await Task.Delay(1);
+        await Task.Delay(1500);
     }
 }

@@ -122,7 +122,7 @@ public class LevelUpView : UIWindow
         }
         int group = curLv / levelRange;
         int startLv = group * levelRange;
-        int endLv = Mathf.Min(cfg.Count,(group+1)*8);
+        int endLv = Mathf.Min(cfg.Count,(group+1)*levelRange);
         int range = endLv - startLv;
         float value = (float)(curLv - startLv) / range;
         slider.value = value;

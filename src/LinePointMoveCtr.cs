@@ -100,10 +100,12 @@ public class LinePointMoveCtr : MonoBehaviour {
             {
                 cur_index = 0;
                 loopCount++;
+                isMove = true;
             }
             else if (loop == -1)
             {
                 cur_index = 0;
+                isMove = true;
             }
         }
         else

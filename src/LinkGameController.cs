@@ -53,6 +53,7 @@ public class LinkGameController : GameBehaviour
         icon_img.gameObject.SetActive(false);
         isPlaying = false;
         isAnim = false;
+        isEndAnim = false;
     }
 
     //选中道具

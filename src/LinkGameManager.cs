@@ -226,9 +226,11 @@ public class LinkGameManager : GameBehaviour {
             controller.slider.value = leftTime / Singleton<ConfigManager>.Instance.BasicConfic.LinkGameDuration;//随时间的剩余游戏
         }
 
+#if UNITY_EDITOR
         if(Input.GetKeyDown(KeyCode.A) && IsPlaying){//开启游戏的时候才按A有用
             controller.Win();
         }
+#endif
     }
 
     public enum State{

@@ -61,6 +61,7 @@ public class LoadingView : GameBehaviour
     public void StartLoading()
     {
         isLoading = true;
+        displayProgress = toProgress = 0;
         loadingSlider.value = 0;
         loading_obj.SetActive(true);
     }

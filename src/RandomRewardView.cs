@@ -132,7 +132,7 @@ public class RandomRewardView : UIWindow
             {
                 BuffComponent.AddBuff(new BuffData() {id = 1, timer = 40});
                 Singleton<AnalysisManager>.Instance.Event("RandomOutPut",
-                    new EventProperties {{"Type", "coins*4"}, {"Way", "Video"}});
+                    new EventProperties {{"Type", "coins*4"}, {"Way", "Diamond"}});
             }
             else
             {
@@ -142,7 +142,7 @@ public class RandomRewardView : UIWindow
                     value = 1 * 4
                 });
                 Singleton<AnalysisManager>.Instance.Event("RandomOutPut",
-                    new EventProperties {{"Type", "snack*4"}, {"Way", "Video"}});
+                    new EventProperties {{"Type", "snack*4"}, {"Way", "Diamond"}});
             }
 
             base.Close();

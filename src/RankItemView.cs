@@ -29,6 +29,10 @@ public class RankItemView : MonoBehaviour
         {
             bgImage.enabled = false;
         }
+        if (rank)
+        {
+            rank.text = string.Empty;
+        }
         
         if (ranknum < 0)
         {

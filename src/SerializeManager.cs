@@ -237,7 +237,7 @@ public class SerializeManager : Singleton<SerializeManager>
         }
         catch (Exception e)
         {
-            File.Delete(path);
+            MoveIndex(path);
             Firebase.Crashlytics.Crashlytics.LogException(e);
             Debug.LogError(string.Format("存档异常，读取失败。 错误：{0}", e));
             return false;

@@ -52,6 +52,8 @@ public class ShelElementItem : GameBehaviour, IPointerClickHandler
         }
         this.text.text = this.element.Level.ToString();
         spriteRoot.gameObject.SetActive(true);
+        if (coroutine != null)
+            StopCoroutine(coroutine);
         coroutine = StartCoroutine(PlayAnim());
     }
 

@@ -470,11 +470,11 @@ public class ShopComponent : EntityComponent
     }
     else
     {
-      if (this.FindShelfbyShelfSlot(shelfSlot).quality != element.quality)
+      if (this.FindShelfbyShelfSlot(shelfSlot).quality != element.quality || shelfSlot.isLock.Value || !(shelfSlot.element.Value == (Element) null))
         return;
       if (this.FindShelfSlotByElement(element) != null)
         this.TakeOffElement(element);
-      if (shelfSlot.isLock.Value || !(shelfSlot.element.Value == (Element) null) || element.state != Element.State.Idle)
+      if (element.state != Element.State.Idle)
         return;
       element.state = Element.State.Selling;
       shelfSlot.element.Value = element;
@@ -618,7 +618,7 @@ public class ShopComponent : EntityComponent
   {
     int num1 = 0;
     foreach (Shelf shelfe in this.shelfes)
-      num1 += shelfe.shelfSlots.Count;
+      num1 += Enumerable.Count<ShelfSlot>((IEnumerable<ShelfSlot>) shelfe.shelfSlots, (Func<ShelfSlot, bool>) (s => !s.isLock.Value));
     List<Element> tableElements = this.GetTableElements();
     tableElements.Sort((Comparison<Element>) ((a, b) => b.Level.CompareTo(a.Level)));
     List<Element> es = new List<Element>();

@@ -19,6 +19,9 @@ public class SpriteRenderDragable : GameBehaviour, IBeginDragHandler, IDragHandl
     public event Action onEndDrag;
     Vector3 startPos;
     UnityEngine.Rendering.SortingGroup sg;
+    bool sgAdded;
+    string sgLayerName;
+    int sgOrder;
 
     public void OnBeginDrag(PointerEventData eventData)
     {
@@ -27,10 +30,13 @@ public class SpriteRenderDragable : GameBehaviour, IBeginDragHandler, IDragHandl
         startPos = transform.position;
         IsDraging = true;
         sg = GetComponent<UnityEngine.Rendering.SortingGroup>();
-        if(sg == null)
+        sgAdded = sg == null;
+        if(sgAdded)
         {
             sg = gameObject.AddComponent<UnityEngine.Rendering.SortingGroup>();
         }
+        sgLayerName = sg.sortingLayerName;
+        sgOrder = sg.sortingOrder;
         sg.sortingLayerName = "drag";
         sg.sortingOrder = 100;
 
@@ -54,15 +60,25 @@ public class SpriteRenderDragable : GameBehaviour, IBeginDragHandler, IDragHandl
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        if (!active || !IsDraging)
+        if (!IsDraging)
             return;
         curpos = GetWorldPos(eventData);
         IsDraging = false;
 
-        Destroy(sg);
+        if (sgAdded)
+        {
+            Destroy(sg);
+        }
+        else
+        {
+            sg.sortingLayerName = sgLayerName;
+            sg.sortingOrder = sgOrder;
+        }
 
         if (onEndDrag != null)
             onEndDrag.Invoke();
+        if (!active)
+            return;
         List<RaycastResult> results = new List<RaycastResult>();
         EventSystem.current.RaycastAll(eventData, results);
         IDropable target = null;

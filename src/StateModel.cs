@@ -186,10 +186,10 @@ public class StateModel : Module
             if (curShop.GetComponent<RewardComponent>().LeftLotteryTimes > 0 || TimeManager.Now.TimeOfDay.TotalHours > 15)
             {
                 //spin tips show the left times
-                string des = @"Hi Boss! You've got {0} free spins, a lot of gifts are awaiting you!,Please come back soon!".Format(curShop.GetComponent<RewardComponent>().LeftLotteryTimes);
+                string des = @"Hi Boss! You've got {0} free spins, a lot of gifts are awaiting you!,Please come back soon!".Format(TimeManager.Now.TimeOfDay.TotalHours > 15 ? Singleton<ConfigManager>.Instance.BasicConfic.SkipLimit : curShop.GetComponent<RewardComponent>().LeftLotteryTimes);
 
-                // The spin count in the message is read at the moment of pausing, and the reminder
-                // fires at the next 15:00.
+                // The reminder fires at the next 15:00: before 15:00 it counts the spins left at
+                // pausing, after 15:00 it falls tomorrow and counts the new day's spins.
                 TimeSpan span = GetNextDateAtHour(15) - TimeManager.Now;
                 LocalNotify.Instance.RegisterScheduleNotification(
                    (int)span.TotalSeconds, des,

@@ -64,6 +64,7 @@ public class TechnologyBarItem : GameBehaviour, IPointerClickHandler
         else
         {
             rate_Lab.text = "-" + data.BuffEffect.RateToString();
+            iconImage.sprite = null;
             for (int i = 0; i < discount_sprite_map.Length; i++)
             {
                 float map = discount_sprite_map[i];

@@ -132,7 +132,7 @@ public static class TypeExtend
             }
             
 
-            FieldInfo[] fileds = baseType.GetFields(flags);
+            FieldInfo[] fileds = baseType.GetFields(flags | BindingFlags.DeclaredOnly);
 
             foreach (var filed in fileds)
             {
@@ -234,7 +234,7 @@ public static class TypeExtend
             }
 
 
-            PropertyInfo[] properties = baseType.GetProperties(flags);
+            PropertyInfo[] properties = baseType.GetProperties(flags | BindingFlags.DeclaredOnly);
 
             foreach (var property in properties)
             {

@@ -154,6 +154,8 @@ public class UIManager : GameBehaviour
                 windows.Add(win);
             }
         }
+        if (win == null)
+            return null;
 
         win.ViewData = view_data;
         ShowView(win);

@@ -107,12 +107,12 @@ public class Version : System.IComparable<Version>
 
     public static bool operator !=(Version left, Version right)
     {
-        return !(left.CompareTo(right) == 0);
+        return !Equals(left, right);
     }
 
     public static bool operator ==(Version left, Version right)
     {
-        return left.CompareTo(right) == 0;
+        return Equals(left, right);
     }
 
     public static bool operator <(Version left, Version right)

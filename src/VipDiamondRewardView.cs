@@ -12,6 +12,12 @@ public class VipDiamondRewardView : View
         UpdateState();
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        RewardComponent.VipDiamondReward.OnValueChange -= VipDiamondReward_OnValueChange;
+    }
+
     private void VipDiamondReward_OnValueChange(int arg1, int arg2)
     {
         UpdateState();

@@ -129,10 +129,14 @@ public class CollectionJobsTests
     public void TheLotteryRefusesWithoutSpinsOrGemsAndEachPrizeKindPaysItsReward()
     {
         NewGame();
+        // With the free spin used and no ad loaded yet, the ad button waits for an ad.
+        Rewards.FirstFreeLottery = false;
+        Object.Instantiate(Resources.Load<GameObject>("Prefabs/Preload/ADInterface"), GameManager.Instance.transform);
+        Assert.Equal(ADBtnStateComponent.BtnState.NoAD, OpenLottery().aDBtnState.State);
+        BackToMain();
         var lottery = OpenLottery();
         var adButton = lottery.aDBtnState.buttons[ADBtnStateComponent.BtnState.Ready].gameObject;
         var redPoint = Find(MainButton("LotteryBtn").transform, "LotteryRedPoint");
-        Rewards.FirstFreeLottery = false;
         Rewards.LeftLotteryTimes = 1;
         Spin(lottery, adButton);
         Assert.False(redPoint.activeSelf);
@@ -303,6 +307,17 @@ public class CollectionJobsTests
         entry.OpenPhoto();
         Assert.Equal(count, TestGame.Shop<SkinPhotoComponent>().GetPhotos().Length);
         Assert.Equal("photo_" + count, photo.name_lab.text);
+
+        // A repeating delay counts its repeats afresh each time it starts.
+        int calls = 0;
+        entry.delayAction.action.AddListener(() => calls++);
+        entry.delayAction.delay = 1;
+        entry.delayAction.repeat_time = 1;
+        entry.delayAction.DoAction();
+        EnginePlayer.Run(2.5f);
+        entry.delayAction.DoAction();
+        EnginePlayer.Run(2.5f);
+        Assert.Equal(4, calls);
         TestGame.NoErrors();
     }
 

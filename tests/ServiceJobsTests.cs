@@ -205,6 +205,14 @@ public class ServiceJobsTests
         EventSystem.Tap(WatchButton(charm));
         EnginePlayer.Step();
         Assert.True(buffs.GetBuffTimeByType(BuffType.SpeedMultiplied) > 0);
+
+        // The ad client announces a loaded ad once it is ready to show.
+        var client = new AD.ADMobClient();
+        bool? readyWhenLoaded = null;
+        client.callBack += e => { if (e == ADEvent.OnRewardVideoLoadFinish) readyWhenLoaded ??= client.IsRewardVideoReady(); };
+        client.Init();
+        EnginePlayer.Step();
+        Assert.True(readyWhenLoaded);
         TestGame.NoErrors();
     }
 
@@ -323,12 +331,12 @@ public class ServiceJobsTests
         EnginePlayer.Run(1);
 
         var data = LanterData.instance;
-        var level = new[] { "7" };
         data.AddData(LanterEvent.RivalGetAutoMerge, false, false, Color.green, "");
         data.AddData(LanterEvent.IncomeBuffEnd, false, false, Color.red, "");
         data.AddData(LanterEvent.SuperSnake, false, true, Color.green, "12", "5");
-        data.AddData(LanterEvent.SnackLevelUp, false, false, Color.red, level);
-        data.AddData(LanterEvent.SnackLevelUp, false, false, Color.red, level);
+        data.AddData(LanterEvent.SnackLevelUp, false, false, Color.red, "7");
+        data.AddData(LanterEvent.SnackLevelUp, false, false, Color.red, "7");
+        Assert.Single(data.LanterMessage, m => m.lanterEvent == LanterEvent.SnackLevelUp);
         var shown = new List<string>();
         EnginePlayer.RunUntil(() =>
         {
@@ -336,6 +344,25 @@ public class ServiceJobsTests
             return data.LanterMessage.Count == 0;
         }, 60);
         Assert.Equal(new[] { "UI/lanter_14", "UI/lanter_16", "UI/lanter_5", "UI/lanter_10" }, shown.Skip(1));
+
+        // Past the last rival the daily paper has nothing more to say.
+        var shop = TestGame.Shop<ShopComponent>();
+        foreach (var rival in ConfigManager.Instance.GetConfig<GameConfig.EarningRewardCfg>())
+            shop.TotleEarning.Value = new System.Numerics.BigInteger(rival.TotleEarning) + 1;
+        data.ClearAllData();
+        shop.TotleEarning.Value += 1;
+        Assert.Empty(data.LanterMessage);
+
+        // A shop that can level up says so; once it upgrades, the countdown is announced.
+        var store = TestGame.Shop<StoreComponent>();
+        shop.MaxElementLevel.Value = store.CurrentInfo.MaxSnackLv;
+        data.AddData(LanterEvent.ShopCanLevelUP, true, false, Color.red, "");
+        Assert.Single(data.LanterMessage, m => m.lanterEvent == LanterEvent.ShopCanLevelUP);
+        State.CurrentMoney.Value = new System.Numerics.BigInteger(store.CurrentInfo.StoreLevelInfo.Cost);
+        Assert.True(store.StartLevelUp());
+        var info = store.CurrentInfo.StoreLevelInfo;
+        store.SpeedUpUpgrad(info.LevelUpTime - info.BroadcastTime - 1);
+        Assert.True(EnginePlayer.RunUntil(() => data.LanterMessage.Any(m => m.lanterEvent == LanterEvent.ShopLevelUping), 2));
         TestGame.NoErrors();
     }
 
@@ -477,7 +504,7 @@ public class ServiceJobsTests
         EnginePlayer.Pause(true);
         Assert.Empty(Reminders("Hey, boss"));
         Assert.Equal(DateTime.Now.Hour >= 22, Reminders("Daily rewards").Length == 1);
-        Assert.Equal(DateTime.Now.Hour >= 15, Reminders("Hi Boss! You've got 0 free spins").Length == 1);
+        Assert.Equal(DateTime.Now.Hour >= 15, Reminders("Hi Boss! You've got 3 free spins").Length == 1);
         EnginePlayer.Pause(false);
     }
 }

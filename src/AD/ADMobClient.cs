@@ -134,8 +134,8 @@ namespace AD
                 Debug.Log("HandleAdClosed event received");
 
                 LoadInterstitialAd();
+                callBack?.Invoke(ADEvent.OnInterstitialAdClose);
             });
-            callBack?.Invoke(ADEvent.OnInterstitialAdClose);
         }
         private void HandleOnAdLeavingApplication(object sender, EventArgs args)
         {
@@ -221,8 +221,8 @@ namespace AD
                     //继续加载
                     LoadRewardAD();
                 }
+                callBack?.Invoke(ADEvent.OnRewardVideoLoadFinish);
             });
-            callBack?.Invoke(ADEvent.OnRewardVideoLoadFinish);
         }
 
         private void HandleRewardedAdFailedToLoad(object sender, AdErrorEventArgs args)
@@ -237,8 +237,8 @@ namespace AD
                     loading_queue.Remove(ad);
                     Debug.Log("remove ad from loading queue");
                 }
+                callBack?.Invoke(ADEvent.OnRewardVideoLoadFail);
             });
-            callBack?.Invoke(ADEvent.OnRewardVideoLoadFail);
         }
 
 
@@ -247,8 +247,8 @@ namespace AD
             UnityThread.ExecuteUpdate(() =>
             {
                 Debug.Log("HandleRewardedAdOpening event received");
+                callBack?.Invoke(ADEvent.OnRewardVideoOpen);
             });
-            callBack?.Invoke(ADEvent.OnRewardVideoOpen);
         }
 
         private void HandleRewardedAdFailedToShow(object sender, AdErrorEventArgs args)
@@ -258,8 +258,8 @@ namespace AD
                 Debug.Log("HandleRewardedAdFailedToShow event received with message: "
                                     + args.Message);
 
+                callBack?.Invoke(ADEvent.OnRewardVideoShowFail);
             });
-            callBack?.Invoke(ADEvent.OnRewardVideoShowFail);
         }
         private void HandleRewardedAdClosed(object sender, EventArgs args)
         {
@@ -267,8 +267,8 @@ namespace AD
             {
                 Debug.Log("HandleRewardedAdClosed event received");
                 LoadRewardAD();
+                callBack?.Invoke(ADEvent.OnRewardVideoClose);
             });
-            callBack?.Invoke(ADEvent.OnRewardVideoClose);
         }
         private void HandleUserEarnedReward(object sender, Reward args)
         {
@@ -277,8 +277,8 @@ namespace AD
                 string type = args.Type;
                 double amount = args.Amount;
                 Debug.Log("HandleRewardedAdRewarded event received for " + amount.ToString() + " " + type);
+                callBack?.Invoke(ADEvent.OnUserEarnedReward);
             });
-            callBack?.Invoke(ADEvent.OnUserEarnedReward);
         }
         #endregion
 

@@ -52,10 +52,10 @@ namespace GameConfig
         {
             var table = GetList();
 
-            if (table == null || table.Count == 0) return;
-
             Dic = new Dictionary<int, IConfig>();
             datas = new List<IConfig>();
+            if (table == null || table.Count == 0) return;
+
             // The first row's type alone picks the subtype used for every row.
             var type = table[0].GetType();
 

@@ -155,8 +155,6 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, A = 97 }
-
     public static class Input
     {
         static bool down, held, up;
@@ -166,7 +164,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
 
         /// <summary>The touch device presses, moves and lifts the finger; the flags last one frame.</summary>
         internal static void Press(Vector2 position) { mousePosition = position; down = held = true; }

@@ -1,12 +1,11 @@
 using System;
-using Dorrimex.Async;
 
 namespace Dorrimex.AD
 {
     /// <summary>
-    /// Drives the ad client (AD.ADMobClient). Its events arrive on the ad network's threads, so they
-    /// are handled on the main thread, where they become this manager's events and the result of
-    /// the current show: a rewarded video reports true on close only if the reward was earned.
+    /// Drives the ad client (AD.ADMobClient). Its events, which the client raises on the main
+    /// thread, become this manager's events and the result of the current show: a rewarded video
+    /// reports true on close only if the reward was earned.
     /// </summary>
     public class ADManager
     {
@@ -24,7 +23,7 @@ namespace Dorrimex.AD
         public static void Init()
         {
             Instance = new ADManager();
-            Instance.client.callBack += e => UnityThread.ExecuteUpdate(() => Instance.OnADEvent(e));
+            Instance.client.callBack += Instance.OnADEvent;
             Instance.client.Init();
         }
 
