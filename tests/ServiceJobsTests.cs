@@ -358,9 +358,9 @@ public class ServiceJobsTests
         shop.MaxElementLevel.Value = store.CurrentInfo.MaxSnackLv;
         data.AddData(LanterEvent.ShopCanLevelUP, true, false, Color.red, "");
         Assert.Single(data.LanterMessage, m => m.lanterEvent == LanterEvent.ShopCanLevelUP);
-        State.CurrentMoney.Value = new System.Numerics.BigInteger(store.CurrentInfo.StoreLevelInfo.Cost);
-        Assert.True(store.StartLevelUp());
         var info = store.CurrentInfo.StoreLevelInfo;
+        State.CurrentMoney.Value = new System.Numerics.BigInteger(info.Cost);
+        Assert.True(store.StartLevelUp());
         store.SpeedUpUpgrad(info.LevelUpTime - info.BroadcastTime - 1);
         Assert.True(EnginePlayer.RunUntil(() => data.LanterMessage.Any(m => m.lanterEvent == LanterEvent.ShopLevelUping), 2));
         TestGame.NoErrors();
