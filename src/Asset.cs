@@ -183,8 +183,7 @@ public class Asset
             return null;
 
         // Uses the whole texture with a centered pivot.
-        Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-        return sprite;
+        return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 
     }
 

@@ -10,8 +10,7 @@ public class EntityManager : Singleton<EntityManager>
 
     public T CreatEntity<T>() where T : IEntity
     {
-        T entity = Activator.CreateInstance<T>();
-        return entity;
+        return Activator.CreateInstance<T>();
     }
 
     public void AddEntity(IEntity entity)

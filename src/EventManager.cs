@@ -47,9 +47,9 @@ public class EventListener : IDisposable
         GetDispatcher<T>().Dispatch(type, args);
     }
 
-    public void AddListener<T>(T type, object obj, string methodName, int priority = 0)
+    public void AddListener<T>(T type, object target, string methodName, int priority = 0)
     {
-        GetDispatcher<T>().AddListener(type, obj, methodName, priority);
+        GetDispatcher<T>().AddListener(type, target, methodName, priority);
     }
 
     public void AddListener<T>(T type, Delegate _delegate, int priority = 0)
@@ -59,9 +59,9 @@ public class EventListener : IDisposable
     }
 
 
-    public void RemoveListener<T>(T type, object obj, string  name)
+    public void RemoveListener<T>(T type, object target, string  name)
     {
-        GetDispatcher<T>().RemoveListenner(type, obj, name);
+        GetDispatcher<T>().RemoveListenner(type, target, name);
     }
 
     EventDispatcher GetDispatcher<T>()

@@ -88,8 +88,7 @@ public static class Extend
     /// </summary>
     public static bool RandomRange(this float rate, float min, float max)
     {
-        var r = UnityEngine.Random.Range(min, max);
-        return r < rate;
+        return UnityEngine.Random.Range(min, max) < rate;
     }
     
     /// <summary>
@@ -185,32 +184,32 @@ public static class Extend
         //替换为数值表同一表示方法，1000等于1K
         BigInteger tmpIntValue = new BigInteger(1000);
 
-        BigInteger tmp0 = value;
+        BigInteger lastValue = value;
         while (value >= 1000)
         {
-            tmp0 = value;
+            lastValue = value;
             value = value / tmpIntValue;
             unitIndex++;
         }
 
-        double tmp1 = (double)tmp0;
-        if (tmp0 != value)
+        double shownValue = (double)lastValue;
+        if (lastValue != value)
         {
-            tmp1 = tmp1 / 1000;
+            shownValue = shownValue / 1000;
         }
 
         string str;
-        if (tmp1 < 10)
+        if (shownValue < 10)
         {
-            str = tmp1.ToString("#,0.00", CultureInfo.InvariantCulture);
+            str = shownValue.ToString("#,0.00", CultureInfo.InvariantCulture);
         }
-        else if (tmp1 >= 10 && tmp1 < 100)
+        else if (shownValue >= 10 && shownValue < 100)
         {
-            str = tmp1.ToString("#,0.0", CultureInfo.InvariantCulture);
+            str = shownValue.ToString("#,0.0", CultureInfo.InvariantCulture);
         }
         else
         {
-            str = tmp1.ToString("#,0", CultureInfo.InvariantCulture);
+            str = shownValue.ToString("#,0", CultureInfo.InvariantCulture);
         }
 
         //加上单位

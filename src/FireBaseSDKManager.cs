@@ -10,16 +10,16 @@ public class FireBaseSDKManager : MonoBehaviour
     {
         Instance = this;
         Debug.Log("start resolve all Firebase dependencies");
-        var r = await Firebase.FirebaseApp.CheckAndFixDependenciesAsync();
-        if(r == Firebase.DependencyStatus.Available)
+        var status = await Firebase.FirebaseApp.CheckAndFixDependenciesAsync();
+        if(status == Firebase.DependencyStatus.Available)
         {
             app = Firebase.FirebaseApp.DefaultInstance;
-            Debug.Log($"resolve all Firebase dependencies: {r}");
+            Debug.Log($"resolve all Firebase dependencies: {status}");
             Dorrimex.Analysis.AnalysisManager.Instance.Event("GameLaunch", "LocalTime", TimeManager.Now);
         }
         else
         {
-            Debug.LogError($"Could not resolve all Firebase dependencies: {r}");
+            Debug.LogError($"Could not resolve all Firebase dependencies: {status}");
         }
     }
 }

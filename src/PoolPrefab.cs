@@ -66,12 +66,12 @@ public class PoolPrefab : GameBehaviour
         if (!obj)
             return;
         //执行对象池回收的代码 调用回收物体的OnDespawn
-        IDespawnHandler[] hs = obj.GetComponentsInChildren<IDespawnHandler>();
-        if (hs != null)
+        IDespawnHandler[] handlers = obj.GetComponentsInChildren<IDespawnHandler>();
+        if (handlers != null)
         {
-            foreach (IDespawnHandler h in hs)
+            foreach (IDespawnHandler handler in handlers)
             {
-                h.OnDespawn();
+                handler.OnDespawn();
             }
         }
 

@@ -209,13 +209,13 @@ public class SerializeManager : Singleton<SerializeManager>
             return null;
         }
 
-        string test = PlayerPrefs.GetString(key, string.Empty);
-        if (string.IsNullOrEmpty(test))
+        string base64 = PlayerPrefs.GetString(key, string.Empty);
+        if (string.IsNullOrEmpty(base64))
         {
             return null;
         }
 
-        byte[] bytes = Convert.FromBase64String(test);
+        byte[] bytes = Convert.FromBase64String(base64);
         return await DeSerializeFromBytesAsync(bytes);
     }
 

@@ -122,8 +122,8 @@ public class UIManager : GameBehaviour
         var subTypes = TypeExtend.GetSubTypes(typeof(UIController));
         foreach (var c in subTypes)
         {
-            var _ctrl = gameObject.AddComponent(c) as UIController;
-            ctrls.Add(_ctrl);
+            var controller = gameObject.AddComponent(c) as UIController;
+            ctrls.Add(controller);
         }
     }
 
@@ -145,11 +145,11 @@ public class UIManager : GameBehaviour
         var win = windows.Find((w) => { return w.Type == type; });
         if (win == null)
         {
-            var _ui = LoadAsset<GameObject>(GetUIPath(type));
-            if (_ui)
+            var prefab = LoadAsset<GameObject>(GetUIPath(type));
+            if (prefab)
             {
-                var _obj = Instantiate(_ui, UIRoot.transform);
-                win = _obj.GetComponent<UIWindow>();
+                var instance = Instantiate(prefab, UIRoot.transform);
+                win = instance.GetComponent<UIWindow>();
                 win.Type = type;
                 windows.Add(win);
             }
@@ -181,7 +181,7 @@ public class UIManager : GameBehaviour
         }
 
         PushWindow(window);
-        Dispatch<UIEvent>(UIEvent.OnOpenUI, window);
+        Dispatch(UIEvent.OnOpenUI, window);
         Dorrimex.Analysis.AnalysisManager.Instance.Event("UI_Interview", "Type", window.name);
     }
 
@@ -237,7 +237,7 @@ public class UIManager : GameBehaviour
             }
         }
 
-        Dispatch<UIEvent>(UIEvent.OnCurrentUIChange, window);
+        Dispatch(UIEvent.OnCurrentUIChange, window);
 
         if (CurrentWindowType == WindowType.Main)
         {
@@ -286,7 +286,7 @@ public class UIManager : GameBehaviour
             stack.Remove(window);
             window.gameObject.SetActive(false);
             window.IsShowing = false;
-            Dispatch<UIEvent>(UIEvent.OnCloseUI, window);
+            Dispatch(UIEvent.OnCloseUI, window);
 
             //当前类型退出，出栈
             if (window == CurrentWindow && stack.Count > 0)

@@ -43,27 +43,27 @@ public class UIWindow : View
 
     public void SortLayer()
     {
-        var _c = this.gameObject.GetOrAddComponent<Canvas>();
+        var windowCanvas = this.gameObject.GetOrAddComponent<Canvas>();
 
         //设置父子Canvas sortingLayer统一
-        _c.overrideSorting = true;
-        _c.sortingLayerID = UIManager.Instance.UIRoot.sortingLayerID;
-        _c.additionalShaderChannels = UIManager.Instance.UIRoot.additionalShaderChannels;
+        windowCanvas.overrideSorting = true;
+        windowCanvas.sortingLayerID = UIManager.Instance.UIRoot.sortingLayerID;
+        windowCanvas.additionalShaderChannels = UIManager.Instance.UIRoot.additionalShaderChannels;
 
-        _c.sortingOrder = sortingOrder;
+        windowCanvas.sortingOrder = sortingOrder;
         var ui = this.gameObject.GetOrAddComponent<GraphicRaycaster>();
 
         Canvas[] canvas = this.GetComponentsInChildren<Canvas>(true);
         foreach (Canvas c in canvas)
         {
-            if (c == _c) continue;
+            if (c == windowCanvas) continue;
             CanvasOrderComponent comp = c.gameObject.GetComponent<CanvasOrderComponent>();
             if (comp == null)
             {
                 comp = c.gameObject.AddComponent<CanvasOrderComponent>();
                 comp.localOrder = c.sortingOrder;
                 c.overrideSorting = true;
-                c.sortingLayerID = _c.sortingLayerID;
+                c.sortingLayerID = windowCanvas.sortingLayerID;
             }
             comp.SetOrder(sortingOrder);
         }
@@ -71,7 +71,7 @@ public class UIWindow : View
         EffectController[] effects = this.GetComponentsInChildren<EffectController>(true);
         foreach (EffectController e in effects)
         {
-            e.sortingLayer = _c.sortingLayerID;
+            e.sortingLayer = windowCanvas.sortingLayerID;
             e.SortOrder();
         }
     }

@@ -54,16 +54,16 @@ namespace DG.Tweening
 
         internal static int KillTarget(object target)
         {
-            int n = 0;
+            int killed = 0;
             foreach (var t in tweens.ToArray())
             {
                 if (t.active && ReferenceEquals(t.target, target))
                 {
                     Kill(t);
-                    n++;
+                    killed++;
                 }
             }
-            return n;
+            return killed;
         }
 
         static void Update(float deltaTime, float unscaledDeltaTime)

@@ -159,8 +159,8 @@ namespace UnityEngine
     {
         public static string ToHtmlStringRGBA(Color c)
         {
-            int B(float v) => Mathf.Clamp((int)Math.Round(v * 255), 0, 255);
-            return $"{B(c.r):X2}{B(c.g):X2}{B(c.b):X2}{B(c.a):X2}";
+            int ToByte(float v) => Mathf.Clamp((int)Math.Round(v * 255), 0, 255);
+            return $"{ToByte(c.r):X2}{ToByte(c.g):X2}{ToByte(c.b):X2}{ToByte(c.a):X2}";
         }
     }
 

@@ -247,13 +247,13 @@ namespace UnityEngine
                     for (int i = 0; i < array.Length; i++) copy.SetValue(CloneValue(array.GetValue(i), map), i);
                     return copy;
                 case IDictionary dict:
-                    var d = (IDictionary)New(dict.GetType());
-                    foreach (DictionaryEntry e in dict) d[e.Key] = CloneValue(e.Value, map);
-                    return d;
+                    var dictCopy = (IDictionary)New(dict.GetType());
+                    foreach (DictionaryEntry e in dict) dictCopy[e.Key] = CloneValue(e.Value, map);
+                    return dictCopy;
                 case IList list:
-                    var l = (IList)New(list.GetType());
-                    foreach (var item in list) l.Add(CloneValue(item, map));
-                    return l;
+                    var listCopy = (IList)New(list.GetType());
+                    foreach (var item in list) listCopy.Add(CloneValue(item, map));
+                    return listCopy;
             }
             var type = value.GetType();
             if (type.IsValueType) return value;

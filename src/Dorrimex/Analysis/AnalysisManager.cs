@@ -49,12 +49,12 @@ namespace Dorrimex.Analysis
 
         void Record(string eventName, Dictionary<string, string> properties)
         {
-            var text = new List<string>();
+            var pairs = new List<string>();
             foreach (var property in properties)
             {
-                text.Add(property.Key + "=" + property.Value);
+                pairs.Add(property.Key + "=" + property.Value);
             }
-            Debug.Log("[Analysis] " + eventName + " " + string.Join(", ", text));
+            Debug.Log("[Analysis] " + eventName + " " + string.Join(", ", pairs));
         }
     }
 }

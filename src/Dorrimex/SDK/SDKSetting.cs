@@ -27,8 +27,7 @@ namespace Dorrimex.SDK
         {
             get
             {
-                string url = string.Format("market://details?id={0}", PackageName);
-                return url;
+                return string.Format("market://details?id={0}", PackageName);
             }
 
         }
