@@ -24,8 +24,8 @@ public class AvatarComponent : EntityComponent
         InitAvatarData();
         if (!isLoadData)
         {
-            var list=Enum.GetValues(typeof(AvatarType));
-            foreach (var item in list)
+            var avatarTypes=Enum.GetValues(typeof(AvatarType));
+            foreach (var item in avatarTypes)
             {
                 currentAvatars[(AvatarType)item] = 1;
             }
@@ -35,8 +35,8 @@ public class AvatarComponent : EntityComponent
 
     void InitAvatarData()
     {
-        var roomInfo = this.GetConfig<AvatarInfoCfg>();
-        foreach (var item in roomInfo)
+        var avatarInfos = this.GetConfig<AvatarInfoCfg>();
+        foreach (var item in avatarInfos)
         {
             if (!avatarDatas.ContainsKey(item.id))
                 avatarDatas[item.id] = new AvatarData(item.id);

@@ -35,10 +35,10 @@ public class BuffComponent : EntityComponent
         }
         else
         {
-            var b = buffs[buff.id];
-            b.timer += buff.timer;
-            b.timer = Mathf.Min(buff.Vo.BuffMaxTime, b.timer);
-            Dispatch(BuffEvent.OnBuffUpdate, b);
+            var existing = buffs[buff.id];
+            existing.timer += buff.timer;
+            existing.timer = Mathf.Min(buff.Vo.BuffMaxTime, existing.timer);
+            Dispatch(BuffEvent.OnBuffUpdate, existing);
         }
         OnBuffChange?.Invoke();
     }
@@ -77,22 +77,22 @@ public class BuffComponent : EntityComponent
     public float GetValueByType(BuffType type)
     {
 
-        var value = buffs.Where(a => a.Value.Vo.BuffKind.Equals((int)type)).Select(a=>a.Value);
+        var typeBuffs = buffs.Where(a => a.Value.Vo.BuffKind.Equals((int)type)).Select(a=>a.Value);
 
-        var v = 0f;
-        foreach (var i in value)
+        var total = 0f;
+        foreach (var buff in typeBuffs)
         {
-            v += i.Vo.Vaule;
+            total += buff.Vo.Vaule;
         }
         if (GetModule<StateModel>().Vip)
         {
             if (type == BuffType.EarningsMultiplied)
             {
-                v += 0.2f;
+                total += 0.2f;
             }
             else if (type == BuffType.SpeedMultiplied)
             {
-                v += 0.5f;
+                total += 0.5f;
             }
         }
 
@@ -101,19 +101,19 @@ public class BuffComponent : EntityComponent
             var rate = GetCom<StoreComponent>().CurrentInfo.EarningRate;
             if (rate > 0)
             {
-                v += rate;
+                total += rate;
             }
         }
-        return v;
+        return total;
     }
 
     public float GetBuffTimeByType(BuffType type)
     {
-        var value = GetBuffsByType(type);
+        var typeBuffs = GetBuffsByType(type);
         var time = -1f;
-        if (value.Count > 0)
+        if (typeBuffs.Count > 0)
         {
-            time = value.Max(a => a.timer);
+            time = typeBuffs.Max(a => a.timer);
         }
         return time;
     }

@@ -55,13 +55,13 @@ public class CompetitorComponent : EntityComponent
     {
         var list = new List<EarningReward>();
         var rewarCfgs = GetConfig<EarningRewardCfg>().ToList();
-        int i = 3 * (level - 1);
+        int firstIndex = 3 * (level - 1);
         for (int j = 0; j < 3; j++)
         {
-            var r = rewarCfgs[i + j];
-            if (r != null)
+            var reward = rewarCfgs[firstIndex + j];
+            if (reward != null)
             {
-                list.Add(r);
+                list.Add(reward);
             }
         }
         return list;
@@ -109,8 +109,8 @@ public class CompetitorComponent : EntityComponent
         var reward = GetConfig<EarningRewardCfg>()[id];
         if (reward == null || earningRewarded.Contains(id)) { return false; }
         var need = new BigInteger(reward.TotleEarning);
-        var com = GetCom<ShopComponent>();
-        if (need <= com.TotleEarning && reward.NeedMaxSnackLv <= com.MaxElementLevel.Value) { return true; }
+        var shop = GetCom<ShopComponent>();
+        if (need <= shop.TotleEarning && reward.NeedMaxSnackLv <= shop.MaxElementLevel.Value) { return true; }
         return false;
     }
 

@@ -18,7 +18,7 @@ public class DelayAction : MonoBehaviour {
 
     public UnityEvent action;
 
-    private int num = 0;
+    private int repeatCount = 0;
 
     void Start()
     {
@@ -41,7 +41,7 @@ public class DelayAction : MonoBehaviour {
     public void DoAction()
     {
         StopAllCoroutines();
-        num = 0;
+        repeatCount = 0;
         StartCoroutine(Action());
     }
 
@@ -58,10 +58,10 @@ public class DelayAction : MonoBehaviour {
             if (action != null)
                 action.Invoke();
 
-            if (repeat_time >= 0 && num >= repeat_time)
+            if (repeat_time >= 0 && repeatCount >= repeat_time)
                 break;
 
-            num++;
+            repeatCount++;
         }
     }
 }

@@ -25,36 +25,30 @@ public class EffectConfig : BaseScriptConfig<EffectConfig>
 
     public GameObject DragElementEffect(Transform parent)
     {
-        var res = PlayEffect(dragElement, parent);
-        return res;
+        return PlayEffect(dragElement, parent);
     }
 
     public GameObject BoxBornEffect(Transform parent)
     {
-        var res = PlayEffect(boxBorn, parent);
-        return res;
+        return PlayEffect(boxBorn, parent);
     }
 
     public GameObject MergeEffect(Transform parent)
     {
-        var res = PlayEffect(merge, parent);
-        return res;
+        return PlayEffect(merge, parent);
     }
     public GameObject ExpEffect(Transform parent)
     {
-        var res = PlayEffect(expPar, parent);
-        return res;
+        return PlayEffect(expPar, parent);
     }
     public GameObject ExpUpEffect(Transform parent)
     {
-        var res = PlayEffect(expUp, parent);
-        return res;
+        return PlayEffect(expUp, parent);
     }
 
     public GameObject PutOnEffect(Transform parent)
     {
-        var res = PlayEffect(putOn, parent);
-        return res;
+        return PlayEffect(putOn, parent);
     }
 
     /// <summary>

@@ -26,13 +26,12 @@ public class Goods : Base, ISerializable
   {
     get
     {
-      float num1 = 0;
+      float priceIncrease = 0;
       if (this.level == 1)
-        num1 = Singleton<ConfigManager>.Instance.BasicConfic.increase1;
+        priceIncrease = Singleton<ConfigManager>.Instance.BasicConfic.increase1;
       else
-        num1 = Singleton<ConfigManager>.Instance.BasicConfic.increase2;
-      double num2 = Vo.sanckGold * Math.Pow((double) (num1 + 1f), (double) buyTimes);
-      return num2;
+        priceIncrease = Singleton<ConfigManager>.Instance.BasicConfic.increase2;
+      return Vo.sanckGold * Math.Pow((double) (priceIncrease + 1f), (double) buyTimes);
     }
   }
 

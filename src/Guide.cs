@@ -81,8 +81,8 @@ public class GuideCustomer : GuideItem
             hand.gameObject.SetActive(value: false);
             mask.gameObject.SetActive(value: false);
             isPlaying = false;
-            GameObject gameObject = await Singleton<IdentityManager>.Instance.Get(targetID);
-            mask2.DOMove(gameObject.transform.position, 1f).onComplete = delegate
+            GameObject target = await Singleton<IdentityManager>.Instance.Get(targetID);
+            mask2.DOMove(target.transform.position, 1f).onComplete = delegate
             {
                 DoAction(Stop, 1f);
             };
@@ -187,7 +187,7 @@ public class GuideMaskItem : MonoBehaviour
 {
     private void OnEnable()
     {
-        if ((bool)GuideMask.Instance)
+        if (GuideMask.Instance)
         {
             GuideMask.Instance.AddMask(base.transform as RectTransform);
         }
@@ -195,7 +195,7 @@ public class GuideMaskItem : MonoBehaviour
 
     private void OnDisable()
     {
-        if ((bool)GuideMask.Instance)
+        if (GuideMask.Instance)
         {
             GuideMask.Instance.RemoveMask(base.transform as RectTransform);
         }
@@ -261,15 +261,15 @@ public class GuideTrigger : GameBehaviour
     {
         if (index < base.transform.childCount)
         {
-            GuideItem component = base.transform.GetChild(index).GetComponent<GuideItem>();
+            GuideItem nextItem = base.transform.GetChild(index).GetComponent<GuideItem>();
             index++;
-            if ((bool)GuideView.currentGuide)
+            if (GuideView.currentGuide)
             {
                 GuideView.currentGuide.gameObject.SetActive(value: false);
             }
-            GuideView.currentGuide = component;
-            component.gameObject.SetActive(value: true);
-            component.Play();
+            GuideView.currentGuide = nextItem;
+            nextItem.gameObject.SetActive(value: true);
+            nextItem.Play();
             guideModel.SetCurrentIndex(index);
             Dorrimex.Analysis.AnalysisManager.Instance.Event("Guide", "Type", base.gameObject.name, "Step", index);
         }
@@ -296,7 +296,7 @@ public class AutoMergeGuideTrigger : GuideTrigger
 
     public GameObject btn2;
 
-    private bool flag;
+    private bool levelReached;
 
     private int unlockLv = 2;
 
@@ -323,7 +323,7 @@ public class AutoMergeGuideTrigger : GuideTrigger
     {
         if (ShopComponent.MaxElementLevel == unlockLv)
         {
-            flag = true;
+            levelReached = true;
         }
     }
 
@@ -340,28 +340,28 @@ public class AutoMergeGuideTrigger : GuideTrigger
 
     private bool CheckTrigger()
     {
-        if (flag && UIManager.CurrentWindow.Type == WindowType.Main)
+        if (levelReached && UIManager.CurrentWindow.Type == WindowType.Main)
         {
-            List<Element> list = (from a in ShopComponent.GetTableElements()
+            List<Element> idleElements = (from a in ShopComponent.GetTableElements()
                                   where a.state == Element.State.Idle
                                   select a).ToList();
-            if (list.Count == 0)
+            if (idleElements.Count == 0)
             {
                 return false;
             }
-            list.Sort((Element a, Element b) => a.Level.CompareTo(b.Level));
-            Element element = list[0];
-            for (int i = 1; i < list.Count; i++)
+            idleElements.Sort((Element a, Element b) => a.Level.CompareTo(b.Level));
+            Element element = idleElements[0];
+            for (int i = 1; i < idleElements.Count; i++)
             {
-                if (element.Level == list[i].Level)
+                if (element.Level == idleElements[i].Level)
                 {
-                    flag = false;
+                    levelReached = false;
                     btn.gameObject.SetActive(value: true);
                     btn2.gameObject.SetActive(value: true);
                     Play();
                     return true;
                 }
-                element = list[i];
+                element = idleElements[i];
             }
         }
         return false;
@@ -378,7 +378,7 @@ public class CharmGuideTrigger : GuideTrigger
     [ListenEventType("QuickBuyGuideEvent", 0)]
     private bool QuickBuy()
     {
-        if ((bool)GuideView.currentGuide)
+        if (GuideView.currentGuide)
         {
             return false;
         }
@@ -404,23 +404,23 @@ public class MaxElementLvUpGuideTrigger : GuideTrigger
 {
     public int level;
 
-    private bool flag;
+    private bool levelReached;
 
     [ListenEventType(GameEvent.OnElementMaxLevelUpdate, 0)]
     private void OnLevelUpdate(int level)
     {
         if (this.level <= level)
         {
-            flag = true;
+            levelReached = true;
         }
     }
 
     [ListenEventType(UIEvent.OnCurrentUIChange, EventType.EventPriority.LOW)]
     private bool OnCurrentUIChange(UIWindow win)
     {
-        if (win.Type == WindowType.Main && flag && Play())
+        if (win.Type == WindowType.Main && levelReached && Play())
         {
-            flag = false;
+            levelReached = false;
             return true;
         }
         return false;
@@ -478,7 +478,7 @@ public class GuideView : UIBehaviour, IDropable
 
     private Action talk_callBack;
 
-    public static bool IsGuiding => (UnityEngine.Object)currentGuide != (UnityEngine.Object)null;
+    public static bool IsGuiding => currentGuide != null;
 
     [Inject]
     private GuideModel GuideModel { get; set; }
@@ -496,12 +496,12 @@ public class GuideView : UIBehaviour, IDropable
         {
             if (!(trigger.Value == null) && !GuideModel.IsFinished(trigger.Key))
             {
-                GameObject gameObject = UnityEngine.Object.Instantiate(trigger.Value.gameObject, triggerRoot.transform);
-                GuideTrigger component = gameObject.GetComponent<GuideTrigger>();
-                component.guideStep = trigger.Key;
-                if ((bool)component)
+                GameObject triggerObject = UnityEngine.Object.Instantiate(trigger.Value.gameObject, triggerRoot.transform);
+                GuideTrigger guideTrigger = triggerObject.GetComponent<GuideTrigger>();
+                guideTrigger.guideStep = trigger.Key;
+                if (guideTrigger)
                 {
-                    component.Init(this);
+                    guideTrigger.Init(this);
                 }
             }
         }

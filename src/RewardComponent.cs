@@ -178,8 +178,8 @@ public class RewardComponent : EntityComponent
 
     public void ConfirmAllRewards()
     {
-        var array = rewards.ToArray();
-        foreach (var i in array)
+        var snapshot = rewards.ToArray();
+        foreach (var i in snapshot)
         {
             ConfirmReward(i);
         }

@@ -65,20 +65,19 @@ public class ShopComponent : EntityComponent
     }
     shelfByPos.shelfSlots[0].isLock.Value = false;
     shelfByPos.shelfSlots[1].isLock.Value = false;
-    IEnumerable<GameConfig.LevelValue> collection = ((IEnumerable<GameConfig.LevelValue>) this.GetConfig<GameConfig.LevelValueCfg>()).Where<GameConfig.LevelValue>((Func<GameConfig.LevelValue, bool>) (c => c.id <= (int) this.stateModel.Level));
-    int num1 = Singleton<ConfigManager>.Instance.BasicConfic.DefaultField;
-    int num2 = Singleton<ConfigManager>.Instance.BasicConfic.DefaultShelf;
-    foreach (GameConfig.LevelValue levelValue in collection)
+    IEnumerable<GameConfig.LevelValue> reachedLevels = this.GetConfig<GameConfig.LevelValueCfg>().Where(c => c.id <= (int) this.stateModel.Level);
+    int tableFieldCount = Singleton<ConfigManager>.Instance.BasicConfic.DefaultField;
+    int shelfFieldCount = Singleton<ConfigManager>.Instance.BasicConfic.DefaultShelf;
+    foreach (GameConfig.LevelValue levelValue in reachedLevels)
     {
       if (levelValue.ShelfField > 0)
-        num2 += levelValue.ShelfField;
+        shelfFieldCount += levelValue.ShelfField;
       if (levelValue.SyntheticField > 0)
-        num1 += levelValue.SyntheticField;
+        tableFieldCount += levelValue.SyntheticField;
     }
-    int num3 = this.tableSlots.Count;
-    for (int index = num1 - num3; index > 0; --index)
+    for (int index = tableFieldCount - this.tableSlots.Count; index > 0; --index)
       this.AddTableSlot();
-    int num4 = 0;
+    int unlockedShelfSlots = 0;
     foreach (Shelf shelf in this.shelfes)
     {
       if (shelf.quality == QualityType.Normal)
@@ -86,30 +85,29 @@ public class ShopComponent : EntityComponent
         foreach (ShelfSlot shelfSlot in shelf.shelfSlots)
         {
           if (!shelfSlot.isLock.Value)
-            ++num4;
+            ++unlockedShelfSlots;
         }
       }
     }
-    for (int index = num2 - num4; index > 0; --index)
+    for (int index = shelfFieldCount - unlockedShelfSlots; index > 0; --index)
       this.AddShelfSlot();
   }
 
   public List<int> GetUnlockElements()
   {
-    IEnumerable<int> unLockElements = (IEnumerable<int>) this.unLockElements;
-    return Enumerable.ToList<int>(Enumerable.OrderBy<int, int>(unLockElements, (Func<int, int>) (e => e)));
+    return this.unLockElements.OrderBy(e => e).ToList();
   }
 
   public bool IsUnlock(int id) => this.unLockElements.Contains(id);
 
   public TableSlot GetTableSolt(int pos)
   {
-    return this.tableSlots.Find((Predicate<TableSlot>) (t => t.pos == pos));
+    return this.tableSlots.Find(t => t.pos == pos);
   }
 
   public Shelf GetShelfByPos(int pos)
   {
-    return this.shelfes.Find((Predicate<Shelf>) (s => s.pos == pos));
+    return this.shelfes.Find(s => s.pos == pos);
   }
 
   public void AddTableSlot()
@@ -120,7 +118,7 @@ public class ShopComponent : EntityComponent
     tableSlot.pos = this.tableSlots.Count;
     this.tableSlots.Add(tableSlot);
     this.Dispatch<GameEvent>(GameEvent.OnAddTableSlot);
-    Dorrimex.Analysis.AnalysisManager.Instance.Event("RegionUnlock", "Type", (object) "Synthetic", "Count", (object) this.tableSlots.Count);
+    Dorrimex.Analysis.AnalysisManager.Instance.Event("RegionUnlock", "Type", "Synthetic", "Count", this.tableSlots.Count);
   }
 
   public void ClickTableElement(Element element)
@@ -159,16 +157,15 @@ public class ShopComponent : EntityComponent
     Shelf shelf = new Shelf() { pos = availableShelfPos };
     shelf.shelfSlots[0].isLock.Value = false;
     this.shelfes.Add(shelf);
-    Dorrimex.Analysis.AnalysisManager.Instance.Event("RegionUnlock", "Type", (object) "Shelf", "Count", (object) this.shelfes.Count);
+    Dorrimex.Analysis.AnalysisManager.Instance.Event("RegionUnlock", "Type", "Shelf", "Count", this.shelfes.Count);
   }
 
   public int GetAvailableShelfPos()
   {
-    IEnumerable<Shelf> shelfes = (IEnumerable<Shelf>) this.shelfes;
-    List<int> list = Enumerable.ToList<int>(Enumerable.Select<Shelf, int>(shelfes, (Func<Shelf, int>) (s => s.pos)));
+    List<int> usedPositions = this.shelfes.Select(s => s.pos).ToList();
     for (int pos = 0; pos < 6; ++pos)
     {
-      if (!list.Contains(pos))
+      if (!usedPositions.Contains(pos))
         return pos;
     }
     return -1;
@@ -186,7 +183,7 @@ public class ShopComponent : EntityComponent
   private void UpdateBoxReward(float deltaTime)
   {
     this.boxTimer -= deltaTime;
-    if ((double) this.boxTimer > 0.0)
+    if (this.boxTimer > 0f)
       return;
     TableSlot emptyTableSlot = this.FindEmptyTableSlot();
     if (emptyTableSlot == null)
@@ -200,7 +197,7 @@ public class ShopComponent : EntityComponent
       sourceType = Element.SourceType.Normal
     };
     this.AddElementToQueue(element);
-    Dorrimex.Analysis.AnalysisManager.Instance.Event("SnackOutput", "Type", (object) "CustomerGift", "Level", (object) element.Level, "DiamondUsed", (object) 0);
+    Dorrimex.Analysis.AnalysisManager.Instance.Event("SnackOutput", "Type", "CustomerGift", "Level", element.Level, "DiamondUsed", 0);
   }
 
   private void UpdateTableSlot(float deltaTime)
@@ -226,12 +223,12 @@ public class ShopComponent : EntityComponent
         switch (element.state)
         {
           case Element.State.Idle:
-            element.Timer += (double) deltaTime;
+            element.Timer += deltaTime;
             continue;
           case Element.State.Selling:
             continue;
           case Element.State.Boxing:
-            element.Timer -= (double) deltaTime;
+            element.Timer -= deltaTime;
             if (element.Timer <= 0.0)
             {
               element.state = Element.State.Idle;
@@ -245,12 +242,12 @@ public class ShopComponent : EntityComponent
 
   private void UpdateCustomer(float deltaTime)
   {
-    if ((double) this.speedFactor <= 0.0)
+    if (this.speedFactor <= 0f)
       return;
-    float num1 = 1f + this.buffFactor + this.speedFactor;
-    float num2 = this.timer + deltaTime * num1 * (1f + this.GetCom<StoreComponent>().CurrentInfo.CharmRate);
-    this.timer = num2;
-    if ((double) num2 < (double) Singleton<ConfigManager>.Instance.BasicConfic.DefaultCustomerSpeed)
+    float speed = 1f + this.buffFactor + this.speedFactor;
+    float newTimer = this.timer + deltaTime * speed * (1f + this.GetCom<StoreComponent>().CurrentInfo.CharmRate);
+    this.timer = newTimer;
+    if (newTimer < Singleton<ConfigManager>.Instance.BasicConfic.DefaultCustomerSpeed)
       return;
     this.timer = 0.0f;
     this.Dispatch<GameEvent>(GameEvent.OnAddCustomer);
@@ -258,8 +255,7 @@ public class ShopComponent : EntityComponent
 
   public void UpdateCustomSpeed()
   {
-    IEnumerable<Element> sellingElements = (IEnumerable<Element>) this.GetSellingElements();
-    this.speedFactor = Enumerable.Sum<Element>(sellingElements, (Func<Element, float>) (a => a.Vo.GuestReflash));
+    this.speedFactor = this.GetSellingElements().Sum(a => a.Vo.GuestReflash);
   }
 
   [ListenEventType(GameStateEvent.OnVipChange)]
@@ -272,20 +268,18 @@ public class ShopComponent : EntityComponent
 
   public void CheckOut(Customer customer)
   {
-    float buffFactor = 1f + this.GetCom<BuffComponent>().GetValueByType(BuffType.EarningsMultiplied);
-    IEnumerable<Element> goods = (IEnumerable<Element>) customer.goods;
-    double num = Enumerable.Sum<Element>(goods, (Func<Element, double>) (g => (double) g.Vo.sanckEarning));
-    int buf = 1;
-    IEnumerable<Element> goods1 = (IEnumerable<Element>) customer.goods;
-    if (Enumerable.Any<Element>(goods1, (Func<Element, bool>) (g => g.quality == QualityType.Advance)))
-      buf = (double) UnityEngine.Random.value >= 0.800000011920929 ? 2 : 1;
-    double earn = num * (double) buffFactor * (double) buf;
+    float earningsFactor = 1f + this.GetCom<BuffComponent>().GetValueByType(BuffType.EarningsMultiplied);
+    double baseEarning = customer.goods.Sum(g => g.Vo.sanckEarning);
+    int critMultiplier = 1;
+    if (customer.goods.Any(g => g.quality == QualityType.Advance))
+      critMultiplier = UnityEngine.Random.value >= 0.8f ? 2 : 1;
+    double earn = baseEarning * (double) earningsFactor * (double) critMultiplier;
     if (earn <= 0.0)
       return;
     this.TotleEarning.Value = this.TotleEarning.Value + new BigInteger(earn);
     this.DaliyEarning.Value = this.DaliyEarning.Value + earn;
     this.GetModule<StateModel>().AddMoney(earn);
-    this.Dispatch<GameStateEvent>(GameStateEvent.OnEarnMoney, (object) earn, (object) (buf == 2));
+    this.Dispatch<GameStateEvent>(GameStateEvent.OnEarnMoney, earn, critMultiplier == 2);
   }
 
   [ListenEventType(GameModel.Event.OnDayStart)]
@@ -298,7 +292,7 @@ public class ShopComponent : EntityComponent
       if (tableSlot != null && tableSlot.element.Value == null)
         return tableSlot;
     }
-    return (TableSlot) null;
+    return null;
   }
 
   public Element AddElementToQueue(Element element)
@@ -337,10 +331,10 @@ public class ShopComponent : EntityComponent
       this.MaxElementLevel.Value = ele.Level;
       this.GetModule<StateModel>().AddMoney((double) ele.Vo.SanckReward);
       this.GetCom<UnLockComponent>().CheckUnlcok();
-      this.Dispatch<GameEvent>(GameEvent.OnElementMaxLevelUpdate, (object) this.MaxElementLevel.Value);
+      this.Dispatch<GameEvent>(GameEvent.OnElementMaxLevelUpdate, this.MaxElementLevel.Value);
       if (this.GetCom<UnLockComponent>().IsUnlock(UnlockType.ShopLevelUp))
         this.Dispatch<LanterMes>(LanterMes.ShopCanLevelUP);
-      this.Dispatch<LanterMes>(LanterMes.SnackLevelUp, (object) ele.Level.ToString());
+      this.Dispatch<LanterMes>(LanterMes.SnackLevelUp, ele.Level.ToString());
     }
     if (ele.quality != QualityType.Normal || !this.IsMaxLevel(ele))
       return;
@@ -353,14 +347,14 @@ public class ShopComponent : EntityComponent
     ShelfSlot slotByElement = this.FindShelfSlotByElement(element);
     if (slotByElement == null)
       return;
-    slotByElement.element.Value = (Element) null;
-    this.Dispatch<GameEvent>(GameEvent.OnShelfSlotUpdate, (object) slotByElement);
+    slotByElement.element.Value = null;
+    this.Dispatch<GameEvent>(GameEvent.OnShelfSlotUpdate, slotByElement);
     this.UpdateCustomSpeed();
   }
 
   public bool IsMaxLevel(Element e)
   {
-    return e.quality == QualityType.Normal ? e.Level == Enumerable.Max<GameConfig.ElemtValue>(Enumerable.Where<GameConfig.ElemtValue>((IEnumerable<GameConfig.ElemtValue>) this.GetConfig<GameConfig.ElemtValueCfg>(), (Func<GameConfig.ElemtValue, bool>) (a => a.QualityType == 0)), (Func<GameConfig.ElemtValue, int>) (a => a.id)) : e.Level == Enumerable.Max<GameConfig.ElemtValue>(Enumerable.Where<GameConfig.ElemtValue>((IEnumerable<GameConfig.ElemtValue>) this.GetConfig<GameConfig.ElemtValueCfg>(), (Func<GameConfig.ElemtValue, bool>) (a => a.QualityType == 1)), (Func<GameConfig.ElemtValue, int>) (a => a.id));
+    return e.quality == QualityType.Normal ? e.Level == this.GetConfig<GameConfig.ElemtValueCfg>().Where(a => a.QualityType == 0).Max(a => a.id) : e.Level == this.GetConfig<GameConfig.ElemtValueCfg>().Where(a => a.QualityType == 1).Max(a => a.id);
   }
 
   private void MergeElement(Element dragItem, Element targetItem, bool isShowMsg = true)
@@ -371,13 +365,13 @@ public class ShopComponent : EntityComponent
     {
       if (!isShowMsg)
         return;
-      this.Dispatch<GameEvent>(GameEvent.GameMessage, (object) MessageType.ElementMaxLevelLimit);
+      this.Dispatch<GameEvent>(GameEvent.GameMessage, MessageType.ElementMaxLevelLimit);
     }
     else if (dragItem.quality == QualityType.Normal && dragItem.Level >= this.GetCom<StoreComponent>().CurrentInfo.MaxSnackLv)
     {
       if (!isShowMsg)
         return;
-      this.Dispatch<GameEvent>(GameEvent.GameMessage, (object) MessageType.ShopLevelLimt);
+      this.Dispatch<GameEvent>(GameEvent.GameMessage, MessageType.ShopLevelLimt);
     }
     else
     {
@@ -396,8 +390,8 @@ public class ShopComponent : EntityComponent
       this.RemoveEle(dragItem);
       this.UpdateCustomSpeed();
       this.UpdateMaxLevelElement(targetItem);
-      this.Dispatch<GameEvent>(GameEvent.OnElementMerged, (object) targetItem);
-      Dorrimex.Analysis.AnalysisManager.Instance.Event("Merge", "Level", (object) targetItem.Level);
+      this.Dispatch<GameEvent>(GameEvent.OnElementMerged, targetItem);
+      Dorrimex.Analysis.AnalysisManager.Instance.Event("Merge", "Level", targetItem.Level);
     }
   }
 
@@ -405,7 +399,7 @@ public class ShopComponent : EntityComponent
   {
     if (e.quality == QualityType.Advance)
     {
-      this.Dispatch<GameEvent>(GameEvent.GameMessage, (object) MessageType.CantDeleteSuperElement);
+      this.Dispatch<GameEvent>(GameEvent.GameMessage, MessageType.CantDeleteSuperElement);
     }
     else
     {
@@ -416,14 +410,14 @@ public class ShopComponent : EntityComponent
 
   public void RemoveEle(Element element)
   {
-    TableSlot slotByElement1 = this.FindTableSlotByElement(element);
-    if (slotByElement1 != null)
-      slotByElement1.element.Value = (Element) null;
-    ShelfSlot slotByElement2 = this.FindShelfSlotByElement(element);
-    if (slotByElement2 == null)
+    TableSlot tableSlot = this.FindTableSlotByElement(element);
+    if (tableSlot != null)
+      tableSlot.element.Value = null;
+    ShelfSlot shelfSlot = this.FindShelfSlotByElement(element);
+    if (shelfSlot == null)
       return;
-    slotByElement2.element.Value = (Element) null;
-    this.Dispatch<GameEvent>(GameEvent.OnShelfSlotUpdate, (object) slotByElement2);
+    shelfSlot.element.Value = null;
+    this.Dispatch<GameEvent>(GameEvent.OnShelfSlotUpdate, shelfSlot);
   }
 
   public ShelfSlot FindShelfSlotByElement(Element element)
@@ -436,7 +430,7 @@ public class ShopComponent : EntityComponent
           return shelfSlot;
       }
     }
-    return (ShelfSlot) null;
+    return null;
   }
 
   public TableSlot FindTableSlotByElement(Element element)
@@ -446,31 +440,31 @@ public class ShopComponent : EntityComponent
       if (tableSlot.element.Value == element)
         return tableSlot;
     }
-    return (TableSlot) null;
+    return null;
   }
 
   public Shelf FindShelfbyShelfSlot(ShelfSlot shelfSlot)
   {
     foreach (Shelf shelfe in this.shelfes)
     {
-      foreach (ShelfSlot shelfSlot1 in shelfe.shelfSlots)
+      foreach (ShelfSlot slot in shelfe.shelfSlots)
       {
-        if (shelfSlot1 == shelfSlot)
+        if (slot == shelfSlot)
           return shelfe;
       }
     }
-    return (Shelf) null;
+    return null;
   }
 
   public void DropElementToShelf(Element element, ShelfSlot shelfSlot)
   {
     if (element.quality == QualityType.Advance && !this.GetCom<BuffComponent>().HasBuff(BuffType.AdvanceShelf))
     {
-      this.Dispatch<GameEvent>(GameEvent.NoSuperShelfBuff, (object) element, (object) shelfSlot);
+      this.Dispatch<GameEvent>(GameEvent.NoSuperShelfBuff, element, shelfSlot);
     }
     else
     {
-      if (this.FindShelfbyShelfSlot(shelfSlot).quality != element.quality || shelfSlot.isLock.Value || !(shelfSlot.element.Value == (Element) null))
+      if (this.FindShelfbyShelfSlot(shelfSlot).quality != element.quality || shelfSlot.isLock.Value || !(shelfSlot.element.Value == null))
         return;
       if (this.FindShelfSlotByElement(element) != null)
         this.TakeOffElement(element);
@@ -479,10 +473,10 @@ public class ShopComponent : EntityComponent
       element.state = Element.State.Selling;
       shelfSlot.element.Value = element;
       this.UpdateCustomSpeed();
-      this.Dispatch<GameEvent>(GameEvent.OnShelfSlotUpdate, (object) shelfSlot);
+      this.Dispatch<GameEvent>(GameEvent.OnShelfSlotUpdate, shelfSlot);
       if (element.Level > 5)
         return;
-      Dorrimex.Analysis.AnalysisManager.Instance.Event("PutOnShelf", "Level", (object) element.Level);
+      Dorrimex.Analysis.AnalysisManager.Instance.Event("PutOnShelf", "Level", element.Level);
     }
   }
 
@@ -491,10 +485,10 @@ public class ShopComponent : EntityComponent
     TableSlot slotByElement = this.FindTableSlotByElement(element);
     if (slotByElement == null || slotByElement == tableSlot)
       return;
-    if (tableSlot.element.Value == (Element) null)
+    if (tableSlot.element.Value == null)
     {
       tableSlot.element.Value = element;
-      slotByElement.element.Value = (Element) null;
+      slotByElement.element.Value = null;
     }
     else if (element.Level == tableSlot.element.Value.Level)
     {
@@ -504,7 +498,7 @@ public class ShopComponent : EntityComponent
     {
       slotByElement.element.Value = (Element) tableSlot.element;
       tableSlot.element.Value = element;
-      this.Dispatch<GameEvent>(GameEvent.OnExchangeElement, (object) slotByElement, (object) tableSlot);
+      this.Dispatch<GameEvent>(GameEvent.OnExchangeElement, slotByElement, tableSlot);
     }
   }
 
@@ -513,19 +507,19 @@ public class ShopComponent : EntityComponent
     if (this.GetConfig<GameConfig.LevelValueCfg>()[(int) this.stateModel.Level + 1] == null)
       return;
     double exp = this.GetConfig<GameConfig.LevelValueCfg>()[(int) this.stateModel.Level].exp;
-    double num = value + (double) this.stateModel.Exp.Value;
-    if (num >= exp)
+    double newExp = value + this.stateModel.Exp.Value;
+    if (newExp >= exp)
     {
       this.stateModel.Level.Value++;
       this.GetCom<UnLockComponent>().CheckUnlcok();
-      Dorrimex.Analysis.AnalysisManager.Instance.Event("Level", "Level", (object) this.stateModel.Level);
+      Dorrimex.Analysis.AnalysisManager.Instance.Event("Level", "Level", this.stateModel.Level);
       if (this.GetConfig<GameConfig.LevelValueCfg>()[(int) this.stateModel.Level + 1] == null)
         this.stateModel.Exp.Value = this.GetConfig<GameConfig.LevelValueCfg>()[(int) this.stateModel.Level].exp;
       else
-        this.stateModel.Exp.Value = num - exp;
+        this.stateModel.Exp.Value = newExp - exp;
     }
     else
-      this.stateModel.Exp.Value = num;
+      this.stateModel.Exp.Value = newExp;
   }
 
   public TableSlot GetTableSlotByPos(int pos)
@@ -535,7 +529,7 @@ public class ShopComponent : EntityComponent
       if (tableSlot != null && tableSlot.pos == pos)
         return tableSlot;
     }
-    return (TableSlot) null;
+    return null;
   }
 
   public void PutElementOnShelf(Element element)
@@ -554,23 +548,23 @@ public class ShopComponent : EntityComponent
       {
         foreach (ShelfSlot shelfSlot in shelfe.shelfSlots)
         {
-          if (!shelfSlot.isLock.Value && shelfSlot.element.Value == (Element) null)
+          if (!shelfSlot.isLock.Value && shelfSlot.element.Value == null)
             return shelfSlot;
         }
       }
     }
-    return (ShelfSlot) null;
+    return null;
   }
 
   public int GetElementCountByLevel(int level)
   {
-    int num = 0;
+    int count = 0;
     foreach (TableSlot tableSlot in this.tableSlots)
     {
       if (tableSlot.element.Value != null && tableSlot.element.Value.Level == level)
-        ++num;
+        ++count;
     }
-    return num;
+    return count;
   }
 
   public List<Element> GetTableElements()
@@ -578,7 +572,7 @@ public class ShopComponent : EntityComponent
     List<Element> tableElements = new List<Element>();
     foreach (TableSlot tableSlot in this.tableSlots)
     {
-      if ((Element) tableSlot.element != (Element) null)
+      if ((Element) tableSlot.element != null)
         tableElements.Add((Element) tableSlot.element);
     }
     return tableElements;
@@ -597,36 +591,33 @@ public class ShopComponent : EntityComponent
 
   public double GetCurrentEarningPreSecond()
   {
-    List<Element> sellingElements = this.GetSellingElements();
-    return this.GetEarningSpeed(sellingElements);
+    return this.GetEarningSpeed(this.GetSellingElements());
   }
 
   public double GetEarningSpeed(List<Element> es)
   {
-    IEnumerable<Element> es1 = (IEnumerable<Element>) es;
-    double num1 = Enumerable.Sum<Element>(es1, (Func<Element, double>) (a => (double) a.Vo.sanckEarning));
-    float valueByType = 1f + this.GetCom<BuffComponent>().GetValueByType(BuffType.EarningsMultiplied);
-    float num2 = 1f + this.GetCom<BuffComponent>().GetValueByType(BuffType.SpeedMultiplied);
-    IEnumerable<Element> es2 = (IEnumerable<Element>) es;
-    float num3 = num2 + Enumerable.Sum<Element>(es2, (Func<Element, float>) (a => a.Vo.GuestReflash));
-    float num4 = num3 * (1f + this.GetCom<StoreComponent>().CurrentInfo.CharmRate);
-    float divisor = Singleton<ConfigManager>.Instance.BasicConfic.DefaultCustomerSpeed / num4;
-    return num1 * (double) valueByType / (double) divisor;
+    double earning = es.Sum(a => a.Vo.sanckEarning);
+    float earningsFactor = 1f + this.GetCom<BuffComponent>().GetValueByType(BuffType.EarningsMultiplied);
+    float buffSpeed = 1f + this.GetCom<BuffComponent>().GetValueByType(BuffType.SpeedMultiplied);
+    float speed = buffSpeed + es.Sum(a => a.Vo.GuestReflash);
+    float charmedSpeed = speed * (1f + this.GetCom<StoreComponent>().CurrentInfo.CharmRate);
+    float divisor = Singleton<ConfigManager>.Instance.BasicConfic.DefaultCustomerSpeed / charmedSpeed;
+    return earning * (double) earningsFactor / (double) divisor;
   }
 
   public double GetOffLineEarningSpeed()
   {
-    int num1 = 0;
+    int unlockedSlotCount = 0;
     foreach (Shelf shelfe in this.shelfes)
-      num1 += Enumerable.Count<ShelfSlot>((IEnumerable<ShelfSlot>) shelfe.shelfSlots, (Func<ShelfSlot, bool>) (s => !s.isLock.Value));
+      unlockedSlotCount += shelfe.shelfSlots.Count(s => !s.isLock.Value);
     List<Element> tableElements = this.GetTableElements();
-    tableElements.Sort((Comparison<Element>) ((a, b) => b.Level.CompareTo(a.Level)));
+    tableElements.Sort((a, b) => b.Level.CompareTo(a.Level));
     List<Element> es = new List<Element>();
-    for (int index = 0; index < tableElements.Count && index < num1; ++index)
+    for (int index = 0; index < tableElements.Count && index < unlockedSlotCount; ++index)
       es.Add(tableElements[index]);
     double earningSpeed = this.GetEarningSpeed(es);
     if ((bool) this.GetModule<StateModel>().Vip)
-      earningSpeed *= 1.20000004768372;
+      earningSpeed *= 1.2f;
     return earningSpeed * (double) Singleton<ConfigManager>.Instance.BasicConfic.OfflineRevenue;
   }
 
@@ -634,27 +625,27 @@ public class ShopComponent : EntityComponent
   {
     List<Element> tableElements = this.GetTableElements();
     if (tableElements.Count == 0)
-      return (Element[]) null;
-    tableElements.Sort((Comparison<Element>) ((a, b) =>
+      return null;
+    tableElements.Sort((a, b) =>
     {
-      int num1 = a.Level.CompareTo(b.Level);
-      if (num1 == 0)
+      int order = a.Level.CompareTo(b.Level);
+      if (order == 0)
       {
         int pos1 = this.FindTableSlotByElement(a).pos;
         int pos2 = this.FindTableSlotByElement(b).pos;
-        num1 = pos1.CompareTo(pos2);
+        order = pos1.CompareTo(pos2);
       }
-      return num1;
-    }));
-    Element element1 = tableElements[0];
+      return order;
+    });
+    Element previous = tableElements[0];
     for (int index = 1; index < tableElements.Count; ++index)
     {
-      Element element2 = tableElements[index];
-      if (element1.Level == element2.Level && this.IsLevelValid(element2.Level))
-        return new Element[2]{ element1, element2 };
-      element1 = element2;
+      Element current = tableElements[index];
+      if (previous.Level == current.Level && this.IsLevelValid(current.Level))
+        return new Element[2]{ previous, current };
+      previous = current;
     }
-    return (Element[]) null;
+    return null;
   }
 
   public bool IsLevelValid(int level)
@@ -669,6 +660,6 @@ public class ShopComponent : EntityComponent
     if (canMergeElement == null)
       return;
     this.MergeElement(canMergeElement[1], canMergeElement[0], false);
-    Dorrimex.Analysis.AnalysisManager.Instance.Event("AutoMerge", "Level", (object) canMergeElement[0].Level);
+    Dorrimex.Analysis.AnalysisManager.Instance.Event("AutoMerge", "Level", canMergeElement[0].Level);
   }
 }

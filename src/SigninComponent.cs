@@ -32,41 +32,41 @@ public class SigninComponent : EntityComponent
     this.AddReward((SigninRewardType) signin.type, signin.value);
     if (this.SignidedCount.Value == 7)
       this.AddReward((SigninRewardType) signin.type2, signin.value2);
-    AnalysisManager.Instance.Event("Login", "Days", (object) this.SignidedCount);
-    this.Dispatch<SigninEvent>(SigninEvent.OnSignined, (object) this.SignidedCount.Value);
+    AnalysisManager.Instance.Event("Login", "Days", this.SignidedCount);
+    this.Dispatch<SigninEvent>(SigninEvent.OnSignined, this.SignidedCount.Value);
   }
 
   private void AddReward(SigninRewardType type, int value)
   {
-    RewardComponent com = this.GetCom<RewardComponent>();
+    RewardComponent rewardComponent = this.GetCom<RewardComponent>();
     switch (type)
     {
       case SigninRewardType.Boots:
-        com.AddBoostsReward(value);
+        rewardComponent.AddBoostsReward(value);
         break;
       case SigninRewardType.Diamond:
-        com.AddReward(new RewardData(RewardSource.Sing)
+        rewardComponent.AddReward(new RewardData(RewardSource.Sing)
         {
           type = RewardType.Dimond,
           value = value
         });
-        AnalysisManager.Instance.Event("DiamondOutPut", "Type", (object) "Sign", "Count", (object) value);
+        AnalysisManager.Instance.Event("DiamondOutPut", "Type", "Sign", "Count", value);
         break;
       case SigninRewardType.Box:
-        com.AddReward(new RewardData(RewardSource.Sing)
+        rewardComponent.AddReward(new RewardData(RewardSource.Sing)
         {
           type = RewardType.Box,
           value = value
         });
         break;
       case SigninRewardType.Avatar:
-        com.AddReward(new RewardData(RewardSource.Sing)
+        rewardComponent.AddReward(new RewardData(RewardSource.Sing)
         {
           type = RewardType.Avatar,
           value = value
         });
         AvatarData avatardata = this.GetCom<AvatarComponent>().GetAvatardata(value);
-        AnalysisManager.Instance.Event("SkinsOutput", "Type", (object) (avatardata.Type.ToString() + avatardata.ID.ToString()), "Way", (object) "Sign");
+        AnalysisManager.Instance.Event("SkinsOutput", "Type", avatardata.Type.ToString() + avatardata.ID.ToString(), "Way", "Sign");
         break;
     }
   }

@@ -19,7 +19,7 @@ public class SkinPhotoComponent : EntityComponent
 
   public void AddPhoto(SkinPhotoData skinPhoto)
   {
-    if (this.photos.Find((Predicate<SkinPhotoData>) (a => a.ID == skinPhoto.ID)) != null)
+    if (this.photos.Find(a => a.ID == skinPhoto.ID) != null)
       return;
     this.photos.Add(skinPhoto);
   }

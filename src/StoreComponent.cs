@@ -313,15 +313,15 @@ public class StoreComponent : EntityComponent
 
     public List<Goods> GetSellingGoods()
     {
-        List<Goods> list = new List<Goods>();
+        List<Goods> sellingGoods = new List<Goods>();
         int max = this.GetConfig<ElemtValueCfg>().Count;
         for (int i = CurrentInfo.MinSnackLv; i <= max; i++)
         {
             var goods = GetGoodsByLevel(i);
             if (goods.quality == QualityType.Normal)
-                list.Add(goods);
+                sellingGoods.Add(goods);
         }
-        return list;
+        return sellingGoods;
     }
 
     public Goods GetGoodsByLevel(int level)

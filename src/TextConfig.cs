@@ -42,8 +42,7 @@ public class TextConfig : BaseScriptConfig<TextConfig>
     /// </summary>
     public static string GetTranslation(string name)
     {
-        var res = I2.Loc.LocalizationManager.GetTranslation(name);
-        return res;
+        return I2.Loc.LocalizationManager.GetTranslation(name);
     }
 
     /// <summary>

@@ -62,9 +62,9 @@ namespace GameConfig
             var listType = type.GetSubTypes();
             Debug.Log($"Init config --->{type.Name}");
 
-            foreach (var obj in table)
+            foreach (var row in table)
             {
-                var data = obj as IConfig;
+                var data = row as IConfig;
                 if(listType.Count >0)
                 {
                     var newConfig = Activator.CreateInstance(listType[0]) as IConfig;
