@@ -81,8 +81,7 @@ public class AutoMergeBtn : UIBehaviour
             // hidden and the finger and mask are shown.
             buff = list[0];
             var timer = list[0].timer; 
-            var timme = TimeUtil.ToTimeString(timer);
-            timerText.text = timme;
+            timerText.text = TimeUtil.ToTimeString(timer);
             tagImg.gameObject.SetActive(false);
             fingerImg.gameObject.SetActive(true);
             mask_bg.gameObject.SetActive(true);

@@ -56,8 +56,8 @@ public class AutoMergeView : UIWindow
 
     public void OnClickDiamondBtn()
     {
-        int num = GetConfig<GameConfig.BuffVauleCfg>()[3].BuffPrice;
-        if (stateModel.MinusDiamond(num))
+        int price = GetConfig<GameConfig.BuffVauleCfg>()[3].BuffPrice;
+        if (stateModel.MinusDiamond(price))
         {
             buffComponent.AddBuff(3);
             OnClick();

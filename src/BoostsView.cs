@@ -24,9 +24,9 @@ public class BoostsView : View
     {
         List<Boosts> configs = GetConfig<BoostsCfg>().ToList();
         double speed = ShopComponent.GetOffLineEarningSpeed();
-        UpdateGird(grid, configs.Count, (i, obj) =>
+        UpdateGird(grid, configs.Count, (i, item) =>
         {
-            BoostsItemView view = obj.GetComponent<BoostsItemView>();
+            BoostsItemView view = item.GetComponent<BoostsItemView>();
             view.SetData(configs[i], speed);
             view.OnBuy = OnBuy;
         });

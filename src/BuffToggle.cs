@@ -15,7 +15,7 @@ public class BuffToggle : GameBehaviour
     [ListenAllEvent(typeof(BuffEvent))]
     void UpdateView()
     {
-        bool b = BuffComponent.HasBuff(buffType);
-        gameObject.SetActive(b);
+        bool hasBuff = BuffComponent.HasBuff(buffType);
+        gameObject.SetActive(hasBuff);
     }
 }

@@ -19,11 +19,11 @@ public class CoinSpawner : MonoBehaviour, IPointerClickHandler
     public System.Action<int> OnFirstCoinDestory;
     public System.Action<int> OnLastCoinDestory;
 
-    Dictionary<int, int> dic = new Dictionary<int, int>();
+    Dictionary<int, int> destroyedCounts = new Dictionary<int, int>();
     void OnEnable()
     {
         spawnID = 0;
-        dic.Clear();
+        destroyedCounts.Clear();
     }
 
     #region IPointerClickHandler implementation
@@ -35,7 +35,7 @@ public class CoinSpawner : MonoBehaviour, IPointerClickHandler
             return;
         }
         spawnID += 1;
-        dic[spawnID] = 0;
+        destroyedCounts[spawnID] = 0;
 
         OnSpawnStart?.Invoke(spawnID);
         var pos =  eventData.pressEventCamera.ScreenToWorldPoint(eventData.position);
@@ -49,18 +49,18 @@ public class CoinSpawner : MonoBehaviour, IPointerClickHandler
         var id = spawnID;
         for (int i = 0; i < count; i++)
         {
-            var obj = Instantiate(coin_prefab, coin_root);
-            var coin = obj.GetComponent<CoinMovement>();
+            var coinObj = Instantiate(coin_prefab, coin_root);
+            var coin = coinObj.GetComponent<CoinMovement>();
             coin.Index = i;
             coin.ID = id;
             coin.onDestory = delegate
             {
-                dic[coin.ID]++;
-                if(dic[coin.ID] == 1)
+                destroyedCounts[coin.ID]++;
+                if(destroyedCounts[coin.ID] == 1)
                 {
                     OnFirstCoinDestory?.Invoke(coin.ID);
                 }
-                if(dic[coin.ID] == count)
+                if(destroyedCounts[coin.ID] == count)
                 {
                     OnLastCoinDestory?.Invoke(coin.ID);
                     if(coin.ID == SpawnTimes)
@@ -71,8 +71,8 @@ public class CoinSpawner : MonoBehaviour, IPointerClickHandler
                 }
                 coin.onDestory = null;
             };
-            obj.transform.position = pos;
-            obj.gameObject.SetActive(true);
+            coinObj.transform.position = pos;
+            coinObj.gameObject.SetActive(true);
             yield return new WaitForSeconds(speed);
         }
     }

@@ -86,7 +86,7 @@ public class DIY_ShopItemView : GameBehaviour, IPointerClickHandler
                 if (info.BuyType >= 0)
                 {
                     buyType_image.sprite = buyTypeSprites[info.BuyType];
-                    price_Text.GetComponent<PriceTextCtr>().SetValue(info.BuyType == 0 ? BuyType.Glod : BuyType.Dimond, info.Price);
+                    price_Text.GetComponent<PriceTextCtr>().SetValue(info.BuyType == (int)BuyType.Glod ? BuyType.Glod : BuyType.Dimond, info.Price);
                 }
             }
           

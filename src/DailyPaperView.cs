@@ -30,7 +30,7 @@ public class DailyPaperView : UIWindow
     public CoinSpawner coinSpawner;
 
     private GameConfig.CompetitorDef CurCompetitor;
-    private float rate2;
+    private float investmentRate;
     private bool canGetInvestment;
     private double reward;
 
@@ -82,8 +82,8 @@ public class DailyPaperView : UIWindow
         coinSpawner.OnFirstCoinDestory = count =>
         {
             float process = count * 1.0f / coinSpawner.SpawnTimes;
-            var rate = (BigInteger)(CurCompetitor.TotleEarning * process);
-            var value = shopComponent.TotleEarning.Value + rate;
+            var earningShare = (BigInteger)(CurCompetitor.TotleEarning * process);
+            var value = shopComponent.TotleEarning.Value + earningShare;
            
             StartSingleCoroutine(my_earning.GetRollAnimEnumerator(value.NumberToString()));
         };
@@ -104,7 +104,7 @@ public class DailyPaperView : UIWindow
         base.OnShow();
         
         canGetInvestment = ViewData != null;
-        rate2 = UnityEngine.Random.Range(0.1f, 0.5f);
+        investmentRate = UnityEngine.Random.Range(0.1f, 0.5f);
         CurCompetitor = CompetitorComponent.CurCompetitor.Value;
         UpdateView();
     }
@@ -184,10 +184,10 @@ public class DailyPaperView : UIWindow
     {
         my_earning.text = shopComponent.TotleEarning.Value.NumberToString();
 
-        var rs = CompetitorComponent.GetRewards(CurCompetitor.ShopLevel);
+        var rewards = CompetitorComponent.GetRewards(CurCompetitor.ShopLevel);
         itemRoot.UpdateChild(3, (i, t) =>
         {
-            var info = rs[i];
+            var info = rewards[i];
             var view = t.GetComponent<DailyPaperRewardItem>();
             view.SetData(info, CompetitorComponent.DidRewardGive(info.id), () =>
             {
@@ -217,11 +217,11 @@ public class DailyPaperView : UIWindow
         otherShopIcon.gameObject.SetActive(true);
 
         var totle = shopComponent.TotleEarning.Value + competitorEarning;
-        var rate = totle / 40;
+        var earningPerCustomer = totle / 40;
         bool isWin = shopComponent.TotleEarning.Value >= competitorEarning;
-        var index = shopComponent.TotleEarning.Value / rate;
-        int count = Mathf.Max(1, (int)index);
-        int count2 = 40 - count;
+        var myShare = shopComponent.TotleEarning.Value / earningPerCustomer;
+        int myCustomerCount = Mathf.Max(1, (int)myShare);
+        int otherCustomerCount = 40 - myCustomerCount;
         myHeads[0].gameObject.SetActive(isWin);
         myHeads[1].gameObject.SetActive(!isWin);
         otherHeads[0].gameObject.SetActive(!isWin);
@@ -240,8 +240,8 @@ public class DailyPaperView : UIWindow
             var co = my_earning.PlayRollAnim(shopComponent.TotleEarning.Value.NumberToString());
             var co2 = other_earning.PlayRollAnim(CurCompetitor.TotleEarning.NumberToString());
 
-            yield return SetCustomerAnim(myCustomersRoot, count);
-            yield return SetCustomerAnim(otherCustomersRoot, count2);
+            yield return SetCustomerAnim(myCustomersRoot, myCustomerCount);
+            yield return SetCustomerAnim(otherCustomersRoot, otherCustomerCount);
 
             effect.transform.position = isWin ? myShopIcon.transform.position : otherShopIcon.transform.position;
             effect.gameObject.SetActive(true);
@@ -288,7 +288,7 @@ public class DailyPaperView : UIWindow
         }
         else if (canGetInvestment && CurCompetitor.ShopLevel == CompetitorComponent.CurCompetitor.Value.ShopLevel)
         {
-            reward = shopComponent.DaliyEarning.Value * rate2;
+            reward = shopComponent.DaliyEarning.Value * investmentRate;
             ShowAdBtn();
         }
     }

@@ -28,14 +28,14 @@ public class EarningTextView : GameBehaviour
 
     void ShowText(double value, bool isDouble)
     {
-        var g = Spawn(prefab.gameObject, transform);
+        var label = Spawn(prefab.gameObject, transform);
 
-        g.transform.SetParent(transform);
-        g.transform.position = startPos.position;
-        g.transform.localScale = Vector3.one;
-        g.gameObject.SetActive(true);
+        label.transform.SetParent(transform);
+        label.transform.position = startPos.position;
+        label.transform.localScale = Vector3.one;
+        label.gameObject.SetActive(true);
 
-        var text = g.GetComponent<Text>();
+        var text = label.GetComponent<Text>();
         text.text = value.NumberToString(true);
 
         if (value >= 0)
@@ -46,12 +46,12 @@ public class EarningTextView : GameBehaviour
         if (isDouble)
         {
             text.color = Color.yellow;
-            g.transform.DOPunchScale(Vector3.one, 1, 1);
+            label.transform.DOPunchScale(Vector3.one, 1, 1);
         }
 
-        g.transform.DOMove(endPos.position, 1).OnComplete(() =>
+        label.transform.DOMove(endPos.position, 1).OnComplete(() =>
         {
-            DeSpawn(g);
+            DeSpawn(label);
         });
 
         dOTweenAnimation.DORestart();

@@ -21,9 +21,9 @@ public class EarningView : GameBehaviour
     [ListenAllEvent(typeof(BuffEvent))]
     void UpdateView()
     {
-        double val = ShopComponent.GetCurrentEarningPreSecond();
+        double earning = ShopComponent.GetCurrentEarningPreSecond();
 
-        var number = Extend.NumberToString(val, false);
+        var number = earning.NumberToString(false);
 
         text.text = ("$ " + number).ToHtmlColorStr(color1) +
                     (" /sec").ToHtmlColorStr(color2);

@@ -79,7 +79,7 @@ public class ElementItemView : UIBehaviour, IPointerClickHandler
         img_star.enabled = element.quality == QualityType.Advance;
     }
     Sequence sequence;
-    Sequence sequence2;
+    Sequence boxOpenSequence;
     public void ShowExchangeAnim(Vector3 pos)
     {
         dragItem.transform.position = pos;
@@ -104,15 +104,15 @@ public class ElementItemView : UIBehaviour, IPointerClickHandler
         element = null; 
         rightAnim.transform.parent.gameObject.SetActive(false);
     }
-    void OnLevelChange(int v1, int v2)
+    void OnLevelChange(int oldLevel, int newLevel)
     {
         if (element == null)
         {
             return;
         }
-        if (sequence2 != null && sequence2.IsPlaying())
+        if (boxOpenSequence != null && boxOpenSequence.IsPlaying())
         {
-            sequence2.Complete();
+            boxOpenSequence.Complete();
             UpdateState();
         }
         if (this.sequence == null)
@@ -146,28 +146,28 @@ public class ElementItemView : UIBehaviour, IPointerClickHandler
             sequence.Restart();
         }
     }
-    void OnStateChange(Element.State v1, Element.State v2)
+    void OnStateChange(Element.State oldState, Element.State newState)
     {
-        if (v1 == Element.State.Boxing)
+        if (oldState == Element.State.Boxing)
         {
-            if (sequence2 == null)
+            if (boxOpenSequence == null)
             {
-                this.sequence2 = DOTween.Sequence().SetAutoKill(false);
-                sequence2.AppendCallback(() => {
+                this.boxOpenSequence = DOTween.Sequence().SetAutoKill(false);
+                boxOpenSequence.AppendCallback(() => {
                     boxingObj.gameObject.SetActive(true);
                     this.dragItem.gameObject.SetActive(false);
                     backImage.gameObject.SetActive(false);
                     AudioManager.PlayClip(AudioManager.Clip.开箱子);
                 });
-                sequence2.Append(boxingObj.transform.DOPunchPosition(new Vector3(50, 0, 0), 0.25f, 50, 1f));
-                sequence2.AppendCallback(() =>
+                boxOpenSequence.Append(boxingObj.transform.DOPunchPosition(new Vector3(50, 0, 0), 0.25f, 50, 1f));
+                boxOpenSequence.AppendCallback(() =>
                 {
                     UpdateState();
                 });
             }
             else
             {
-                sequence2.Restart();
+                boxOpenSequence.Restart();
             }
         }
         else
@@ -223,9 +223,9 @@ public class ElementItemView : UIBehaviour, IPointerClickHandler
         onClick();
     }
     [ListenEventType(InputEvent.OnBeginDrag)]
-    void OnElementBeginDrag(Element _food)
+    void OnElementBeginDrag(Element draggedElement)
     {
-        if (this.element != null && this.element != _food && _food.Level == this.element.Level && this.element.state == Element.State.Idle&& warningObj)
+        if (this.element != null && this.element != draggedElement && draggedElement.Level == this.element.Level && this.element.state == Element.State.Idle&& warningObj)
         {
             warningObj.SetActive(true);
             return;
@@ -233,7 +233,7 @@ public class ElementItemView : UIBehaviour, IPointerClickHandler
     }
 
     [ListenEventType(InputEvent.OnEndDrag)]
-    void OnElementEndDrag(Element _food)
+    void OnElementEndDrag(Element draggedElement)
     {
         if (warningObj)
         {

@@ -21,10 +21,10 @@ public class GreySpriteToggle : MonoBehaviour {
         material = image.material;
 	}
 
-    public static void SetValue(GameObject obj,bool isGrey)
+    public static void SetValue(GameObject target,bool isGrey)
     {
 
-        var image = obj.GetComponent<Image>();
+        var image = target.GetComponent<Image>();
         if (!image) return;
 
         var comp = image.gameObject.GetOrAddComponent<GreySpriteToggle>();

@@ -57,8 +57,8 @@ public class HandBookView : UIWindow
 	[ListenEventType(GameEvent.OnElementMaxLevelUpdate)]
 	void UpdateView(){
 		var datas = ShopComponent.GetUnlockElements();
-		scrollLoop.InitChilds(datas.Count, itemPrefab, (i, obj) => {
-			HandBookItemView item = obj.GetComponent<HandBookItemView>();
+		scrollLoop.InitChilds(datas.Count, itemPrefab, (i, cell) => {
+			HandBookItemView item = cell.GetComponent<HandBookItemView>();
 			var vo = StoreComponent.GetGoodsByLevel(datas[i]);
 			item.SetData(vo, this);
 			item.SetSelect((vo==currentItem));

@@ -50,7 +50,7 @@ public class LanternView : GameBehaviour
     public void GetCurRival()
     {
         float shopearning = (float)this.ShopComponent.TotleEarning.Value;
-        List<EarningReward> earningRewards = this.GetConfig<EarningRewardCfg>().ToList<EarningReward>();
+        List<EarningReward> earningRewards = this.GetConfig<EarningRewardCfg>().ToList();
 
         for (int i = 0; i < earningRewards.Count; i++)
         {
@@ -78,38 +78,38 @@ public class LanternView : GameBehaviour
     }
     public string ComprobarTime(int time)
     {
-        string str;
+        string hours;
         if (time >= 3600)
         {
-            str = (time / 3600).ToString();
+            hours = (time / 3600).ToString();
         }
         else
         {
-            str = (time / 3600f).ToString("f1");
+            hours = (time / 3600f).ToString("f1");
         }
-        return str;
+        return hours;
     }
-    private void EarningChange(System.Numerics.BigInteger obj)
+    private void EarningChange(System.Numerics.BigInteger totalEarning)
     {
         this.shopearning = (float)this.ShopComponent.TotleEarning.Value;
         if (this.TargetRival != null && this.shopearning >= this.TargetRival.TotleEarning)
         {
-            int num = this.TargetRival.id % 3;
-            if (num == 1)
+            int messageVariant = this.TargetRival.id % 3;
+            if (messageVariant == 1)
             {
                 LanterData.instance.AddData(LanterEvent.DailyPaper_1, false, true, Color.green,
-                   Extend.NumberToString(this.CompetitorComponent.CurCompetitor.Value.TotleEarning - shopearning, false));
+                   (this.CompetitorComponent.CurCompetitor.Value.TotleEarning - shopearning).NumberToString(false));
             }
-            if (num == 2)
+            if (messageVariant == 2)
             {
                 LanterData.instance.AddData(LanterEvent.DailyPaper_2, false, true, Color.green,
-                   Extend.NumberToString(shopearning- this.CompetitorComponent.CurCompetitor.Value.TotleEarning, false));
+                   (shopearning- this.CompetitorComponent.CurCompetitor.Value.TotleEarning).NumberToString(false));
             }
-            if (num == 0)
+            if (messageVariant == 0)
             {
                 LanterData.instance.AddData(LanterEvent.DailyPaper_3, false, true, Color.green, this.CompetitorComponent.CurCompetitor.Value.Name);
             }
-            List<EarningReward> earningRewards = this.GetConfig<EarningRewardCfg>().ToList<EarningReward>();
+            List<EarningReward> earningRewards = this.GetConfig<EarningRewardCfg>().ToList();
             if (this.TargetRival.id < earningRewards.Count)
             {
                 this.TargetRival = earningRewards[TargetRival.id];
@@ -138,7 +138,7 @@ public class LanternView : GameBehaviour
     private void RivalIncome()
     {
         LanterData.instance.AddData(LanterEvent.RivalIncome, false, false, Color.green,
-            Extend.NumberToString(this.CompetitorComponent.CurCompetitor.Value.TotleEarning, false));
+            this.CompetitorComponent.CurCompetitor.Value.TotleEarning.NumberToString(false));
     }
 
     [ListenEventType(LanterMes.BuffEnd)]
@@ -349,7 +349,7 @@ public class LanternView : GameBehaviour
         {
             TextConfig.SetTextTerm(text, "UI/lanter_13", new string[] {
                  "gap",
-            Extend.NumberToString(this.CompetitorComponent.CurCompetitor.Value.TotleEarning - (double)this.ShopComponent.TotleEarning.Value , false)
+            (this.CompetitorComponent.CurCompetitor.Value.TotleEarning - (double)this.ShopComponent.TotleEarning.Value).NumberToString(false)
 
         });
         }
@@ -357,7 +357,7 @@ public class LanternView : GameBehaviour
         {
             TextConfig.SetTextTerm(text, "UI/lanter_15", new string[] {
                  "gap",
-            Extend.NumberToString((double)this.ShopComponent.TotleEarning.Value - this.CompetitorComponent.CurCompetitor.Value.TotleEarning , false)
+            ((double)this.ShopComponent.TotleEarning.Value - this.CompetitorComponent.CurCompetitor.Value.TotleEarning).NumberToString(false)
 
         });
         }

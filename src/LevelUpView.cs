@@ -134,8 +134,8 @@ public class LevelUpView : UIWindow
         {
             var config = GetConfig<LevelValueCfg>()[i];
             if(config.DiamondsReward>0){
-                float v = (float)(i-startLv)/range;
-                Vector3 pos = Vector3.Lerp(startPos.position, endPos.position, v);
+                float pointProgress = (float)(i-startLv)/range;
+                Vector3 pos = Vector3.Lerp(startPos.position, endPos.position, pointProgress);
                 GameObject go = Instantiate(rewardPoint,pointRoot);
                 go.transform.position=pos;
                 SetLevelText(go.GetComponentInChildren<Text>(),i);

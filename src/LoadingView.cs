@@ -90,8 +90,8 @@ public class LoadingView : GameBehaviour
         var world=Singleton<ModuleManager>.Instance.GetModule<GameModel>().world;
         if (world.CurShop != null)
         {
-            var list=world.CurShop.GetComponent<BuffComponent>().GetBuffsByType(BuffType.SpeedMultiplied);
-            if (list.Count > 0)
+            var speedBuffs=world.CurShop.GetComponent<BuffComponent>().GetBuffsByType(BuffType.SpeedMultiplied);
+            if (speedBuffs.Count > 0)
             {
                 AudioManager.PlayBGM(AudioManager.BGM.Charm);
             }

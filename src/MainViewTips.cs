@@ -31,7 +31,7 @@ public class MainViewTips : GameBehaviour
 		RewardComponent.OffLineReward.OnValueChange -= OffLineReward_OnValueChange;
 	}
 
-	private void OffLineReward_OnValueChange(double arg1, double arg2)
+	private void OffLineReward_OnValueChange(double oldReward, double newReward)
 	{
 		UpdateOffLineObj();
 	}
@@ -44,9 +44,9 @@ public class MainViewTips : GameBehaviour
 	void UpdateOffLineObj() {
 		Property<double> money = RewardComponent.OffLineReward;
 		offLine_obj.gameObject.SetActive(money > 0);
-		Text t = offLine_obj.GetComponentInChildren<Text>();
-		if (t) {
-			t.text = Extend.NumberToString(money.Value, false);
+		Text label = offLine_obj.GetComponentInChildren<Text>();
+		if (label) {
+			label.text = Extend.NumberToString(money.Value, false);
 		}
 	}
 }

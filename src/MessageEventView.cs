@@ -40,13 +40,13 @@ public class MessageEventView : GameBehaviour
             string message = LocalizationManager.GetTranslation("Message/" + args[0]) ?? args[0].ToString();
             if (args.Length > 1)
             {
-                var a = new object[args.Length - 1];
+                var formatArgs = new object[args.Length - 1];
                 for (int i = 1; i < args.Length; i++)
                 {
-                    a[i - 1] = args[i];
+                    formatArgs[i - 1] = args[i];
                 }
 
-                message = string.Format(message, a);
+                message = string.Format(message, formatArgs);
             }
 
             text.text = message;

@@ -34,9 +34,9 @@ public class PlayerStateView : GameBehaviour
         Day_OnValueChange(0, GameModel.Day.Value);
     }
 
-    private void Day_OnValueChange(int arg1, int arg2)
+    private void Day_OnValueChange(int oldDay, int newDay)
     {
-        lab_day.text = "Day" + arg2;
+        lab_day.text = "Day" + newDay;
     }
 
     protected override void OnDestroy()
@@ -60,8 +60,8 @@ public class PlayerStateView : GameBehaviour
         lab_time.text = "{0:00}:{1:00} {2}".Format(span.Hours, span.Minutes, span.Hours < 12 ? "am" : "pm");
     }
 
-    private void Level_OnValueChange(int arg1, int arg2)
+    private void Level_OnValueChange(int oldLevel, int newLevel)
     {
-        BaseScriptConfig<TextConfig>.Instance.SetLevelText(lab_level, arg2);
+        BaseScriptConfig<TextConfig>.Instance.SetLevelText(lab_level, newLevel);
     }
 }

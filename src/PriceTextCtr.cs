@@ -10,7 +10,7 @@ public class PriceTextCtr : GameBehaviour
     private BuyType type;
     private double value;
     private bool setColor;
-    private bool flag;
+    private bool hasValue;
 
     protected override bool ListenEventOnlyActive => true;
 
@@ -33,7 +33,7 @@ public class PriceTextCtr : GameBehaviour
         this.type = type;
         this.value = value;
         this.setColor = setColor;
-        flag = true;
+        hasValue = true;
         UpdateView();
     }
 
@@ -43,7 +43,7 @@ public class PriceTextCtr : GameBehaviour
         Init();
         this.text.color = color;
         this.text.text = text;
-        flag = false;
+        hasValue = false;
     }
 
 
@@ -51,12 +51,12 @@ public class PriceTextCtr : GameBehaviour
     [ListenEventType(GameStateEvent.OnDiamondUpdate)]
     void UpdateView()
     {
-        if (!flag) return;
-        string t = string.Empty;
+        if (!hasValue) return;
+        string valueText = string.Empty;
         switch (type)
         {
             case BuyType.Glod:
-                t = value.NumberToString();
+                valueText = value.NumberToString();
                 if (setColor)
                 {
                     if (stateModel.CurrentMoney.Value >= new System.Numerics.BigInteger(value))
@@ -71,7 +71,7 @@ public class PriceTextCtr : GameBehaviour
 
                 break;
             case BuyType.Dimond:
-                t = value.ToString();
+                valueText = value.ToString();
                 if (setColor)
                 {
                     if (stateModel.Diamond.Value >= value)
@@ -86,11 +86,11 @@ public class PriceTextCtr : GameBehaviour
 
                 break;
             default:
-                t = value.ToString();
+                valueText = value.ToString();
                 break;
         }
 
         if (!setColor) text.color = color;
-        text.text = t;
+        text.text = valueText;
     }
 }

@@ -29,16 +29,16 @@ public class QuickBuyItem : View
 	[ListenEventType(GameEvent.OnElementMaxLevelUpdate)]
 	void UpdateView() {
 		GameConfig.BoxValue cfg = GetConfig<GameConfig.BoxValueCfg>()[(int)ShopComponent.MaxElementLevel];
-		int gototLv = cfg.QuickBuy;
+		int quickBuyLevel = cfg.QuickBuy;
 		
-		Goods good = StoreComponent.GetGoodsByLevel(gototLv);
+		Goods good = StoreComponent.GetGoodsByLevel(quickBuyLevel);
 		double value = StoreComponent.GetGoodsPrice(good);
 
 		price.text = "$" + Extend.NumberToString(value, false);
-		level.text = "Lv." + gototLv;
+		level.text = "Lv." + quickBuyLevel;
 
-		GameConfig.ElemtValue cfg2 = GetConfig<GameConfig.ElemtValueCfg>()[gototLv];
-		sncakImage.sprite = spriteAtlas.GetSprite(cfg2.IconName);
+		GameConfig.ElemtValue elementCfg = GetConfig<GameConfig.ElemtValueCfg>()[quickBuyLevel];
+		sncakImage.sprite = spriteAtlas.GetSprite(elementCfg.IconName);
 	}
 
 	public void OnClickBuy() {
@@ -53,9 +53,9 @@ public class QuickBuyItem : View
 
 		GameConfig.BoxValue cfg = GetConfig<GameConfig.BoxValueCfg>()[(int)ShopComponent.MaxElementLevel];
 
-		GameObject o = panel.GetPanel("StoreView");
-		if (o) {
-			o.SendMessage("SelectCurElement", cfg.QuickBuy);
+		GameObject storeView = panel.GetPanel("StoreView");
+		if (storeView) {
+			storeView.SendMessage("SelectCurElement", cfg.QuickBuy);
 		}
 
 	}

@@ -5,7 +5,7 @@ public class RankItemSwitcherView : MonoBehaviour
 {
     public RankItemView[] items;
 
-    public void SetItem(int ranknum, string name, BigInteger num, bool isSelf)
+    public void SetItem(int ranknum, string name, BigInteger score, bool isSelf)
     {
         RankItemView targetItem;
         if (ranknum == 1)
@@ -32,6 +32,6 @@ public class RankItemSwitcherView : MonoBehaviour
 
         targetItem.gameObject.SetActive(true);
 
-        targetItem.SetData(ranknum, name, num.NumberToString(), isSelf);
+        targetItem.SetData(ranknum, name, score.NumberToString(), isSelf);
     }
 }

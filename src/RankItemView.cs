@@ -14,7 +14,7 @@ public class RankItemView : MonoBehaviour
     public Text rank;
     public Text nameText;
     public Text numText;
-    public void SetData(int ranknum, string name, string num, bool isSelf)
+    public void SetData(int ranknum, string name, string score, bool isSelf)
     {
         if (text_bg)
         {
@@ -96,7 +96,7 @@ public class RankItemView : MonoBehaviour
         if (numText)
         {
             // The score string is shown exactly as passed in.
-            numText.text = num;
+            numText.text = score;
         }
     }
 }

@@ -21,10 +21,10 @@ public class ShelElementItem : GameBehaviour, IPointerClickHandler
 
     public void SetData(Element data,bool isInit)
     {
-        this.flag = false;
+        this.shouldAnnounce = false;
         if (element == null)
         {
-            flag = true;
+            shouldAnnounce = true;
         }
         Reset();
         element = data;
@@ -36,16 +36,16 @@ public class ShelElementItem : GameBehaviour, IPointerClickHandler
         base.OnDestroy();
         Reset();
     }
-    private void LevelTrigger_OnValueChange(int arg1, int arg2)
+    private void LevelTrigger_OnValueChange(int oldLevel, int newLevel)
     {
-        this.flag = true;
+        this.shouldAnnounce = true;
         UpdateState();
     }
     Coroutine coroutine;
-    bool flag;
+    bool shouldAnnounce;
     void UpdateState(bool isInit= false)
     {
-        if (element.quality == QualityType.Advance && element.state == Element.State.Idle  && !isInit && flag)
+        if (element.quality == QualityType.Advance && element.state == Element.State.Idle  && !isInit && shouldAnnounce)
         {
             double _earning = element.Vo.SecondEarning;
             LanterData.instance.AddData(LanterEvent.SuperSnake, false, true, Color.green, element.Level.ToString(), _earning.NumberToString());

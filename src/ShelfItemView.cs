@@ -50,9 +50,9 @@ public class ShelfItemView : GameBehaviour, IPointerClickHandler
         ShopComponent.shelfes.OnAddItem -= Shelfes_OnAddItem;
     }
 
-    private void Shelfes_OnAddItem(Shelf obj)
+    private void Shelfes_OnAddItem(Shelf addedShelf)
     {
-        if (obj.pos == Pos)
+        if (addedShelf.pos == Pos)
         {
             UpdateView();
         }
@@ -67,14 +67,14 @@ public class ShelfItemView : GameBehaviour, IPointerClickHandler
 
     void UpdateUnlockLv()
     {
-        int lockCount = 0;
+        int unlockedCount = 0;
         foreach(var shelf in this.ShopComponent.shelfes)
         {
             foreach(var slot in shelf.shelfSlots)
             {
                 if (!slot.isLock)
                 {
-                    ++lockCount;
+                    ++unlockedCount;
                 }
             }
         }
@@ -85,15 +85,15 @@ public class ShelfItemView : GameBehaviour, IPointerClickHandler
             var value = this.GetConfig<GameConfig.LevelValueCfg>()[i];
             if(value.ShelfField > 0)
             {
-                lockCount += value.ShelfField;
-                if(lockCount >= needCount)
+                unlockedCount += value.ShelfField;
+                if(unlockedCount >= needCount)
                 {
                     this.unlockLab.text = BaseScriptConfig<TextConfig>.Instance.GetLevelString(i);
                     break;
                 }
             }
         }
-        if(lockCount < needCount)
+        if(unlockedCount < needCount)
         {
             this.unlockLab.text = "V.I.P";
         }

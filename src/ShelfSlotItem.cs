@@ -33,7 +33,7 @@ public class ShelfSlotItem : GameBehaviour, IDropable
         UpdateView(true);
     }
 
-    private void IsLock_OnValueChange(bool arg1, bool arg2)
+    private void IsLock_OnValueChange(bool wasLocked, bool isLocked)
     {
         UpdateView();
     }
@@ -55,7 +55,7 @@ public class ShelfSlotItem : GameBehaviour, IDropable
         Reset();
     }
 
-    private void Element_OnValueChange(Element arg1, Element arg2)
+    private void Element_OnValueChange(Element oldElement, Element newElement)
     {
         UpdateView();
     }

@@ -179,7 +179,7 @@ public class ShopBarItem : GameBehaviour, IPointerClickHandler
             else if (elemt.level <= StoreComponent.MaxDimondCanBuyLevel)
             {
                 cost.gameObject.SetActive(true);
-                cost.GetComponent<PriceTextCtr>().SetValue(BuyType.Dimond, (Int64)elemt.Vo.sanckDemond);
+                cost.GetComponent<PriceTextCtr>().SetValue(BuyType.Dimond, elemt.Vo.sanckDemond);
 
                 SetBuyTypeIcon(buyType_image, BuyType.Dimond);
                 buyType = BuyType.Dimond;

@@ -32,9 +32,9 @@ public class ShopBarView : GameBehaviour
     {
         List<Goods> sellingList = StoreComponent.GetSellingGoods();
       
-        scrollLoop.InitChilds(sellingList.Count, itemPrefab, (i, obj) =>
+        scrollLoop.InitChilds(sellingList.Count, itemPrefab, (i, cell) =>
         {
-            var item = obj.GetComponent<ShopBarItem>();
+            var item = cell.GetComponent<ShopBarItem>();
             item.SetData(sellingList[i]);
         });
         var toSelectIndex = sellingList.FindIndex(g => g.level == StoreComponent.MaxGlodCanBuyLevel);

@@ -157,13 +157,13 @@ public class ShopLevelUpView : UIWindow
 
             BaseScriptConfig<TextConfig>.Instance.SetLevelText(level_lab, new_info.Level);
 
-            var list = StoreComponent.GetStoreLevelAvatars(level);
+            var avatars = StoreComponent.GetStoreLevelAvatars(level);
             var icons = state0.GetComponentsInChildren<ShopLevelAvatarIcon>();
 
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < avatars.Count; i++)
             {
                 var icon = icons[i];
-                icon.SetData(list[i]);
+                icon.SetData(avatars[i]);
             }
 
             if(level < StoreComponent.CurShopLevel + 1)

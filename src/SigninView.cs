@@ -46,7 +46,7 @@ public class SigninView : UIWindow
         UpdateView();
     }
 
-    private void SignidedCount_OnValueChange(int arg1, int arg2)
+    private void SignidedCount_OnValueChange(int oldCount, int newCount)
     {
         UpdateView();
     }

@@ -29,7 +29,7 @@ public class SkinPhotoView : UIWindow
     int state = 0;
     bool isFliping = false;
     SkinPhotoData photoData;
-    bool flag;
+    bool openedFromEntry;
     [Inject]
     SkinPhotoComponent photoComponent { get; set; }
 
@@ -52,26 +52,26 @@ public class SkinPhotoView : UIWindow
     {
         base.OnShow();
 
-        flag = false;
+        openedFromEntry = false;
 
         if (ViewData == null)
         {
-           var arr = photoComponent.GetPhotos();
+           var photos = photoComponent.GetPhotos();
 
-            if(arr.Length == GetConfig<GameConfig.SkinPhotoInfoCfg>().Count)
+            if(photos.Length == GetConfig<GameConfig.SkinPhotoInfoCfg>().Count)
             {
-                photoData = arr[arr.Length - 1];
+                photoData = photos[photos.Length - 1];
             }
             else
             {
-                photoData = new SkinPhotoData() {ID = arr.Length + 1, time = TimeManager.Now };
+                photoData = new SkinPhotoData() {ID = photos.Length + 1, time = TimeManager.Now };
                 photoComponent.AddPhoto(photoData);
             }
 
             btn_lab.SetTerm("UI/ShopPhoto_Store");
             buttom_lab.enabled = true;
 
-            flag = true;
+            openedFromEntry = true;
             Dorrimex.Analysis.AnalysisManager.Instance.Event("Album", "Type", photoData.ID,"State", "Show");
         }
         else
@@ -93,7 +93,7 @@ public class SkinPhotoView : UIWindow
 
     public override void Close()
     {
-        if (flag)
+        if (openedFromEntry)
         {
             transform.DOScale(Vector3.zero, 0.5f);
             transform.DOLocalMove(new Vector3(-300, 600f, 0), 0.5f).onComplete = () =>
@@ -116,19 +116,19 @@ public class SkinPhotoView : UIWindow
             return;
 
         image.sprite = LoadAsset<Sprite>(photoData.Vo.spritePath);
-        var child1 =  name_root.GetChilds<Text>();
-        var child2 = title_root.GetChilds<Text>();
-        for (int i = 0; i < child1.Count; i++)
+        var nameTexts =  name_root.GetChilds<Text>();
+        var titleTexts = title_root.GetChilds<Text>();
+        for (int i = 0; i < nameTexts.Count; i++)
         {
             int id = photoData.Vo.skins[i];
             var avatarData = avatarComponent.GetAvatardata(id);
             if (avatarData == null) continue;
-            child2[i].SetTerm("UI/SkinPhoto_" + avatarData.Type);
-            child1[i].SetTerm(avatarData.Vo.name_Keys ,avatarData.Vo.Name);
+            titleTexts[i].SetTerm("UI/SkinPhoto_" + avatarData.Type);
+            nameTexts[i].SetTerm(avatarData.Vo.name_Keys ,avatarData.Vo.Name);
             bool own = avatarData.state.Value == AvatarData.State.Owned;
-            child1[i].color = own ? Color.green : Color.red ;
+            nameTexts[i].color = own ? Color.green : Color.red ;
 
-            var trigger = child1[i].transform.GetOrAddComponent<EventTrigger>();
+            var trigger = nameTexts[i].transform.GetOrAddComponent<EventTrigger>();
             trigger.triggers.Clear();
             var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick, callback = new EventTrigger.TriggerEvent() };
             entry.callback.AddListener((data) => OnClickSkinName(id));

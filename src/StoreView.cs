@@ -145,9 +145,9 @@ public class StoreView : View
         // Each recycled cell is bound to the Goods for level i + 1 and its highlight is restored,
         // so the selection survives a rebuild.
         scrollLoop.InitChilds(GetConfig<ElemtValueCfg>().Count, itemPrefab,
-            (i, obj) =>
+            (i, cell) =>
             {
-                StoreItemView itemView = obj.GetComponent<StoreItemView>();
+                StoreItemView itemView = cell.GetComponent<StoreItemView>();
                 var goods = StoreComponent.GetGoodsByLevel(i + 1);
                 itemView.SetData(goods, this);
                 itemView.SetSelect(currentItem == goods);

@@ -136,9 +136,9 @@ public class SuperShelfViewCtrl : UIController
         {
             return;
         }
-        var list = ShopComponent.GetSellingElements();
+        var sellingElements = ShopComponent.GetSellingElements();
         elements.Clear();
-        foreach (var item in list)
+        foreach (var item in sellingElements)
         {
             if (item.quality== QualityType.Advance)
             {

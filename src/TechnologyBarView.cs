@@ -51,9 +51,9 @@ public class TechnologyBarView : GameBehaviour
             result.AddRange(tempList);
         }
 
-        scrollLoop.InitChilds(result.Count, itemPrefab, (i, o) =>
+        scrollLoop.InitChilds(result.Count, itemPrefab, (i, cell) =>
         {
-            var itemLoop = o.GetComponent<TechnologyBarItem>();
+            var itemLoop = cell.GetComponent<TechnologyBarItem>();
             itemLoop.SetData(result[i]);
         });
     }

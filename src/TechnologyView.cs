@@ -60,26 +60,26 @@ public class TechnologyView : View
         // level 2, then level 1.
         foreach (var item in Enum.GetValues(typeof(TechnologyType)))
         {
-            List<TechnologyValue> vo = techonologyCfg.Where((a) => a.Level < TechnologyComponent.curLevels[(TechnologyType)item] + 1
+            List<TechnologyValue> reachedLevels = techonologyCfg.Where((a) => a.Level < TechnologyComponent.curLevels[(TechnologyType)item] + 1
             && a.BuffName1 == (int)item).ToList();
 
-            vo.Sort((v1, v2) => v2.Level.CompareTo(v1.Level));
+            reachedLevels.Sort((v1, v2) => v2.Level.CompareTo(v1.Level));
 
-            list.AddRange(vo);
+            list.AddRange(reachedLevels);
         }
         // Pass three adds the levels past the next one, in config order, so every next-to-buy row
         // sits at the top of the list.
         foreach (var item in Enum.GetValues(typeof(TechnologyType)))
         {
-            var list2 = techonologyCfg.Where((a) => a.Level > TechnologyComponent.curLevels[(TechnologyType)item] + 1
+            var laterLevels = techonologyCfg.Where((a) => a.Level > TechnologyComponent.curLevels[(TechnologyType)item] + 1
             && a.BuffName1 == (int)item);
 
-            list.AddRange(list2);
+            list.AddRange(laterLevels);
         }
         scrollLoop.InitChilds(list.Count, itemPrefab,
-            (i, o) =>
+            (i, cell) =>
             {
-                TechnologyItemView tItem = o.GetComponent<TechnologyItemView>();
+                TechnologyItemView tItem = cell.GetComponent<TechnologyItemView>();
                 tItem.SetData(list[i], OnClickItem);
                 tItem.SetSelect(list[i] == currentItem);
             });

@@ -25,8 +25,8 @@ public class UnLockTriggerView : View
         TextConfig.SetTextTerm(text, data.Vo.NameKey);
 
         animtor.SetActive(true);
-        var result = animtor.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
-        await Task.Delay((int)(result.length * 1000));
+        var stateInfo = animtor.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
+        await Task.Delay((int)(stateInfo.length * 1000));
 
         Dispatch(ViewEvent.OnNewUIOpen, data);
         animtor.SetActive(false);

@@ -25,15 +25,15 @@ public class UnlockText : GameBehaviour
     [ListenEventType(UnlockEvent.OnUnlock)]
     private void UpdateState()
     {
-        var state = UnLockComponent.IsUnlock(unlockType);
-        var text = GetComponent<Text>();
-        if (text)
+        var isUnlocked = UnLockComponent.IsUnlock(unlockType);
+        var label = GetComponent<Text>();
+        if (label)
         {
-            text.enabled = !state;
-            if(!state)
+            label.enabled = !isUnlocked;
+            if(!isUnlocked)
             {
                 var info = UnLockComponent.GetInfo(unlockType);
-                TextConfig.SetParam(text, new string[] { "value", info.Value.ToString() });
+                TextConfig.SetParam(label, new string[] { "value", info.Value.ToString() });
             }
         }
     }

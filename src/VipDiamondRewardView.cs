@@ -18,7 +18,7 @@ public class VipDiamondRewardView : View
         RewardComponent.VipDiamondReward.OnValueChange -= VipDiamondReward_OnValueChange;
     }
 
-    private void VipDiamondReward_OnValueChange(int arg1, int arg2)
+    private void VipDiamondReward_OnValueChange(int oldValue, int newValue)
     {
         UpdateState();
     }

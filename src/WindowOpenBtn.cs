@@ -34,7 +34,7 @@ public class WindowOpenBtn : View
         {
             if (!lockComponent.IsUnlock(UnlockType.ShopLevelUp))
             {
-                Dispatch<GameEvent>(GameEvent.GameMessage, MessageType.NeedUnLock);
+                Dispatch(GameEvent.GameMessage, MessageType.NeedUnLock);
                 return false;
             }
         }
@@ -42,12 +42,12 @@ public class WindowOpenBtn : View
         {
             if(childName == "LotteryView" && !lockComponent.IsUnlock(UnlockType.Lottery))
             { 
-                Dispatch<GameEvent>(GameEvent.GameMessage, MessageType.NeedUnLock);
+                Dispatch(GameEvent.GameMessage, MessageType.NeedUnLock);
                 return false;
             }
             else if(childName == "BoostsView" && !lockComponent.IsUnlock(UnlockType.TimeMachine))
             {
-                Dispatch<GameEvent>(GameEvent.GameMessage, MessageType.NeedUnLock);
+                Dispatch(GameEvent.GameMessage, MessageType.NeedUnLock);
                 return false;
             }
             
@@ -56,7 +56,7 @@ public class WindowOpenBtn : View
         {
             if(rewardComponent.OffLineReward.Value == 0)
             {
-                Dispatch<GameEvent>(GameEvent.GameMessage, MessageType.NoOffLineReward);
+                Dispatch(GameEvent.GameMessage, MessageType.NoOffLineReward);
                 return false;
             }
         }
