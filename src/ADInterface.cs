@@ -33,7 +33,7 @@ public class ADInterface : MonoBehaviour
         Instance = this;
         Dorrimex.AD.ADManager.Init();
 
-        Dorrimex.AD.ADManager.Instance.OnRewardedVedioCloseed += () => {
+        Dorrimex.AD.ADManager.Instance.OnRewardedVideoClosed += () => {
             Singleton<EventManager>.Instance.Dispatch(Event.OnRewardClose);
         };
 
@@ -41,7 +41,7 @@ public class ADInterface : MonoBehaviour
             Singleton<EventManager>.Instance.Dispatch(Event.OnRewardVideoLoad, isfinish);
         };
 
-        Dorrimex.AD.ADManager.Instance.OnRewardedVedioShowed += () => {
+        Dorrimex.AD.ADManager.Instance.OnRewardedVideoShowed += () => {
             Singleton<EventManager>.Instance.Dispatch(Event.OnRewardOpen);
         };
     }

@@ -213,7 +213,7 @@ public class Actor : GameBehaviour
         onCheckOut?.Invoke();
     }
 
-    protected virtual void DestoryActor()
+    protected virtual void DestroyActor()
     {
         factory.Actors.Remove(this);
         DeSpawn(gameObject);

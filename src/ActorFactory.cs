@@ -29,7 +29,7 @@ public class ActorFactory : GameBehaviour
     [ListenEventType(GameEvent.OnAddCustomer)]
     public CustomerActor AddActor()
     {
-        var customer = CreatCustomer();
+        var customer = CreateCustomer();
         var go = Spawn($"Prefabs/Scene/Actors/Customer", transform);
         var actorCp = go.GetComponent<CustomerActor>();
         actors.Add(actorCp);
@@ -43,7 +43,7 @@ public class ActorFactory : GameBehaviour
     {
         var go = Spawn($"Prefabs/Scene/Actors/GameCustomer", transform);
         var actorCp = go.GetComponent<GameCustomer>();
-        var customer = CreatCustomer();
+        var customer = CreateCustomer();
 
         actorCp.SetData(customer, this);
         actorCp.SetTargetSnack(lv);
@@ -51,7 +51,7 @@ public class ActorFactory : GameBehaviour
         return actorCp;
     }
 
-    public Customer CreatCustomer()
+    public Customer CreateCustomer()
     {
         Customer customer = new Customer();
         InitCustomer(customer);

@@ -90,10 +90,10 @@ public class AvatarComponent : EntityComponent
     {
         var task = this.GetConfig<AvatarTaskInfoCfg>()[id];
         if (task == null) return false;
-        var count = GetOwendCount((AvatarType)task.Type);
+        var count = GetOwnedCount((AvatarType)task.Type);
         return task.Count <= count;
     }
-    public int GetOwendCount(AvatarType type)
+    public int GetOwnedCount(AvatarType type)
     {
         int count = 0;
         foreach (var item in avatarDatas.Values)
@@ -107,7 +107,7 @@ public class AvatarComponent : EntityComponent
     }
     public void UnLockAvatar(int uid)
     {
-        AvatarData avatar = GetAvatardata(uid);
+        AvatarData avatar = GetAvatarData(uid);
         if (avatar.state.Value == AvatarData.State.Lock)
         {
             avatar.state.Value = AvatarData.State.UnLock;
@@ -142,7 +142,7 @@ public class AvatarComponent : EntityComponent
         }
         var task = this.GetConfig<AvatarTaskInfoCfg>()[id];
         if (task == null) return;
-        var count = GetOwendCount((AvatarType)task.Type);
+        var count = GetOwnedCount((AvatarType)task.Type);
         if (task.Count > count)
         {
             //不可以领取
@@ -198,7 +198,7 @@ public class AvatarComponent : EntityComponent
     }
     public AvatarData GetCurrentAvatar(AvatarType type)
     {
-        return GetAvatardata(type, currentAvatars[type]);
+        return GetAvatarData(type, currentAvatars[type]);
     }
     public List<AvatarData> GetListAvatar(AvatarType type)
     {
@@ -211,14 +211,14 @@ public class AvatarComponent : EntityComponent
     #endregion
 
     #region 数据获取
-    public AvatarData GetAvatardata(AvatarType type, int id)
+    public AvatarData GetAvatarData(AvatarType type, int id)
     {
         int uid = GetUID(type, id);
         if (avatarDatas.ContainsKey(uid))
             return avatarDatas[uid];
         return null;
     }
-    public AvatarData GetAvatardata(int uid)
+    public AvatarData GetAvatarData(int uid)
     {
         return avatarDatas[uid];
     }

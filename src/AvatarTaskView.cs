@@ -45,7 +45,7 @@ public class AvatarTaskView : GameBehaviour
     {
         cfg = null;
 
-        int count = avatarComponent.GetOwendCount(type);
+        int count = avatarComponent.GetOwnedCount(type);
         var cfgs = this.GetConfig<GameConfig.AvatarTaskInfoCfg>().Where(info => info.Type == (int)type).ToList();
         for (int i = 0; i < cfgs.Count; i++)
         {

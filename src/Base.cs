@@ -52,7 +52,7 @@ public class Base
     /// <param name="name">Name.</param>
     public void RemoveListener<T>(T type, string name)
     {
-        Singleton<EventManager>.Instance.GetDispatcher<T>().RemoveListenner(type, this, name);
+        Singleton<EventManager>.Instance.GetDispatcher<T>().RemoveListener(type, this, name);
     }
 
     /// <summary>

@@ -24,7 +24,7 @@ public class BoostsView : View
     {
         List<Boosts> configs = GetConfig<BoostsCfg>().ToList();
         double speed = ShopComponent.GetOffLineEarningSpeed();
-        UpdateGird(grid, configs.Count, (i, item) =>
+        UpdateGrid(grid, configs.Count, (i, item) =>
         {
             BoostsItemView view = item.GetComponent<BoostsItemView>();
             view.SetData(configs[i], speed);

@@ -34,7 +34,7 @@ public class BoxTimeSlider : GameBehaviour
         var time = Mathf.Max(0, ShopComponent.boxTimer);
         // Progress is 1 minus remaining over the box interval. For example, 15 left of 60 gives
         // 0.75.
-        slider.value = 1f - time / Singleton<ConfigManager>.Instance.BasicConfic.GetBoxSpacng;
+        slider.value = 1f - time / Singleton<ConfigManager>.Instance.BasicConfig.GetBoxSpacng;
     }
 
     [ListenEventType(GameEvent.OnDeleteElement)]

@@ -33,7 +33,7 @@ public class CompetitorComponent : EntityComponent
             return c; };
     }
 
-    public bool CanChangeCompetitro()
+    public bool CanChangeCompetitor()
     {
         if (CurCompetitorID >= GetConfig<CompetitorDefCfg>().Count)
         {
@@ -69,7 +69,7 @@ public class CompetitorComponent : EntityComponent
 
     public void NextCompetitor()
     {
-        if (CanChangeCompetitro())
+        if (CanChangeCompetitor())
         {
             GetCom<ShopComponent>().TotleEarning.Value += new BigInteger(CurCompetitor.Value.TotleEarning);
             CurCompetitor.Value = GetConfig<CompetitorDefCfg>()[CurCompetitorID + 1];

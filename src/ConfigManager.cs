@@ -10,17 +10,17 @@ using UnityEngine;
 public class ConfigManager : Singleton<ConfigManager>, IConfigData
 {
 
-    BasicDate basicConfic;
+    BasicDate basicConfig;
 
-    public BasicDate BasicConfic
+    public BasicDate BasicConfig
     {
         get
         {
-            if(basicConfic == null)
+            if(basicConfig == null)
             {
-                basicConfic = GetConfig<BasicDateCfg>()[1];
+                basicConfig = GetConfig<BasicDateCfg>()[1];
             }
-            return basicConfic;
+            return basicConfig;
         }
     }
 

@@ -8,10 +8,10 @@ public class CustomerActor : Actor
         base.SetData(customer, factory);
         if (customer.nextIndex >= factory.posTrans.Count)
         {
-            DoAction(DestoryActor, 0.1f);
+            DoAction(DestroyActor, 0.1f);
             return;
         }
 
-        MoveToIndex(factory.posTrans.Count - 1, customer.moveSpeed).OnComplete(DestoryActor).SetSpeedBased();
+        MoveToIndex(factory.posTrans.Count - 1, customer.moveSpeed).OnComplete(DestroyActor).SetSpeedBased();
     }
 }

@@ -65,7 +65,7 @@ public class DIY_ShopView : View
 		if(ui_parent && ui_parent.ViewData!=null && ui_parent.ViewData is int[]){
 			ids = (ui_parent.ViewData as int []).ToList();
 		}
-		UpdateGird (grid, prefab, datas.Count, (i, cell) => {
+		UpdateGrid (grid, prefab, datas.Count, (i, cell) => {
 			AvatarData avData = datas [i];
 			DIY_ShopItemView item = cell.GetComponent<DIY_ShopItemView> ();
 			item.SetData (avData, OnClickSet, OnClickBuy);

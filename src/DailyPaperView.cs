@@ -254,7 +254,7 @@ public class DailyPaperView : UIWindow
 
     private void CheckChangeCompetitro()
     {
-        if(CurCompetitor.ShopLevel == CompetitorComponent.CurCompetitor.Value.ShopLevel && CompetitorComponent.CanChangeCompetitro())
+        if(CurCompetitor.ShopLevel == CompetitorComponent.CurCompetitor.Value.ShopLevel && CompetitorComponent.CanChangeCompetitor())
         {
             finger_obj.gameObject.SetActive(true);
             coinSpawner.gameObject.SetActive(true);
@@ -271,7 +271,7 @@ public class DailyPaperView : UIWindow
 
     private void UpdateBtns()
     {
-        if (CurCompetitor.ShopLevel == CompetitorComponent.CurCompetitor.Value.ShopLevel && (IsGetReward() == false || CompetitorComponent.CanChangeCompetitro()))
+        if (CurCompetitor.ShopLevel == CompetitorComponent.CurCompetitor.Value.ShopLevel && (IsGetReward() == false || CompetitorComponent.CanChangeCompetitor()))
         {
             okBtn.gameObject.SetActive(false);
             arrow_obj.gameObject.SetActive(false);

@@ -21,7 +21,7 @@ public class EarningView : GameBehaviour
     [ListenAllEvent(typeof(BuffEvent))]
     void UpdateView()
     {
-        double earning = ShopComponent.GetCurrentEarningPreSecond();
+        double earning = ShopComponent.GetCurrentEarningPerSecond();
 
         var number = earning.NumberToString(false);
 

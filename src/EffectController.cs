@@ -54,7 +54,7 @@ public class EffectController : MonoBehaviour
             var canvas = GetComponentInParent<Canvas>();
             if (canvas)
             {
-                gameObject.SetLyaerRecursion(canvas.gameObject.layer);
+                gameObject.SetLayerRecursion(canvas.gameObject.layer);
                 SetLayer(canvas.sortingLayerID, canvas.sortingOrder + order);
                 return;
             }

@@ -95,7 +95,7 @@ public class Element : SerializableObject
 					break;
 
 				case State.Boxing:
-					Timer = Singleton<ConfigManager>.Instance.BasicConfic.BoxOpenTime;
+					Timer = Singleton<ConfigManager>.Instance.BasicConfig.BoxOpenTime;
 					break;
 			}
 		}

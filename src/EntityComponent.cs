@@ -9,7 +9,7 @@ public class EntityComponent : SerializableObject, IComponent
 {
     EventRegister eventRegister;
 
-    public bool IsDispos { get; private set; }
+    public bool IsDisposed { get; private set; }
 
     public IEntity parent { get; private set; }
 
@@ -35,7 +35,7 @@ public class EntityComponent : SerializableObject, IComponent
     public virtual void Dispose()
     {
         eventRegister?.DeRegister();
-        IsDispos = true;
+        IsDisposed = true;
     }
 
     /// <summary>

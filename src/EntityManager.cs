@@ -8,7 +8,7 @@ public class EntityManager : Singleton<EntityManager>
 
     private List<IEntity> add_list = new List<IEntity>();
 
-    public T CreatEntity<T>() where T : IEntity
+    public T CreateEntity<T>() where T : IEntity
     {
         return Activator.CreateInstance<T>();
     }

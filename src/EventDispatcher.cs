@@ -33,7 +33,7 @@ public class EventDispatcher
         list.Insert(index < 0 ? list.Count : index, new Listener { target = target, method = method, priority = priority });
     }
 
-    public void RemoveListenner(object type, object target, string methodName)
+    public void RemoveListener(object type, object target, string methodName)
     {
         if (listeners.TryGetValue(type, out var list))
         {

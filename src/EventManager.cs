@@ -61,7 +61,7 @@ public class EventListener : IDisposable
 
     public void RemoveListener<T>(T type, object target, string  name)
     {
-        GetDispatcher<T>().RemoveListenner(type, target, name);
+        GetDispatcher<T>().RemoveListener(type, target, name);
     }
 
     EventDispatcher GetDispatcher<T>()

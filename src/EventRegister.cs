@@ -39,7 +39,7 @@ public class EventRegister
         registered = false;
         foreach (var (type, method, priority) in Listens())
         {
-            EventManager.Instance.GetDispatcher(type.GetType()).RemoveListenner(type, owner, method.Name);
+            EventManager.Instance.GetDispatcher(type.GetType()).RemoveListener(type, owner, method.Name);
         }
     }
 

@@ -9,8 +9,8 @@ public class GameBehaviour : MonoBehaviour, IDespawnHandler
 {
     protected virtual bool ListenEventOnlyActive => false;
 
-    private EventRegister _evnetListener;
-    protected EventRegister evnetListener => _evnetListener ?? (_evnetListener = new EventRegister(this));
+    private EventRegister _eventListener;
+    protected EventRegister eventListener => _eventListener ?? (_eventListener = new EventRegister(this));
 
     protected virtual void Awake()
     {
@@ -21,7 +21,7 @@ public class GameBehaviour : MonoBehaviour, IDespawnHandler
 
     protected virtual void OnEnable()
     {
-        evnetListener.Register();
+        eventListener.Register();
     }
 
     protected virtual void Start()
@@ -52,13 +52,13 @@ public class GameBehaviour : MonoBehaviour, IDespawnHandler
     {
         if (!ListenEventOnlyActive)
         {
-            evnetListener.Register();
+            eventListener.Register();
         }
     }
 
     public void DeRegisterEvent()
     {
-        evnetListener.DeRegister();
+        eventListener.DeRegister();
     }
 
     public GameObject Spawn(string path, Transform parent = null)

@@ -44,14 +44,14 @@ public class GameCustomer : Actor , IPointerClickHandler
 
     public  void MoveToEndLine()
     {
-        MoveToIndex(factory.posTrans.Count - 2, Singleton<ConfigManager>.Instance.BasicConfic.LinkGameDuration).OnComplete(() => {
+        MoveToIndex(factory.posTrans.Count - 2, Singleton<ConfigManager>.Instance.BasicConfig.LinkGameDuration).OnComplete(() => {
             MoveOut();
         }) ;
     }
 
     public void MoveOut()
     {
-        MoveToIndex(factory.posTrans.Count-1, customer.moveSpeed).OnComplete(DestoryActor).SetSpeedBased();
+        MoveToIndex(factory.posTrans.Count-1, customer.moveSpeed).OnComplete(DestroyActor).SetSpeedBased();
     }
 
     public void SetResult(bool isWin)

@@ -36,7 +36,7 @@ public class GameModel : Module
 
     public float DayPrecent => (secondPreDay - Time) / secondPreDay;
 
-    private int secondPreDay => Day.Value == 1 ? 120 : Singleton<ConfigManager>.Instance.BasicConfic.SecondPreDay;
+    private int secondPreDay => Day.Value == 1 ? 120 : Singleton<ConfigManager>.Instance.BasicConfig.SecondPreDay;
 
     public override void GetObjectData(SerializationInfo info, StreamingContext context)
     {

@@ -28,9 +28,9 @@ public class Goods : Base, ISerializable
     {
       float priceIncrease = 0;
       if (this.level == 1)
-        priceIncrease = Singleton<ConfigManager>.Instance.BasicConfic.increase1;
+        priceIncrease = Singleton<ConfigManager>.Instance.BasicConfig.increase1;
       else
-        priceIncrease = Singleton<ConfigManager>.Instance.BasicConfic.increase2;
+        priceIncrease = Singleton<ConfigManager>.Instance.BasicConfig.increase2;
       return Vo.sanckGold * Math.Pow((double) (priceIncrease + 1f), (double) buyTimes);
     }
   }

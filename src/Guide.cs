@@ -76,7 +76,7 @@ public class GuideCustomer : GuideItem
     {
         if (++clickNum >= 3)
         {
-            evnetListener.DeRegister();
+            eventListener.DeRegister();
             GuideMask.Instance.RemoveMask(mask);
             hand.gameObject.SetActive(value: false);
             mask.gameObject.SetActive(value: false);
@@ -280,7 +280,7 @@ public class GuideTrigger : GameBehaviour
             guideView.mask.gameObject.SetActive(value: false);
             GameModel.ThawTime();
             OnGuideEnd();
-            guideModel.FinshGuide(guideStep);
+            guideModel.FinishGuide(guideStep);
             AudioManager.PlayClip(AudioManager.Clip.引导结束, 1f);
             UnityEngine.Object.Destroy(base.gameObject);
         }
@@ -370,7 +370,7 @@ public class AutoMergeGuideTrigger : GuideTrigger
     protected override void OnGuideEnd()
     {
         base.OnGuideEnd();
-        evnetListener.DeRegister();
+        eventListener.DeRegister();
     }
 }
 public class CharmGuideTrigger : GuideTrigger
@@ -382,7 +382,7 @@ public class CharmGuideTrigger : GuideTrigger
         {
             return false;
         }
-        evnetListener.DeRegister();
+        eventListener.DeRegister();
         return Play();
     }
 }
@@ -443,7 +443,7 @@ public class UnlockGuideTrigger : GuideTrigger
     {
         if (!GuideView.currentGuide && type == data.UnlockType)
         {
-            evnetListener.DeRegister();
+            eventListener.DeRegister();
             Play();
         }
     }

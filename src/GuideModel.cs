@@ -23,7 +23,7 @@ public class GuideModel : Module
 
     public bool IsGuiding { get; private set; }
 
-    public void FinshGuide(GuideStep guideStep)
+    public void FinishGuide(GuideStep guideStep)
     {
         if (!finished.Contains(guideStep.ToString()))
         {

@@ -4,7 +4,7 @@
 /// </summary>
 public interface IComponent : IObject, System.IDisposable
 {
-    bool IsDispos { get; }
+    bool IsDisposed { get; }
 
     IEntity parent { get; }
 

@@ -5,5 +5,5 @@ public interface IConfigData
 {
     T GetConfig<T>() where T : GameConfig.Config;
 
-    GameConfig.BasicDate BasicConfic { get; }
+    GameConfig.BasicDate BasicConfig { get; }
 }

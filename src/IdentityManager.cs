@@ -40,14 +40,14 @@ public class IdentityManager : Singleton<IdentityManager>
 
     }
 
-    public void ReigsterIdentity(Identity identity,GameObject gameObject)
+    public void RegisterIdentity(Identity identity,GameObject gameObject)
     {
         var handler = GetHandler(identity.ID);
         handler.SetResult( gameObject);
 
     }
 
-    public void ReigsterIdentity(string identity, GameObject gameObject)
+    public void RegisterIdentity(string identity, GameObject gameObject)
     {
         var handler = GetHandler(identity);
         handler.SetResult(gameObject);
@@ -57,7 +57,7 @@ public class IdentityManager : Singleton<IdentityManager>
     /// <summary>
     /// Tasks still pending for this ID are not completed here.
     /// </summary>
-    public void DereigsterIdentity(string identity)
+    public void DeregisterIdentity(string identity)
     {
         if(datas.ContainsKey(identity))
         {
@@ -66,9 +66,9 @@ public class IdentityManager : Singleton<IdentityManager>
        
     }
 
-    public void DereigsterIdentity(Identity identity)
+    public void DeregisterIdentity(Identity identity)
     {
-        DereigsterIdentity(identity.ID);
+        DeregisterIdentity(identity.ID);
     }
 
     public HandlerData GetHandler(string identity)

@@ -69,14 +69,14 @@ public class LanternView : GameBehaviour
             this.time = (int)(this.StoreComponent.LevelUpTime - TimeManager.Now).TotalSeconds;
             if(this.StoreComponent.IsUpgrading && this.StoreComponent.CurrentInfo.StoreLevelInfo.BroadcastTime == time)
             {
-                LanterData.instance.AddData(LanterEvent.ShopLevelUping, false, true, Color.red, ComprobarTime(time));
+                LanterData.instance.AddData(LanterEvent.ShopLevelUping, false, true, Color.red, FormatHours(time));
             }
             
 
             yield return new WaitForSeconds(1f);
         }
     }
-    public string ComprobarTime(int time)
+    public string FormatHours(int time)
     {
         string hours;
         if (time >= 3600)

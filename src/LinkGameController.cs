@@ -34,7 +34,7 @@ public class LinkGameController : GameBehaviour
         Reset();
         linkBoard.InitBoard(level);//linkboard.cs
         CheckLinkable();
-        SetSeletItem(null);
+        SetSelectItem(null);
     }
 
     public void StartPlay(){//grid启动（关游戏的时候clear了，所以需要两个方法，一个clear,一个start）
@@ -68,16 +68,16 @@ public class LinkGameController : GameBehaviour
                 if(lines!=null){
                     cor = StartCoroutine(PlayAnim(lines, selectItem, item));
                 }
-                SetSeletItem(null);
+                SetSelectItem(null);
             }
             else
             {
-                SetSeletItem(item);
+                SetSelectItem(item);
             }
         }
         else
         {
-            SetSeletItem(item);
+            SetSelectItem(item);
         }
         AudioManager.PlayClip("按钮2");
     }
@@ -108,10 +108,10 @@ public class LinkGameController : GameBehaviour
                 isEndAnim = false;
                 icon_img.gameObject.SetActive(false);
                 //去掉指引
-                IdentityManager.Instance.DereigsterIdentity("LinkGamePointA");//关闭新手指引
-                IdentityManager.Instance.DereigsterIdentity("LinkGamePointB");
+                IdentityManager.Instance.DeregisterIdentity("LinkGamePointA");//关闭新手指引
+                IdentityManager.Instance.DeregisterIdentity("LinkGamePointB");
 
-                SetSeletItem(null);
+                SetSelectItem(null);
                 Win();
             };
         }
@@ -131,13 +131,13 @@ public class LinkGameController : GameBehaviour
                 lines = linkBoard.CheckIsAnyLink();
             }while(lines == null);
 
-            SetSeletItem(null);
+            SetSelectItem(null);
         }
 
         var itemA = linkBoard.GetItemByPoint(lines[0].a);
-        IdentityManager.Instance.ReigsterIdentity("LinkGamePointA",itemA.gameObject);//第一次进来的时候存入注册表，没有贴有新手指引的东西
+        IdentityManager.Instance.RegisterIdentity("LinkGamePointA",itemA.gameObject);//第一次进来的时候存入注册表，没有贴有新手指引的东西
         var itemB = linkBoard.GetItemByPoint(lines[lines.Count-1].b);
-        IdentityManager.Instance.ReigsterIdentity("LinkGamePointB",itemB.gameObject);
+        IdentityManager.Instance.RegisterIdentity("LinkGamePointB",itemB.gameObject);
     }
 
     void DrawLine(List<LinkGame.Line> lines){
@@ -163,7 +163,7 @@ public class LinkGameController : GameBehaviour
     }
 
     //设置选中的道具
-    public void SetSeletItem(LinkItem item){
+    public void SetSelectItem(LinkItem item){
         if(selectItem)
         {
             selectItem.SetSelect(false);

@@ -97,7 +97,7 @@ public class LinkGameManager : GameBehaviour {
         controller.StartPlay();//grid管理器中的方法
         await Task.Delay(3000);
         IsPlaying = true;
-        leftTime = Singleton<ConfigManager>.Instance.BasicConfic.LinkGameDuration;
+        leftTime = Singleton<ConfigManager>.Instance.BasicConfig.LinkGameDuration;
         AudioManager.PlayClip(AudioManager.Clip.小游戏开始);
         AudioManager.PlayBGM(AudioManager.BGM.Heart);
 
@@ -113,7 +113,7 @@ public class LinkGameManager : GameBehaviour {
         ForceLose();
         Dorrimex.Analysis.AnalysisManager.Instance.Event("MiniGame","State", "Fail");
         await Task.Delay(3000);
-        Hied();
+        Hide();
     }
 
     //强制失败
@@ -160,14 +160,14 @@ public class LinkGameManager : GameBehaviour {
         }
         var moneyStr = Extend.NumberToString(income);
         //动画效果
-        for (int i = 0; i < Singleton<ConfigManager>.Instance.BasicConfic.LinkGameRewardTimes; i++)
+        for (int i = 0; i < Singleton<ConfigManager>.Instance.BasicConfig.LinkGameRewardTimes; i++)
         {
             StateModel.AddMoney(income);
             Dispatch(GameStateEvent.OnEarnMoney, income);
             await Task.Delay(TimeSpan.FromSeconds(0.2f));
         }
         await Task.Delay(2000);
-        Hied();
+        Hide();
     }
 
     //关闭小游戏
@@ -175,13 +175,13 @@ public class LinkGameManager : GameBehaviour {
         if(IsPlaying)//游戏开启的话就是一种强制失败的感觉
         {
             ForceLose();
-            Hied();
+            Hide();
             Dorrimex.Analysis.AnalysisManager.Instance.Event("MiniGame","State", "Close");
         }
     }
 
     //隐藏小游戏所有相关ui
-    void Hied(){//这是小游戏界面的关闭
+    void Hide(){//这是小游戏界面的关闭
         if(IsPlaying) return;
         controller.gameObject.SetActive(false);//关闭小游戏（关闭小游戏ui）
         ResetGame();
@@ -213,7 +213,7 @@ public class LinkGameManager : GameBehaviour {
         if(linkGameState == State.Prepare)//游戏准备中
         {
             linkGameTimer += Time.deltaTime;
-            if (linkGameTimer >= Singleton<ConfigManager>.Instance.BasicConfic.GameCustomerTime)
+            if (linkGameTimer >= Singleton<ConfigManager>.Instance.BasicConfig.GameCustomerTime)
             {
                 CheckLinkGameOpen();
             }
@@ -223,7 +223,7 @@ public class LinkGameManager : GameBehaviour {
         if(IsPlaying && controller && controller.isPlaying)
         {
             leftTime -= Time.deltaTime;//time.deltatime在update里每次运行后的时间间隔
-            controller.slider.value = leftTime / Singleton<ConfigManager>.Instance.BasicConfic.LinkGameDuration;//随时间的剩余游戏
+            controller.slider.value = leftTime / Singleton<ConfigManager>.Instance.BasicConfig.LinkGameDuration;//随时间的剩余游戏
         }
 
 #if UNITY_EDITOR

@@ -72,8 +72,8 @@ public class LotteryView : View
     {
         firstFreeBtn.gameObject.SetActive(RewardComponent.FirstFreeLottery);
         timesText.text = string.Format("({0}/{1})", RewardComponent.LeftLotteryTimes,
-            Singleton<ConfigManager>.Instance.BasicConfic.SkipLimit);
-        diamondText.text = Singleton<ConfigManager>.Instance.BasicConfic.SkipPrice.ToString();
+            Singleton<ConfigManager>.Instance.BasicConfig.SkipLimit);
+        diamondText.text = Singleton<ConfigManager>.Instance.BasicConfig.SkipPrice.ToString();
     }
 
     [ListenEventType(RewardEvent.OnGetLottery)]
@@ -103,7 +103,7 @@ public class LotteryView : View
         }
         else
         {
-            if (Singleton<ConfigManager>.Instance.BasicConfic.SkipPrice <= stateModel.Diamond)
+            if (Singleton<ConfigManager>.Instance.BasicConfig.SkipPrice <= stateModel.Diamond)
             {
                 StartDraw(false);
             }
@@ -172,11 +172,11 @@ public class LotteryView : View
         }
         else
         {
-            if (!stateModel.MinusDiamond(Singleton<ConfigManager>.Instance.BasicConfic.SkipPrice)) return;
+            if (!stateModel.MinusDiamond(Singleton<ConfigManager>.Instance.BasicConfig.SkipPrice)) return;
             Singleton<Dorrimex.Analysis.AnalysisManager>.Instance.Event("DiamondUsed",
                 new EventProperties
                 {
-                    {"Type", "Lottery"}, {"Count", Singleton<ConfigManager>.Instance.BasicConfic.SkipPrice}
+                    {"Type", "Lottery"}, {"Count", Singleton<ConfigManager>.Instance.BasicConfig.SkipPrice}
                 });
             Singleton<Dorrimex.Analysis.AnalysisManager>.Instance.Event("SpinOutPut",
                 new EventProperties {{"Type", result.des}, {"Way", "Diamond"}});

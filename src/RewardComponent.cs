@@ -69,7 +69,7 @@ public class RewardComponent : EntityComponent
         base.Init(parent);
         if (!isLoadData)
         {
-            LeftLotteryTimes = Singleton<ConfigManager>.Instance.BasicConfic.SkipLimit;
+            LeftLotteryTimes = Singleton<ConfigManager>.Instance.BasicConfig.SkipLimit;
         }
         CheckOffLineReward();
     }
@@ -167,8 +167,8 @@ public class RewardComponent : EntityComponent
         var maxT = GetConfig<GameConfig.BuffVauleCfg>()[2].BuffMaxTime;
         if (maxT <= buffTime) { return; }
         if (!isFree) {
-            if (!GetModule<StateModel>().MinusDiamond(Singleton<ConfigManager>.Instance.BasicConfic.CharmPrice)) { return; }
-            AnalysisManager.Instance.Event("DiamondUsed", "Type", "Charm", "Count", Singleton<ConfigManager>.Instance.BasicConfic.CharmPrice);
+            if (!GetModule<StateModel>().MinusDiamond(Singleton<ConfigManager>.Instance.BasicConfig.CharmPrice)) { return; }
+            AnalysisManager.Instance.Event("DiamondUsed", "Type", "Charm", "Count", Singleton<ConfigManager>.Instance.BasicConfig.CharmPrice);
         }
         var reward = new RewardData(RewardSource.Charm) { type = RewardType.Buff, value = 2 };
 
@@ -274,7 +274,7 @@ public class RewardComponent : EntityComponent
         var span = TimeManager.Now - lastTime;
         if (span.TotalSeconds >= 60)
         {
-            var times = Math.Min(span.TotalSeconds, Singleton<ConfigManager>.Instance.BasicConfic.OfflineMax * 3600f);
+            var times = Math.Min(span.TotalSeconds, Singleton<ConfigManager>.Instance.BasicConfig.OfflineMax * 3600f);
             var addMoney = GetCom<ShopComponent>().GetOffLineEarningSpeed() * times;
             OffLineReward.Value += addMoney;
             Dispatch(GameStateEvent.OnOffLineReward);
@@ -284,10 +284,10 @@ public class RewardComponent : EntityComponent
     [ListenEventType(GameStateEvent.OnNewDay)]
     private void OnNewDay()
     {
-        LeftLotteryTimes = Singleton<ConfigManager>.Instance.BasicConfic.SkipLimit;
+        LeftLotteryTimes = Singleton<ConfigManager>.Instance.BasicConfig.SkipLimit;
         if (GetModule<StateModel>().Vip)
         {
-            VipDiamondReward.Value = Singleton<ConfigManager>.Instance.BasicConfic.MemberReward;
+            VipDiamondReward.Value = Singleton<ConfigManager>.Instance.BasicConfig.MemberReward;
             Dispatch(RewardEvent.OnVipDailyReward);
         }
     }

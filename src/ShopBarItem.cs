@@ -68,13 +68,13 @@ public class ShopBarItem : GameBehaviour, IPointerClickHandler
     {
         if (this.elemt != null)
         {
-            Singleton<IdentityManager>.Instance.DereigsterIdentity("SnackbarItem" + this.elemt.level);
+            Singleton<IdentityManager>.Instance.DeregisterIdentity("SnackbarItem" + this.elemt.level);
         }
 
         this.elemt = data;
         UpdateView();
 
-        Singleton<IdentityManager>.Instance.ReigsterIdentity("SnackbarItem" + this.elemt.level, gameObject);
+        Singleton<IdentityManager>.Instance.RegisterIdentity("SnackbarItem" + this.elemt.level, gameObject);
     }
 
     [ListenEventType(GuideEvent.OnGuideStart, -1)]

@@ -46,7 +46,7 @@ public class ShopComponent : EntityComponent
   public override void Init(IEntity parent)
   {
     base.Init(parent);
-    this.boxTimer = Singleton<ConfigManager>.Instance.BasicConfic.GetBoxSpacng;
+    this.boxTimer = Singleton<ConfigManager>.Instance.BasicConfig.GetBoxSpacng;
     this.stateModel = this.GetModule<StateModel>();
     this.InitSlot();
     this.UpdateCustomSpeed();
@@ -66,8 +66,8 @@ public class ShopComponent : EntityComponent
     shelfByPos.shelfSlots[0].isLock.Value = false;
     shelfByPos.shelfSlots[1].isLock.Value = false;
     IEnumerable<GameConfig.LevelValue> reachedLevels = this.GetConfig<GameConfig.LevelValueCfg>().Where(c => c.id <= (int) this.stateModel.Level);
-    int tableFieldCount = Singleton<ConfigManager>.Instance.BasicConfic.DefaultField;
-    int shelfFieldCount = Singleton<ConfigManager>.Instance.BasicConfic.DefaultShelf;
+    int tableFieldCount = Singleton<ConfigManager>.Instance.BasicConfig.DefaultField;
+    int shelfFieldCount = Singleton<ConfigManager>.Instance.BasicConfig.DefaultShelf;
     foreach (GameConfig.LevelValue levelValue in reachedLevels)
     {
       if (levelValue.ShelfField > 0)
@@ -100,7 +100,7 @@ public class ShopComponent : EntityComponent
 
   public bool IsUnlock(int id) => this.unLockElements.Contains(id);
 
-  public TableSlot GetTableSolt(int pos)
+  public TableSlot GetTableSlot(int pos)
   {
     return this.tableSlots.Find(t => t.pos == pos);
   }
@@ -176,7 +176,7 @@ public class ShopComponent : EntityComponent
     base.Update(deltaTime);
     this.UpdateBoxReward(deltaTime);
     this.UpdateTableSlot(deltaTime);
-    this.UpdatElement(deltaTime);
+    this.UpdateElement(deltaTime);
     this.UpdateCustomer(deltaTime);
   }
 
@@ -188,7 +188,7 @@ public class ShopComponent : EntityComponent
     TableSlot emptyTableSlot = this.FindEmptyTableSlot();
     if (emptyTableSlot == null)
       return;
-    this.boxTimer = Singleton<ConfigManager>.Instance.BasicConfic.GetBoxSpacng;
+    this.boxTimer = Singleton<ConfigManager>.Instance.BasicConfig.GetBoxSpacng;
     int level = Math.Max(1, this.GetConfig<GameConfig.BoxValueCfg>()[(int) this.MaxElementLevel].PaperBoxReward);
     Element element = new Element()
     {
@@ -211,7 +211,7 @@ public class ShopComponent : EntityComponent
     this.AddElementOnTable(element, emptyTableSlot);
   }
 
-  private void UpdatElement(float deltaTime)
+  private void UpdateElement(float deltaTime)
   {
     if (UIManager.CurrentWindowType != WindowType.Main)
       return;
@@ -247,7 +247,7 @@ public class ShopComponent : EntityComponent
     float speed = 1f + this.buffFactor + this.speedFactor;
     float newTimer = this.timer + deltaTime * speed * (1f + this.GetCom<StoreComponent>().CurrentInfo.CharmRate);
     this.timer = newTimer;
-    if (newTimer < Singleton<ConfigManager>.Instance.BasicConfic.DefaultCustomerSpeed)
+    if (newTimer < Singleton<ConfigManager>.Instance.BasicConfig.DefaultCustomerSpeed)
       return;
     this.timer = 0.0f;
     this.Dispatch<GameEvent>(GameEvent.OnAddCustomer);
@@ -330,7 +330,7 @@ public class ShopComponent : EntityComponent
     {
       this.MaxElementLevel.Value = ele.Level;
       this.GetModule<StateModel>().AddMoney((double) ele.Vo.SanckReward);
-      this.GetCom<UnLockComponent>().CheckUnlcok();
+      this.GetCom<UnLockComponent>().CheckUnlock();
       this.Dispatch<GameEvent>(GameEvent.OnElementMaxLevelUpdate, this.MaxElementLevel.Value);
       if (this.GetCom<UnLockComponent>().IsUnlock(UnlockType.ShopLevelUp))
         this.Dispatch<LanterMes>(LanterMes.ShopCanLevelUP);
@@ -387,7 +387,7 @@ public class ShopComponent : EntityComponent
         this.FindShelfSlotByElement(dragItem).element.Value = targetItem;
       }
       ++targetItem.Level;
-      this.RemoveEle(dragItem);
+      this.RemoveElement(dragItem);
       this.UpdateCustomSpeed();
       this.UpdateMaxLevelElement(targetItem);
       this.Dispatch<GameEvent>(GameEvent.OnElementMerged, targetItem);
@@ -403,12 +403,12 @@ public class ShopComponent : EntityComponent
     }
     else
     {
-      this.RemoveEle(e);
+      this.RemoveElement(e);
       this.Dispatch<GameEvent>(GameEvent.OnDeleteElement);
     }
   }
 
-  public void RemoveEle(Element element)
+  public void RemoveElement(Element element)
   {
     TableSlot tableSlot = this.FindTableSlotByElement(element);
     if (tableSlot != null)
@@ -511,7 +511,7 @@ public class ShopComponent : EntityComponent
     if (newExp >= exp)
     {
       this.stateModel.Level.Value++;
-      this.GetCom<UnLockComponent>().CheckUnlcok();
+      this.GetCom<UnLockComponent>().CheckUnlock();
       Dorrimex.Analysis.AnalysisManager.Instance.Event("Level", "Level", this.stateModel.Level);
       if (this.GetConfig<GameConfig.LevelValueCfg>()[(int) this.stateModel.Level + 1] == null)
         this.stateModel.Exp.Value = this.GetConfig<GameConfig.LevelValueCfg>()[(int) this.stateModel.Level].exp;
@@ -589,7 +589,7 @@ public class ShopComponent : EntityComponent
     return sellingElements;
   }
 
-  public double GetCurrentEarningPreSecond()
+  public double GetCurrentEarningPerSecond()
   {
     return this.GetEarningSpeed(this.GetSellingElements());
   }
@@ -601,7 +601,7 @@ public class ShopComponent : EntityComponent
     float buffSpeed = 1f + this.GetCom<BuffComponent>().GetValueByType(BuffType.SpeedMultiplied);
     float speed = buffSpeed + es.Sum(a => a.Vo.GuestReflash);
     float charmedSpeed = speed * (1f + this.GetCom<StoreComponent>().CurrentInfo.CharmRate);
-    float divisor = Singleton<ConfigManager>.Instance.BasicConfic.DefaultCustomerSpeed / charmedSpeed;
+    float divisor = Singleton<ConfigManager>.Instance.BasicConfig.DefaultCustomerSpeed / charmedSpeed;
     return earning * (double) earningsFactor / (double) divisor;
   }
 
@@ -618,7 +618,7 @@ public class ShopComponent : EntityComponent
     double earningSpeed = this.GetEarningSpeed(es);
     if ((bool) this.GetModule<StateModel>().Vip)
       earningSpeed *= 1.2f;
-    return earningSpeed * (double) Singleton<ConfigManager>.Instance.BasicConfic.OfflineRevenue;
+    return earningSpeed * (double) Singleton<ConfigManager>.Instance.BasicConfig.OfflineRevenue;
   }
 
   public Element[] FindCanMergeElement()

@@ -97,7 +97,7 @@ public class ShopLevelUpView : UIWindow
     {
         ADInterface.Instance.ShowRewardedVideo("StoreSpeedUp", () =>
         {
-            StoreComponent.SpeedUpUpgrad(600);
+            StoreComponent.SpeedUpUpgrade(600);
             lab_timer.text = (StoreComponent.LevelUpTime - TimeManager.Now).ToString("h'h 'm'm 's's'");
             CheckUpgradFinish();
         });
@@ -107,7 +107,7 @@ public class ShopLevelUpView : UIWindow
     {
         if (StateModel.MinusDiamond(5))
         {
-            StoreComponent.SpeedUpUpgrad(600);
+            StoreComponent.SpeedUpUpgrade(600);
             lab_timer.text = (StoreComponent.LevelUpTime - TimeManager.Now).ToString("h'h 'm'm 's's'");
             CheckUpgradFinish();
         }

@@ -65,7 +65,7 @@ public class SigninComponent : EntityComponent
           type = RewardType.Avatar,
           value = value
         });
-        AvatarData avatardata = this.GetCom<AvatarComponent>().GetAvatardata(value);
+        AvatarData avatardata = this.GetCom<AvatarComponent>().GetAvatarData(value);
         AnalysisManager.Instance.Event("SkinsOutput", "Type", avatardata.Type.ToString() + avatardata.ID.ToString(), "Way", "Sign");
         break;
     }

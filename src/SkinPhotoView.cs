@@ -121,7 +121,7 @@ public class SkinPhotoView : UIWindow
         for (int i = 0; i < nameTexts.Count; i++)
         {
             int id = photoData.Vo.skins[i];
-            var avatarData = avatarComponent.GetAvatardata(id);
+            var avatarData = avatarComponent.GetAvatarData(id);
             if (avatarData == null) continue;
             titleTexts[i].SetTerm("UI/SkinPhoto_" + avatarData.Type);
             nameTexts[i].SetTerm(avatarData.Vo.name_Keys ,avatarData.Vo.Name);
@@ -147,7 +147,7 @@ public class SkinPhotoView : UIWindow
         var panel = UIManager.Instance.ShowView(WindowType.DIY_Shop, null) as UIPanel;
         if(panel)
         {
-            panel.SetChildPanel(avatarComponent.GetAvatardata(id).Type.ToString());
+            panel.SetChildPanel(avatarComponent.GetAvatarData(id).Type.ToString());
         }
     }
 

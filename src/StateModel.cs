@@ -82,7 +82,7 @@ public class StateModel : Module
     {
         base.Init();
 
-        var basicCfg = ConfigManager.Instance.BasicConfic;
+        var basicCfg = ConfigManager.Instance.BasicConfig;
         // When saved data has been loaded, the saved balances are kept and the config's starting
         // values are skipped.
         if (!isLoadData)
@@ -186,7 +186,7 @@ public class StateModel : Module
             if (curShop.GetComponent<RewardComponent>().LeftLotteryTimes > 0 || TimeManager.Now.TimeOfDay.TotalHours > 15)
             {
                 //spin tips show the left times
-                string des = @"Hi Boss! You've got {0} free spins, a lot of gifts are awaiting you!,Please come back soon!".Format(TimeManager.Now.TimeOfDay.TotalHours > 15 ? Singleton<ConfigManager>.Instance.BasicConfic.SkipLimit : curShop.GetComponent<RewardComponent>().LeftLotteryTimes);
+                string des = @"Hi Boss! You've got {0} free spins, a lot of gifts are awaiting you!,Please come back soon!".Format(TimeManager.Now.TimeOfDay.TotalHours > 15 ? Singleton<ConfigManager>.Instance.BasicConfig.SkipLimit : curShop.GetComponent<RewardComponent>().LeftLotteryTimes);
 
                 // The reminder fires at the next 15:00: before 15:00 it counts the spins left at
                 // pausing, after 15:00 it falls tomorrow and counts the new day's spins.

@@ -120,7 +120,7 @@ public class StoreComponent : EntityComponent
         return true;
     }
 
-    public void SpeedUpUpgrad(int second)
+    public void SpeedUpUpgrade(int second)
     {
          levelUpTime -= new TimeSpan(0, 0, second);
     }
@@ -144,7 +144,7 @@ public class StoreComponent : EntityComponent
     {
         var state = GetModule<StateModel>();
         var totalSeconds = TimeManager.Now - lastVideoTime;
-        return VideoRewardLevel >= 5 && totalSeconds.TotalSeconds > Singleton<ConfigManager>.Instance.BasicConfic.StoreVideoSpacing && (int)shopCom.MaxElementLevel - CurrentInfo.MinSnackLv >= 3 && ADInterface.Instance.IsInterstitialReady();
+        return VideoRewardLevel >= 5 && totalSeconds.TotalSeconds > Singleton<ConfigManager>.Instance.BasicConfig.StoreVideoSpacing && (int)shopCom.MaxElementLevel - CurrentInfo.MinSnackLv >= 3 && ADInterface.Instance.IsInterstitialReady();
     }
 
     public double GetGoodsPrice(Goods goods)
@@ -218,7 +218,7 @@ public class StoreComponent : EntityComponent
 
             if (CanFreeUpElementLv(element) && level >= 5 &&level+2<= CurrentInfo.MaxSnackLv && level + 2 <= this.GetConfig<ElemtValueCfg>().Count && buyType==BuyType.Glod)
             {
-                if (Extend.RandomRange(Singleton<ConfigManager>.Instance.BasicConfic.Crit, 0, 0.1f))
+                if (Extend.RandomRange(Singleton<ConfigManager>.Instance.BasicConfig.Crit, 0, 0.1f))
                 {
                     lastElementFreeLeveUpTime = TimeManager.Now;
                     Dispatch(ShopEvent.OnCrit, element);
@@ -264,7 +264,7 @@ public class StoreComponent : EntityComponent
         var state = GetModule<StateModel>();
         var totalSeconds = TimeManager.Now - lastElementFreeLeveUpTime;
 
-        bool check = totalSeconds.TotalSeconds > Singleton<ConfigManager>.Instance.BasicConfic.LevelUpSpacing;
+        bool check = totalSeconds.TotalSeconds > Singleton<ConfigManager>.Instance.BasicConfig.LevelUpSpacing;
         return check && ADInterface.Instance.IsRewardedVideoReady();
     }
 
@@ -272,7 +272,7 @@ public class StoreComponent : EntityComponent
     {
         if (isFree)
         {
-            shopCom.RemoveEle(element);
+            shopCom.RemoveElement(element);
             var reward = GetCom<RewardComponent>();
             reward.AddReward(new RewardData(RewardSource.UpgradeElement) { type = RewardType.Element, value = element.Level + 2 });
             AnalysisManager.Instance.Event("SnackOutput", ("Type", "UpgradeElement"), ("Level",  element.Level), ("DiamondUsed", 0));
@@ -280,12 +280,12 @@ public class StoreComponent : EntityComponent
         }
         else
         {
-            if (GetModule<StateModel>().MinusDiamond(Singleton<ConfigManager>.Instance.BasicConfic.CritDiamondPrice))
+            if (GetModule<StateModel>().MinusDiamond(Singleton<ConfigManager>.Instance.BasicConfig.CritDiamondPrice))
             {
-                shopCom.RemoveEle(element);
+                shopCom.RemoveElement(element);
                 var reward = GetCom<RewardComponent>();
                 reward.AddReward(new RewardData(RewardSource.UpgradeElement) { type = RewardType.Element, value = element.Level + 2 });
-                AnalysisManager.Instance.Event("SnackOutput", ("Type", "UpgradeElement"), ("Level",  element.Level), ("DiamondUsed", Singleton<ConfigManager>.Instance.BasicConfic.CritDiamondPrice));
+                AnalysisManager.Instance.Event("SnackOutput", ("Type", "UpgradeElement"), ("Level",  element.Level), ("DiamondUsed", Singleton<ConfigManager>.Instance.BasicConfig.CritDiamondPrice));
 
             }
         }

@@ -68,7 +68,7 @@ public class TableSlotItemController : GameBehaviour
         for (int i = 0; i < slotItems.Length; i++)
         {
             var item = slotItems[i];
-            var tableSlot = shop.GetTableSolt(i);
+            var tableSlot = shop.GetTableSlot(i);
             if (tableSlot != null)
             {
                 item.SetData(tableSlot, this);

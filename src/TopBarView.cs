@@ -24,14 +24,14 @@ public class TopBarView : GameBehaviour
             {
                 this.root.SetActive(true);
                 this.canvas.sortingOrder = window.GetComponent<Canvas>().sortingOrder + 1;
-                Singleton<IdentityManager>.Instance.ReigsterIdentity("CloseBtn", closeBtn);
+                Singleton<IdentityManager>.Instance.RegisterIdentity("CloseBtn", closeBtn);
             }
             else
             {
                 this.root.SetActive(false);
                 if (window.close)
                 {
-                    Singleton<IdentityManager>.Instance.ReigsterIdentity("CloseBtn", window.close.gameObject);
+                    Singleton<IdentityManager>.Instance.RegisterIdentity("CloseBtn", window.close.gameObject);
                 }
             }
         }

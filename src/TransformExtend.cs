@@ -37,7 +37,7 @@ public static class TransformExtend
     /// 释放所有子物体
     /// </summary>
     /// <param name="transform"></param>
-    public static void DestoryAllChild(this Transform transform)
+    public static void DestroyAllChild(this Transform transform)
     {
         // Destroy is deferred to the end of the frame, so the children stay counted until then.
         if (transform == null || transform.childCount == 0)

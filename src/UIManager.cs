@@ -317,7 +317,7 @@ public class UIManager : GameBehaviour
 
     void ResetADtimer()
     {
-        ADtimer = Time.time + Singleton<ConfigManager>.Instance.BasicConfic.InterstitialAdInterval;
+        ADtimer = Time.time + Singleton<ConfigManager>.Instance.BasicConfig.InterstitialAdInterval;
         Debug.Log(string.Format("Reset ad timer {0} !", ADtimer));
     }
 

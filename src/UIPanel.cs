@@ -90,10 +90,10 @@ public class UIPanel : UIWindow
     protected override void OnEnable()
     {
         base.OnEnable();
-        UpdateToogleState();
+        UpdateToggleState();
     }
 
-    protected virtual void UpdateToogleState()
+    protected virtual void UpdateToggleState()
     {
         for (int i = 0; i < toggles.Count; i++)
         {

@@ -27,7 +27,7 @@ public class UnLockComponent : EntityComponent
             UnLockData data = new UnLockData(info);
             datas[type] = data;
         }
-        CheckUnlcok();
+        CheckUnlock();
     }
 
     public bool IsUnlock(UnlockType type)
@@ -40,7 +40,7 @@ public class UnLockComponent : EntityComponent
         return datas[type];
     }
 
-    public void CheckUnlcok()
+    public void CheckUnlock()
     {
         foreach (var item in datas.Values)
         {

@@ -19,11 +19,11 @@ public class View : UIBehaviour
     /// Returns at once on an empty grid, because with no prefab given the other overload takes
     /// child 0 as its template.
     /// </summary>
-    public void UpdateGird(Transform grid, int count, Action<int, GameObject> setter)
+    public void UpdateGrid(Transform grid, int count, Action<int, GameObject> setter)
     {
         if (grid.childCount == 0)
             return;
-        UpdateGird(grid, null, count, setter);
+        UpdateGrid(grid, null, count, setter);
     }
 
     /// <summary>
@@ -31,7 +31,7 @@ public class View : UIBehaviour
     /// children and count 5, the first loop fills indexes 0 to 2 and the second spawns indexes 3
     /// and 4. With 3 children and count 2, child 2 is hidden.
     /// </summary>
-    public void UpdateGird(Transform grid, GameObject prefab, int count, Action<int, GameObject> setter)
+    public void UpdateGrid(Transform grid, GameObject prefab, int count, Action<int, GameObject> setter)
     {
         if (count <= 0)
             return;

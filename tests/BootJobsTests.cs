@@ -62,7 +62,7 @@ public class BootJobsTests
         PlayerPrefs.SetString("GameData", "bm90IGEgc2F2ZQ==");
         TestGame.Boot();
 
-        Assert.Equal(ConfigManager.Instance.BasicConfic.InitialGold.ToString(), TestGame.Module<StateModel>().CurrentMoney.Value.ToString());
+        Assert.Equal(ConfigManager.Instance.BasicConfig.InitialGold.ToString(), TestGame.Module<StateModel>().CurrentMoney.Value.ToString());
         Assert.False(TestGame.Module<GuideModel>().IsFinished(GuideStep.StartGuide));
     }
 

@@ -93,7 +93,7 @@ public class CollectionJobsTests
     {
         NewGame();
         var lottery = OpenLottery();
-        var price = ConfigManager.Instance.BasicConfic.SkipPrice;
+        var price = ConfigManager.Instance.BasicConfig.SkipPrice;
         Assert.True(lottery.firstFreeBtn.gameObject.activeSelf);
         Assert.Equal("(3/3)", lottery.timesText.text);
 
@@ -145,7 +145,7 @@ public class CollectionJobsTests
         EventSystem.Tap(adButton);
         Assert.False(lottery.isAnim);
         Assert.Equal("NoEnoughDrawTimes", Message);
-        State.Diamond.Value = ConfigManager.Instance.BasicConfic.SkipPrice - 1;
+        State.Diamond.Value = ConfigManager.Instance.BasicConfig.SkipPrice - 1;
         EventSystem.Tap(lottery.drawBtn.gameObject);
         Assert.False(lottery.isAnim);
         Assert.Equal("NoEnoughDiamond", Message);
@@ -160,7 +160,7 @@ public class CollectionJobsTests
             var reward = Rewards.rewards.Last();
             Assert.Equal(RewardOf(row).type, reward.type);
             Assert.Equal(RewardOf(row).value, reward.value);
-            Assert.Equal(diamonds - ConfigManager.Instance.BasicConfic.SkipPrice, State.Diamond.Value);
+            Assert.Equal(diamonds - ConfigManager.Instance.BasicConfig.SkipPrice, State.Diamond.Value);
         }
         TestGame.NoErrors();
     }
@@ -199,7 +199,7 @@ public class CollectionJobsTests
         EventSystem.Tap(item.aDBtnState.buttons[ADBtnStateComponent.BtnState.Ready].gameObject);
         Assert.True(TestGame.WaitFor(() => Rewards.rewards.Count == 3, 5));
         BackToMain();
-        Assert.All(new[] { 3, 303, 403 }, uid => Assert.Equal(AvatarData.State.Owned, Avatars.GetAvatardata(uid).state.Value));
+        Assert.All(new[] { 3, 303, 403 }, uid => Assert.Equal(AvatarData.State.Owned, Avatars.GetAvatarData(uid).state.Value));
 
         // Selecting an owned skin puts it in the shop on the way back.
         diy = TapOpen<UIPanel>(MainButton("DIYBtn"));
@@ -245,7 +245,7 @@ public class CollectionJobsTests
         BackToMain();
         Assert.Equal(19, State.Diamond.Value);
         Assert.Empty(Rewards.rewards);
-        Assert.All(new[] { 2, 3, 303 }, uid => Assert.NotEqual(AvatarData.State.Owned, Avatars.GetAvatardata(uid).state.Value));
+        Assert.All(new[] { 2, 3, 303 }, uid => Assert.NotEqual(AvatarData.State.Owned, Avatars.GetAvatarData(uid).state.Value));
 
         // A skin not owned is not selected; a task short of skins pays nothing; a done task pays once.
         Assert.False(Avatars.SelectAvatar(3));
@@ -396,9 +396,9 @@ public class CollectionJobsTests
         TestGame.Module<GameModel>().TimeScale = 0;
         Shop.MaxElementLevel.Value = 6;
         var snack = new Element { Level = 5, state = Element.State.Idle };
-        Shop.AddElementOnTable(snack, Shop.GetTableSolt(5));
+        Shop.AddElementOnTable(snack, Shop.GetTableSlot(5));
         Shop.DropElementToShelf(snack, Shop.shelfes.First(s => s.pos == 0).shelfSlots[1]);
-        EnginePlayer.Run(ConfigManager.Instance.BasicConfic.GameCustomerTime - 1);
+        EnginePlayer.Run(ConfigManager.Instance.BasicConfig.GameCustomerTime - 1);
         Assert.False(Trigger.view.activeSelf);
         EnginePlayer.Run(1.5f);
         Assert.True(Trigger.view.activeSelf);
@@ -425,7 +425,7 @@ public class CollectionJobsTests
         }
         // The win pays the earnings of the snacks on sale, and the game's customer pays for what it took on its way.
         Assert.True(TestGame.WaitFor(() => !game.gameObject.activeSelf && !buyer.gameObject.activeSelf, 20));
-        var income = snack.Vo.sanckEarning * ConfigManager.Instance.BasicConfic.LinkGameRewardTimes;
+        var income = snack.Vo.sanckEarning * ConfigManager.Instance.BasicConfig.LinkGameRewardTimes;
         Assert.Equal(money + new System.Numerics.BigInteger(income + bought.Sum(e => e.Vo.sanckEarning)), State.CurrentMoney.Value);
         Assert.Equal(0, Shop.EnergyCount.Value);
         Assert.True(TestGame.Shop<BuffComponent>().HasBuff(4));
@@ -437,7 +437,7 @@ public class CollectionJobsTests
     public void TheLinkGameIsNotOfferedBelowLevelSixOrWithTheHeartBuffAndIsLostByTimeOrClosing()
     {
         NewGame();
-        var wait = ConfigManager.Instance.BasicConfic.GameCustomerTime + 1;
+        var wait = ConfigManager.Instance.BasicConfig.GameCustomerTime + 1;
         EnginePlayer.Run(wait);
         Assert.False(Trigger.view.activeSelf);
         Shop.MaxElementLevel.Value = 6;
@@ -460,7 +460,7 @@ public class CollectionJobsTests
         Assert.Equal(16, Tiles(game).Length);
 
         // Lost when the game customer reaches the till, or at once by closing.
-        EnginePlayer.Run(ConfigManager.Instance.BasicConfic.LinkGameDuration + 2);
+        EnginePlayer.Run(ConfigManager.Instance.BasicConfig.LinkGameDuration + 2);
         Assert.False(LinkGameManager.Ins.IsPlaying);
         Assert.True(game.over_img.gameObject.activeSelf);
         Assert.True(TestGame.WaitFor(() => !game.gameObject.activeSelf, 10));
@@ -484,7 +484,7 @@ public class CollectionJobsTests
         for (int i = 0; i < 2; i++)
         {
             pos[i] = Shop.FindEmptyTableSlot().pos;
-            Shop.AddElementOnTable(new Element { Level = level, state = Element.State.Idle }, Shop.GetTableSolt(pos[i]));
+            Shop.AddElementOnTable(new Element { Level = level, state = Element.State.Idle }, Shop.GetTableSlot(pos[i]));
         }
         BackToMain();
         var slots = EnginePlayer.Find<TableSlotItem>().Where(s => s.tableSlot != null).ToList();

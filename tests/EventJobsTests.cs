@@ -48,7 +48,7 @@ public class EventJobsTests
     static Element Put(int level, int pos)
     {
         var element = new Element { Level = level, state = Element.State.Idle };
-        Shop.AddElementOnTable(element, Shop.GetTableSolt(pos));
+        Shop.AddElementOnTable(element, Shop.GetTableSlot(pos));
         UIManager.Instance.CloseView(WindowType.UnLockElement);
         return element;
     }
@@ -267,7 +267,7 @@ public class EventJobsTests
         }
         Assert.Equal(WindowType.Main, UIManager.CurrentWindowType);
         Assert.False(signin.NeedSignin);
-        Assert.Equal(AvatarData.State.Owned, TestGame.Shop<AvatarComponent>().GetAvatardata(days[7].value2).state.Value);
+        Assert.Equal(AvatarData.State.Owned, TestGame.Shop<AvatarComponent>().GetAvatarData(days[7].value2).state.Value);
         TestGame.NoErrors();
     }
 
@@ -280,7 +280,7 @@ public class EventJobsTests
         special.timer = special.intervalTime;
         EnginePlayer.Run(1);
         Assert.False(special.entrance.activeSelf);
-        TestGame.Module<GuideModel>().FinshGuide(GuideStep.RandowEventGuide);
+        TestGame.Module<GuideModel>().FinishGuide(GuideStep.RandowEventGuide);
         EnginePlayer.Step();
         Assert.True(special.entrance.activeSelf);
 

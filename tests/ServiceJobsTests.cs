@@ -81,7 +81,7 @@ public class ServiceJobsTests
 
         NewDay(DateTime.Now.AddDays(-1));
         Assert.True(signin.NeedSignin);
-        Assert.Equal(ConfigManager.Instance.BasicConfic.SkipLimit, rewards.LeftLotteryTimes);
+        Assert.Equal(ConfigManager.Instance.BasicConfig.SkipLimit, rewards.LeftLotteryTimes);
         Assert.False(State.IsMarkShowed.Value);
         Assert.Equal(0, rewards.VipDiamondReward.Value);
         TestGame.NoErrors();
@@ -166,7 +166,7 @@ public class ServiceJobsTests
         Assert.False(gift.activeSelf);
         UIManager.Instance.ShowView(WindowType.Charm);
         UIManager.Instance.Back();
-        Assert.Equal(gems + ConfigManager.Instance.BasicConfic.MemberReward, State.Diamond.Value);
+        Assert.Equal(gems + ConfigManager.Instance.BasicConfig.MemberReward, State.Diamond.Value);
         TestGame.NoErrors();
     }
 
@@ -361,7 +361,7 @@ public class ServiceJobsTests
         var info = store.CurrentInfo.StoreLevelInfo;
         State.CurrentMoney.Value = new System.Numerics.BigInteger(info.Cost);
         Assert.True(store.StartLevelUp());
-        store.SpeedUpUpgrad(info.LevelUpTime - info.BroadcastTime - 1);
+        store.SpeedUpUpgrade(info.LevelUpTime - info.BroadcastTime - 1);
         Assert.True(EnginePlayer.RunUntil(() => data.LanterMessage.Any(m => m.lanterEvent == LanterEvent.ShopLevelUping), 2));
         TestGame.NoErrors();
     }

@@ -40,14 +40,14 @@ public class ShopJobsTests
     static Element Put(int level, int pos)
     {
         var element = new Element { Level = level, state = Element.State.Idle };
-        Shop.AddElementOnTable(element, Shop.GetTableSolt(pos));
+        Shop.AddElementOnTable(element, Shop.GetTableSlot(pos));
         BackToMain();
         return element;
     }
 
     static void ClearTable()
     {
-        foreach (var e in Snacks()) Shop.RemoveEle(e);
+        foreach (var e in Snacks()) Shop.RemoveElement(e);
     }
 
     /// <summary>Raises the shop a level through its own calls: allowed, paid, timer run out, finished.</summary>
@@ -56,7 +56,7 @@ public class ShopJobsTests
         Shop.MaxElementLevel.Value = System.Math.Max(Shop.MaxElementLevel.Value, Store.CurrentInfo.MaxSnackLv);
         State.CurrentMoney.Value += new BigInteger(Store.CurrentInfo.Cost);
         Assert.True(Store.StartLevelUp());
-        Store.SpeedUpUpgrad(600);
+        Store.SpeedUpUpgrade(600);
         Store.FinishLevelUp();
     }
 
@@ -101,7 +101,7 @@ public class ShopJobsTests
     {
         Play();
         // Price: sanckGold × (1 + increase)^buys, increase1 for level 1 and increase2 above.
-        var basic = ConfigManager.Instance.BasicConfic;
+        var basic = ConfigManager.Instance.BasicConfig;
         var one = Store.GetGoodsByLevel(1);
         var two = Store.GetGoodsByLevel(2);
         one.buyTimes = 2;
@@ -281,7 +281,7 @@ public class ShopJobsTests
 
         Away(5 * 3600);  // capped at OfflineMax hours
         var reward = Rewards.OffLineReward.Value;
-        Assert.Equal(speed * ConfigManager.Instance.BasicConfic.OfflineMax * 3600, reward, 3);
+        Assert.Equal(speed * ConfigManager.Instance.BasicConfig.OfflineMax * 3600, reward, 3);
         var view = Window<OffLineRewardView>(WindowType.OffLineReward);
         var money = State.CurrentMoney.Value;
 
@@ -337,7 +337,7 @@ public class ShopJobsTests
         Assert.Equal(gems + row.DiamondsReward, State.Diamond.Value);
         Assert.Equal(tables + row.SyntheticField, Shop.tableSlots.Count);
         Assert.Equal(shelves + row.ShelfField, Shop.shelfes.Sum(s => s.shelfSlots.Count(x => !x.isLock.Value)));
-        Assert.Equal(AvatarData.State.UnLock, TestGame.Shop<AvatarComponent>().GetAvatardata(row.SkinID).state.Value);
+        Assert.Equal(AvatarData.State.UnLock, TestGame.Shop<AvatarComponent>().GetAvatarData(row.SkinID).state.Value);
         TestGame.NoErrors();
     }
 
@@ -349,8 +349,8 @@ public class ShopJobsTests
         void Merge(int level)
         {
             var target = Put(level, 0);
-            Shop.DropElementToTableSlot(Put(level, 1), Shop.GetTableSolt(0));
-            Shop.RemoveEle(target);
+            Shop.DropElementToTableSlot(Put(level, 1), Shop.GetTableSlot(0));
+            Shop.RemoveElement(target);
             BackToMain();
         }
 
@@ -394,8 +394,8 @@ public class ShopJobsTests
         var avatars = TestGame.Shop<AvatarComponent>();
         var skins = Store.GetStoreLevelAvatars(2);
         Assert.Equal(5, skins.Count);
-        Assert.All(skins, s => Assert.Equal(AvatarData.State.Owned, avatars.GetAvatardata(s.id).state.Value));
-        Assert.All(skins, s => Assert.Same(avatars.GetAvatardata(s.id), avatars.GetCurrentAvatar((AvatarType)s.Type)));
+        Assert.All(skins, s => Assert.Equal(AvatarData.State.Owned, avatars.GetAvatarData(s.id).state.Value));
+        Assert.All(skins, s => Assert.Same(avatars.GetAvatarData(s.id), avatars.GetCurrentAvatar((AvatarType)s.Type)));
         // The new level's discount lowers prices.
         Assert.Equal(20 * (1 - Store.CurrentInfo.DiscountRate), Store.GetGoodsPrice(new Goods { level = 1 }), 4);
         Assert.True(Store.CurrentInfo.DiscountRate > 0);
@@ -425,7 +425,7 @@ public class ShopJobsTests
         Assert.Equal(500, State.CurrentMoney.Value);
         Store.FinishLevelUp();  // the timer has not run out
         Assert.Equal(1, Store.CurShopLevel);
-        Store.SpeedUpUpgrad(600);
+        Store.SpeedUpUpgrade(600);
         Store.FinishLevelUp();
         while (Store.CurShopLevel < Store.MaxShopLevel) ShopLevelUp();
         Shop.MaxElementLevel.Value = Store.CurrentInfo.MaxSnackLv;

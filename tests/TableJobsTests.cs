@@ -9,11 +9,11 @@ public class TableJobsTests
 {
     static ShopComponent Shop => TestGame.Shop<ShopComponent>();
     static StateModel State => TestGame.Module<StateModel>();
-    static GameConfig.BasicDate Basic => ConfigManager.Instance.BasicConfic;
+    static GameConfig.BasicDate Basic => ConfigManager.Instance.BasicConfig;
     static TableSlotItem[] Slots => EnginePlayer.Find<TableSlotItem>().ToArray();
     static T Find<T>() => EnginePlayer.Find<T>().First();
     static ShelfItemView ShelfView(int pos) => EnginePlayer.Find<ShelfItemView>().First(v => v.Pos == pos);
-    static Element Elem(int pos) => Shop.GetTableSolt(pos).element.Value;
+    static Element Elem(int pos) => Shop.GetTableSlot(pos).element.Value;
     static string Message => Find<MessageEventView>().text.text;
 
     /// <summary>Each shelf by position with its slots: U unlocked, L locked.</summary>
@@ -23,7 +23,7 @@ public class TableJobsTests
     static Element Put(int level, int pos)
     {
         var element = new Element { Level = level, state = Element.State.Idle };
-        Shop.AddElementOnTable(element, Shop.GetTableSolt(pos));
+        Shop.AddElementOnTable(element, Shop.GetTableSlot(pos));
         UIManager.Instance.CloseView(WindowType.UnLockElement);
         return element;
     }

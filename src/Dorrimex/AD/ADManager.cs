@@ -11,9 +11,9 @@ namespace Dorrimex.AD
     {
         public static ADManager Instance { get; private set; }
 
-        public event Action OnRewardedVedioCloseed;
+        public event Action OnRewardedVideoClosed;
         public event Action<bool> OnRewardedVideoLoaded;
-        public event Action OnRewardedVedioShowed;
+        public event Action OnRewardedVideoShowed;
 
         readonly ADClient client = new global::AD.ADMobClient();
         Action<bool> onRewardDone;
@@ -61,13 +61,13 @@ namespace Dorrimex.AD
                     OnRewardedVideoLoaded?.Invoke(false);
                     break;
                 case ADEvent.OnRewardVideoOpen:
-                    OnRewardedVedioShowed?.Invoke();
+                    OnRewardedVideoShowed?.Invoke();
                     break;
                 case ADEvent.OnUserEarnedReward:
                     rewardEarned = true;
                     break;
                 case ADEvent.OnRewardVideoClose:
-                    OnRewardedVedioCloseed?.Invoke();
+                    OnRewardedVideoClosed?.Invoke();
                     FinishReward(rewardEarned);
                     break;
                 case ADEvent.OnRewardVideoShowFail:

@@ -18,7 +18,7 @@ namespace Dorrimex.Util
         /// <summary>
         /// Sets layer on go and all its children, inactive ones too.
         /// </summary>
-        public static void SetLyaerRecursion(this GameObject go, int layer)
+        public static void SetLayerRecursion(this GameObject go, int layer)
         {
             foreach (var child in go.GetComponentsInChildren<Transform>(true))
             {
@@ -31,7 +31,7 @@ namespace Dorrimex.Util
         /// </summary>
         public static void ClearChild(this Transform transform)
         {
-            transform.DestoryAllChild();
+            transform.DestroyAllChild();
         }
     }
 }
