@@ -35,7 +35,7 @@ public class GuideCustomer : GuideItem
         base.PlayAnim();
         isPlaying = true;
         actor = ActorFactory.Instance.AddActor();
-        mask.gameObject.SetActive(value: true);
+        mask.gameObject.SetActive(true);
         mask.sizeDelta = size;
         UpdateMaskPos();
         state = 0;
@@ -64,9 +64,9 @@ public class GuideCustomer : GuideItem
             }
             else if (state == 1)
             {
-                hand.gameObject.SetActive(value: true);
+                hand.gameObject.SetActive(true);
                 GuideMask.Instance.AddMask(mask);
-                mask2.gameObject.SetActive(value: true);
+                mask2.gameObject.SetActive(true);
                 state = -1;
             }
         }
@@ -78,8 +78,8 @@ public class GuideCustomer : GuideItem
         {
             eventListener.DeRegister();
             GuideMask.Instance.RemoveMask(mask);
-            hand.gameObject.SetActive(value: false);
-            mask.gameObject.SetActive(value: false);
+            hand.gameObject.SetActive(false);
+            mask.gameObject.SetActive(false);
             isPlaying = false;
             GameObject target = await Singleton<IdentityManager>.Instance.Get(targetID);
             mask2.DOMove(target.transform.position, 1f).onComplete = delegate
@@ -225,7 +225,7 @@ public class GuideTrigger : GameBehaviour
         GuideItem[] componentsInChildren = GetComponentsInChildren<GuideItem>(includeInactive: true);
         foreach (GuideItem guideItem in componentsInChildren)
         {
-            guideItem.gameObject.SetActive(value: false);
+            guideItem.gameObject.SetActive(false);
         }
     }
 
@@ -250,7 +250,7 @@ public class GuideTrigger : GameBehaviour
         {
             guideView.SendMessage(eventMessage, SendMessageOptions.DontRequireReceiver);
         }
-        guideView.mask.gameObject.SetActive(value: true);
+        guideView.mask.gameObject.SetActive(true);
         GameModel.FreezeTime();
         guideModel.StartGuide(guideStep);
         Next();
@@ -265,19 +265,19 @@ public class GuideTrigger : GameBehaviour
             index++;
             if (GuideView.currentGuide)
             {
-                GuideView.currentGuide.gameObject.SetActive(value: false);
+                GuideView.currentGuide.gameObject.SetActive(false);
             }
             GuideView.currentGuide = nextItem;
-            nextItem.gameObject.SetActive(value: true);
+            nextItem.gameObject.SetActive(true);
             nextItem.Play();
             guideModel.SetCurrentIndex(index);
             Dorrimex.Analysis.AnalysisManager.Instance.Event("Guide", "Type", base.gameObject.name, "Step", index);
         }
         else
         {
-            GuideView.currentGuide.gameObject.SetActive(value: false);
+            GuideView.currentGuide.gameObject.SetActive(false);
             GuideView.currentGuide = null;
-            guideView.mask.gameObject.SetActive(value: false);
+            guideView.mask.gameObject.SetActive(false);
             GameModel.ThawTime();
             OnGuideEnd();
             guideModel.FinishGuide(guideStep);
@@ -308,13 +308,13 @@ public class AutoMergeGuideTrigger : GuideTrigger
         base.Awake();
         if (ShopComponent.MaxElementLevel >= unlockLv)
         {
-            btn2.gameObject.SetActive(value: true);
-            btn.gameObject.SetActive(value: true);
+            btn2.gameObject.SetActive(true);
+            btn.gameObject.SetActive(true);
         }
         else
         {
-            btn2.gameObject.SetActive(value: false);
-            btn.gameObject.SetActive(value: false);
+            btn2.gameObject.SetActive(false);
+            btn.gameObject.SetActive(false);
         }
     }
 
@@ -356,8 +356,8 @@ public class AutoMergeGuideTrigger : GuideTrigger
                 if (element.Level == idleElements[i].Level)
                 {
                     levelReached = false;
-                    btn.gameObject.SetActive(value: true);
-                    btn2.gameObject.SetActive(value: true);
+                    btn.gameObject.SetActive(true);
+                    btn2.gameObject.SetActive(true);
                     Play();
                     return true;
                 }
@@ -490,8 +490,8 @@ public class GuideView : UIBehaviour, IDropable
     {
         base.Awake();
         Instance = this;
-        mask.gameObject.SetActive(value: false);
-        maskItem.gameObject.SetActive(value: false);
+        mask.gameObject.SetActive(false);
+        maskItem.gameObject.SetActive(false);
         foreach (KeyValuePair<GuideStep, GuideTrigger> trigger in BaseScriptConfig<GuideConfig>.Instance.triggers)
         {
             if (!(trigger.Value == null) && !GuideModel.IsFinished(trigger.Key))
@@ -509,7 +509,7 @@ public class GuideView : UIBehaviour, IDropable
 
     public void SetTalk(string text, Action callBack)
     {
-        talkObj.gameObject.SetActive(value: true);
+        talkObj.gameObject.SetActive(true);
         talkText.text = string.Empty;
         waitTalk = true;
         talk_callBack = callBack;
@@ -531,7 +531,7 @@ public class GuideView : UIBehaviour, IDropable
             }
             else
             {
-                talkObj.gameObject.SetActive(value: false);
+                talkObj.gameObject.SetActive(false);
                 talk_callBack?.Invoke();
             }
         }
@@ -539,7 +539,7 @@ public class GuideView : UIBehaviour, IDropable
 
     public void ShowMaskAnim(RectTransform target)
     {
-        maskItem.gameObject.SetActive(value: true);
+        maskItem.gameObject.SetActive(true);
         maskItem.sizeDelta = target.sizeDelta;
         maskItem.position = target.position;
         maskItem.localScale = Vector3.one * 10f;
@@ -580,7 +580,7 @@ public class StoryView : MonoBehaviour, IPointerClickHandler, IEventSystemHandle
     public void StartTalk(int groupID, Action onFinish = null)
     {
         _onFinish = onFinish;
-        base.gameObject.SetActive(value: true);
+        base.gameObject.SetActive(true);
         talks = (from a in Singleton<ConfigManager>.Instance.GetConfig<GameConfig.TalkInfoCfg>()
                  where a.GroupID == groupID
                  select a).ToList();
@@ -593,7 +593,7 @@ public class StoryView : MonoBehaviour, IPointerClickHandler, IEventSystemHandle
         if (index >= talks.Count)
         {
             _onFinish?.Invoke();
-            base.gameObject.SetActive(value: false);
+            base.gameObject.SetActive(false);
             return;
         }
         GameConfig.TalkInfo talkInfo = talks[index++];
