@@ -25,7 +25,7 @@ public class CoinMovement : MonoBehaviour
     public Ease ease;
     private bool canMove;
 
-    public System.Action onDestory;
+    public System.Action onDestroy;
 
     void OnEnable()
     {
@@ -49,7 +49,7 @@ public class CoinMovement : MonoBehaviour
             canMove = false;
             transform.DOMove(target.position, duration).SetDelay(delay).SetEase(ease).OnComplete(()=>{
                 Destroy(gameObject);
-                onDestory?.Invoke();
+                onDestroy?.Invoke();
             });
         }
         timer += Time.deltaTime;

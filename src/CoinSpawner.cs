@@ -16,8 +16,8 @@ public class CoinSpawner : MonoBehaviour, IPointerClickHandler
 
     int spawnID;
     public System.Action<int> OnSpawnStart;
-    public System.Action<int> OnFirstCoinDestory;
-    public System.Action<int> OnLastCoinDestory;
+    public System.Action<int> OnFirstCoinDestroy;
+    public System.Action<int> OnLastCoinDestroy;
 
     Dictionary<int, int> destroyedCounts = new Dictionary<int, int>();
     void OnEnable()
@@ -53,23 +53,23 @@ public class CoinSpawner : MonoBehaviour, IPointerClickHandler
             var coin = coinObj.GetComponent<CoinMovement>();
             coin.Index = i;
             coin.ID = id;
-            coin.onDestory = delegate
+            coin.onDestroy = delegate
             {
                 destroyedCounts[coin.ID]++;
                 if(destroyedCounts[coin.ID] == 1)
                 {
-                    OnFirstCoinDestory?.Invoke(coin.ID);
+                    OnFirstCoinDestroy?.Invoke(coin.ID);
                 }
                 if(destroyedCounts[coin.ID] == count)
                 {
-                    OnLastCoinDestory?.Invoke(coin.ID);
+                    OnLastCoinDestroy?.Invoke(coin.ID);
                     if(coin.ID == SpawnTimes)
                     {
                         gameObject.SetActive(false);
                     }
                     print(coin.ID);
                 }
-                coin.onDestory = null;
+                coin.onDestroy = null;
             };
             coinObj.transform.position = pos;
             coinObj.gameObject.SetActive(true);

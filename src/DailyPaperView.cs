@@ -79,7 +79,7 @@ public class DailyPaperView : UIWindow
             AudioManager.PlayClip("赚钱");
         };
 
-        coinSpawner.OnFirstCoinDestory = count =>
+        coinSpawner.OnFirstCoinDestroy = count =>
         {
             float process = count * 1.0f / coinSpawner.SpawnTimes;
             var earningShare = (BigInteger)(CurCompetitor.TotleEarning * process);
@@ -88,7 +88,7 @@ public class DailyPaperView : UIWindow
             StartSingleCoroutine(my_earning.GetRollAnimEnumerator(value.NumberToString()));
         };
 
-        coinSpawner.OnLastCoinDestory = count =>
+        coinSpawner.OnLastCoinDestroy = count =>
         {
             if (count == coinSpawner.SpawnTimes)
             {
@@ -192,7 +192,7 @@ public class DailyPaperView : UIWindow
             view.SetData(info, CompetitorComponent.DidRewardGive(info.id), () =>
             {
                 CompetitorComponent.GiveReward(info.id);
-                CheckChangeCompetitro();
+                CheckChangeCompetitor();
             });
         });
     }
@@ -248,11 +248,11 @@ public class DailyPaperView : UIWindow
             AudioManager.PlayClip(isWin ? "哇哦1" : "VO_Uhoh");
         }
 
-        CheckChangeCompetitro();
+        CheckChangeCompetitor();
         UpdateBtns();
     }
 
-    private void CheckChangeCompetitro()
+    private void CheckChangeCompetitor()
     {
         if(CurCompetitor.ShopLevel == CompetitorComponent.CurCompetitor.Value.ShopLevel && CompetitorComponent.CanChangeCompetitor())
         {
@@ -288,7 +288,7 @@ public class DailyPaperView : UIWindow
         }
         else if (canGetInvestment && CurCompetitor.ShopLevel == CompetitorComponent.CurCompetitor.Value.ShopLevel)
         {
-            reward = shopComponent.DaliyEarning.Value * investmentRate;
+            reward = shopComponent.DailyEarning.Value * investmentRate;
             ShowAdBtn();
         }
     }

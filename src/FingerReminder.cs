@@ -44,7 +44,7 @@ public class FingerReminder : GameBehaviour
         if(timer<0){
             timer++;
             if(!buffComponent.HasBuff(BuffType.AutoMerge)){
-                if(!CheckMearge()&&CheckPutOn()){
+                if(!CheckMerge()&&CheckPutOn()){
                 }
             }
         }
@@ -55,7 +55,7 @@ public class FingerReminder : GameBehaviour
             StopFingerAnim();
         }
     }
-    private bool CheckMearge()
+    private bool CheckMerge()
     {
         if (fingerAnimator.IsPlaying)
             return true;

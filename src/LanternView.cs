@@ -173,7 +173,7 @@ public class LanternView : GameBehaviour
         switch (lanterState)
         {
             case State.Idel:
-                LanterIdel();
+                LanterIdle();
                 break;
             case State.ShowLanter:
                 LanterShow();
@@ -195,7 +195,7 @@ public class LanternView : GameBehaviour
 
         }
     }
-    public void LanterIdel()
+    public void LanterIdle()
     {
         if (LanterData.instance.LanterMessage.Count == 0)
         {

@@ -50,7 +50,7 @@ public class ModuleManager : Singleton<ModuleManager>, IContext, ISerializable
         {
             dic[m.GetType()] = m;
         }
-        CreatModels();
+        CreateModels();
         foreach(var module in dic.Values)
         {
             module.Init();
@@ -84,7 +84,7 @@ public class ModuleManager : Singleton<ModuleManager>, IContext, ISerializable
         }
     }
 
-    void CreatModels()
+    void CreateModels()
     {
         var types = TypeExtend.GetSubTypes(typeof(Module));
         foreach(var t in types)

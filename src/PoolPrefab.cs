@@ -26,7 +26,7 @@ public class PoolPrefab : GameBehaviour
     public void Init(GameObject prefab)
     {
         this.Prefab = prefab;
-        CreatPrefab();
+        CreatePrefab();
     }
 
     public GameObject Spawn(Transform parent)
@@ -38,10 +38,10 @@ public class PoolPrefab : GameBehaviour
         }
         else
         {
-            go = CreatPrefab();
+            go = CreatePrefab();
         }
 
-        // CreatPrefab has already added the new copy to the list, so it is removed here in both
+        // CreatePrefab has already added the new copy to the list, so it is removed here in both
         // branches.
         prefabs.Remove(go);
 
@@ -84,7 +84,7 @@ public class PoolPrefab : GameBehaviour
         prefabs.Add(obj);
     }
 
-    GameObject CreatPrefab()
+    GameObject CreatePrefab()
     {
 
         GameObject go = GameObject.Instantiate(Prefab, transform);

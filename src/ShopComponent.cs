@@ -25,7 +25,7 @@ public class ShopComponent : EntityComponent
   [Serialize("TotleEarning", false)]
   public readonly Property<BigInteger> TotleEarning = new Property<BigInteger>();
   [Serialize("DaliyEarning", false)]
-  public readonly Property<double> DaliyEarning = new Property<double>();
+  public readonly Property<double> DailyEarning = new Property<double>();
   public float boxTimer;
   [Serialize("unLockElements", false)]
   private HashSet<int> unLockElements = new HashSet<int>();
@@ -277,13 +277,13 @@ public class ShopComponent : EntityComponent
     if (earn <= 0.0)
       return;
     this.TotleEarning.Value = this.TotleEarning.Value + new BigInteger(earn);
-    this.DaliyEarning.Value = this.DaliyEarning.Value + earn;
+    this.DailyEarning.Value = this.DailyEarning.Value + earn;
     this.GetModule<StateModel>().AddMoney(earn);
     this.Dispatch<GameStateEvent>(GameStateEvent.OnEarnMoney, earn, critMultiplier == 2);
   }
 
   [ListenEventType(GameModel.Event.OnDayStart)]
-  private void OnDayStart() => this.DaliyEarning.Value = 0.0;
+  private void OnDayStart() => this.DailyEarning.Value = 0.0;
 
   public TableSlot FindEmptyTableSlot()
   {

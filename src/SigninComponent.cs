@@ -7,9 +7,9 @@ using System.Runtime.Serialization;
 public class SigninComponent : EntityComponent
 {
   [Serialize("IsSignined", false)]
-  public bool IsSignined;
+  public bool IsSignedIn;
   [Serialize("SignidedCount", false)]
-  public readonly Property<int> SignidedCount = new Property<int>(0);
+  public readonly Property<int> SignedInCount = new Property<int>(0);
 
   public SigninComponent()
   {
@@ -20,20 +20,20 @@ public class SigninComponent : EntityComponent
   {
   }
 
-  public bool NeedSignin => !this.IsSignined && this.SignidedCount.Value < 7;
+  public bool NeedSignin => !this.IsSignedIn && this.SignedInCount.Value < 7;
 
   public void Signin()
   {
-    if (this.IsSignined || this.SignidedCount.Value >= 7)
+    if (this.IsSignedIn || this.SignedInCount.Value >= 7)
       return;
-    this.IsSignined = true;
-    ++this.SignidedCount.Value;
-    GameConfig.Signin signin = this.GetConfig<SigninCfg>()[this.SignidedCount.Value];
+    this.IsSignedIn = true;
+    ++this.SignedInCount.Value;
+    GameConfig.Signin signin = this.GetConfig<SigninCfg>()[this.SignedInCount.Value];
     this.AddReward((SigninRewardType) signin.type, signin.value);
-    if (this.SignidedCount.Value == 7)
+    if (this.SignedInCount.Value == 7)
       this.AddReward((SigninRewardType) signin.type2, signin.value2);
-    AnalysisManager.Instance.Event("Login", "Days", this.SignidedCount);
-    this.Dispatch<SigninEvent>(SigninEvent.OnSignined, this.SignidedCount.Value);
+    AnalysisManager.Instance.Event("Login", "Days", this.SignedInCount);
+    this.Dispatch<SigninEvent>(SigninEvent.OnSignined, this.SignedInCount.Value);
   }
 
   private void AddReward(SigninRewardType type, int value)
@@ -72,5 +72,5 @@ public class SigninComponent : EntityComponent
   }
 
   [ListenEventType(GameStateEvent.OnNewDay)]
-  private void OnNewDay() => this.GetCom<SigninComponent>().IsSignined = false;
+  private void OnNewDay() => this.GetCom<SigninComponent>().IsSignedIn = false;
 }

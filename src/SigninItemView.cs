@@ -25,10 +25,10 @@ public class SigninItemView : GameBehaviour
 
         if (effect)
         {
-            effect.SetActive(id == SigninComponent.SignidedCount + 1);
+            effect.SetActive(id == SigninComponent.SignedInCount + 1);
         }
 
-        if (id <= SigninComponent.SignidedCount)
+        if (id <= SigninComponent.SignedInCount)
         {
             mask_image.gameObject.SetActive(true);
             mark_image.gameObject.SetActive(true);

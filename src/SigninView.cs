@@ -29,14 +29,14 @@ public class SigninView : UIWindow
     {
         base.OnEnable();
 
-        SigninComponent.SignidedCount.OnValueChange += SignidedCount_OnValueChange;
+        SigninComponent.SignedInCount.OnValueChange += SignedInCount_OnValueChange;
     }
 
     protected override void OnDisable()
     {
         base.OnDisable();
 
-        SigninComponent.SignidedCount.OnValueChange -= SignidedCount_OnValueChange;
+        SigninComponent.SignedInCount.OnValueChange -= SignedInCount_OnValueChange;
     }
 
     public override void RefreshView()
@@ -46,7 +46,7 @@ public class SigninView : UIWindow
         UpdateView();
     }
 
-    private void SignidedCount_OnValueChange(int oldCount, int newCount)
+    private void SignedInCount_OnValueChange(int oldCount, int newCount)
     {
         UpdateView();
     }
@@ -54,7 +54,7 @@ public class SigninView : UIWindow
     void OnClickBtn()
     {
         var effect = BaseScriptConfig<EffectConfig>.Instance.PlayEffect(EffectConfig.EffectAsset.SigninEffect, transform);
-        int index = SigninComponent.SignidedCount.Value;
+        int index = SigninComponent.SignedInCount.Value;
         effect.transform.position = items[index].transform.position;
         SigninComponent.Signin();
     }
@@ -67,7 +67,7 @@ public class SigninView : UIWindow
             view.SetData(i + 1, SigninComponent);
         }
 
-        if (SigninComponent.IsSignined)
+        if (SigninComponent.IsSignedIn)
         {
             signin_btn.gameObject.SetActive(false);
             des_text.gameObject.SetActive(true);
@@ -84,7 +84,7 @@ public class SigninView : UIWindow
 
     public override void Close()
     {
-        if (!SigninComponent.IsSignined)
+        if (!SigninComponent.IsSignedIn)
             return;
         base.Close();
     }

@@ -70,8 +70,8 @@ public class UIManager : GameBehaviour
             CurrentWindow.OnClickMask();
         };
 
-        CreatAllController();
-        CreatGuideView();
+        CreateAllController();
+        CreateGuideView();
         ResetADtimer();
     }
 
@@ -117,7 +117,7 @@ public class UIManager : GameBehaviour
         }
     }
 
-    void CreatAllController()
+    void CreateAllController()
     {
         var subTypes = TypeExtend.GetSubTypes(typeof(UIController));
         foreach (var c in subTypes)
@@ -127,7 +127,7 @@ public class UIManager : GameBehaviour
         }
     }
 
-    void CreatGuideView()
+    void CreateGuideView()
     {
         if (GameSetting.openGuide && BaseScriptConfig<GuideConfig>.Instance.guideView)
         {

@@ -78,7 +78,7 @@ public class EventJobsTests
     public void TheDayEndsAfterItsSecondsThenThePaperAndARandomRewardShowAndTheNextDayStartsWhenTheyAreClosed()
     {
         NewGame();
-        Shop.DaliyEarning.Value = 500;
+        Shop.DailyEarning.Value = 500;
         Assert.True(EnginePlayer.RunUntil(() => Game.dayState == GameModel.DayState.Ending, 121));
         Assert.Equal(2, Game.Day.Value);
         EnginePlayer.Run(1);
@@ -92,7 +92,7 @@ public class EventJobsTests
         Tap(offer.noBtn.gameObject);
         Assert.Equal(WindowType.Main, UIManager.CurrentWindowType);
         Assert.Equal(GameModel.DayState.Runing, Game.dayState);
-        Assert.Equal(0, Shop.DaliyEarning.Value);
+        Assert.Equal(0, Shop.DailyEarning.Value);
         EnginePlayer.Run(1);
         Assert.True(Game.Time > 0.9f);
         TestGame.NoErrors();
@@ -102,7 +102,7 @@ public class EventJobsTests
     public void TheDayEndWaitsForTheMainWindowShowsAnOpenPaperAgainAndItsDoublingAdPays()
     {
         NewGame();
-        Shop.DaliyEarning.Value = 1000;
+        Shop.DailyEarning.Value = 1000;
         UIManager.Instance.ShowView(WindowType.Charm);
         EndDay();
         EnginePlayer.Run(1);
@@ -116,7 +116,7 @@ public class EventJobsTests
         Tap(((RandomRewardView)Current).noBtn.gameObject);
 
         // Opened with no data, as its Main button does, the paper has no doubling; at the day's end it is shown again with it.
-        Shop.DaliyEarning.Value = 1000;
+        Shop.DailyEarning.Value = 1000;
         UIManager.Instance.ShowView(WindowType.DailyPaper);
         EnginePlayer.Run(3);
         Assert.True(paper.okBtn.gameObject.activeSelf);
@@ -262,7 +262,7 @@ public class EventJobsTests
             Tap(window.signin_btn.gameObject);
             Assert.Equal(expected, Rewards.rewards.Select(r => (r.type, r.value)));
             signin.Signin();
-            Assert.Equal(day, signin.SignidedCount.Value);
+            Assert.Equal(day, signin.SignedInCount.Value);
             Tap(window.close_btn.gameObject);
         }
         Assert.Equal(WindowType.Main, UIManager.CurrentWindowType);
