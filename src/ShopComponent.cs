@@ -354,7 +354,7 @@ public class ShopComponent : EntityComponent
 
   public bool IsMaxLevel(Element e)
   {
-    return e.quality == QualityType.Normal ? e.Level == this.GetConfig<GameConfig.ElemtValueCfg>().Where(a => a.QualityType == 0).Max(a => a.id) : e.Level == this.GetConfig<GameConfig.ElemtValueCfg>().Where(a => a.QualityType == 1).Max(a => a.id);
+    return e.quality == QualityType.Normal ? e.Level == this.GetConfig<GameConfig.ElemtValueCfg>().Where(a => a.QualityType == (int) QualityType.Normal).Max(a => a.id) : e.Level == this.GetConfig<GameConfig.ElemtValueCfg>().Where(a => a.QualityType == (int) QualityType.Advance).Max(a => a.id);
   }
 
   private void MergeElement(Element dragItem, Element targetItem, bool isShowMsg = true)
