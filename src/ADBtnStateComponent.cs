@@ -65,9 +65,9 @@ public class ADBtnStateComponent : GameBehaviour {
     [ListenEventType(GuideEvent.OnGuideEnd)]
     public BtnState RefreshStatus()
     {
-        foreach (var d in buttons)
+        foreach (var btn in buttons)
         {
-            d.Value.gameObject.SetActive(false);
+            btn.Value.gameObject.SetActive(false);
         }
 
         if (GuideView.IsGuiding)

@@ -37,8 +37,8 @@ public class ADInterface : MonoBehaviour
             Singleton<EventManager>.Instance.Dispatch(Event.OnRewardClose);
         };
 
-        Dorrimex.AD.ADManager.Instance.OnRewardedVideoLoaded += (isfinish) => {
-            Singleton<EventManager>.Instance.Dispatch(Event.OnRewardVideoLoad, isfinish);
+        Dorrimex.AD.ADManager.Instance.OnRewardedVideoLoaded += (isLoaded) => {
+            Singleton<EventManager>.Instance.Dispatch(Event.OnRewardVideoLoad, isLoaded);
         };
 
         Dorrimex.AD.ADManager.Instance.OnRewardedVideoShowed += () => {

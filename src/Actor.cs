@@ -183,7 +183,7 @@ public class Actor : GameBehaviour
             return;
         }
 
-        var canTake = false;
+        var tookGoods = false;
         foreach(var slot in shelf.shelfSlots)
         {
             if (slot.isLock == true)
@@ -195,11 +195,11 @@ public class Actor : GameBehaviour
             if(!customer.goods.Contains(slot.element.Value))
             {
                 customer.goods.Add(slot.element.Value);
-                canTake = true;
+                tookGoods = true;
             }
         }
 
-        if(canTake)
+        if(tookGoods)
         {
             UpdateBlasket();
         }

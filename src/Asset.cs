@@ -173,7 +173,7 @@ public class Asset
         switch (ext)
         {
             case ".ase":
-                var prefab = LoadOrCreateRuntimePrefab() as Component;
+                var prefab = LoadOrCreateRuntimePrefab();
                 // Null if the object has no SpriteRenderer.
                 return prefab?.GetComponent<SpriteRenderer>()?.sprite;
         }
@@ -254,9 +254,9 @@ public class Asset
                 break;
         }
 
-        using (UnityWebRequest wwr = SendWwW(() => { return UnityWebRequestMultimedia.GetAudioClip(url, type); }))
+        using (UnityWebRequest request = SendAndWait(() => { return UnityWebRequestMultimedia.GetAudioClip(url, type); }))
         {
-            DownloadHandlerAudioClip downloadHandler = wwr?.downloadHandler as DownloadHandlerAudioClip;
+            DownloadHandlerAudioClip downloadHandler = request?.downloadHandler as DownloadHandlerAudioClip;
             return downloadHandler?.audioClip;
         }
     }
@@ -278,13 +278,13 @@ public class Asset
             }
 
             // The asset must exist at pathNoExt, because the result is used without a null check.
-            TextAsset text = Resources.Load<TextAsset>(pathNoExt);
-            return text.text;
+            TextAsset textAsset = Resources.Load<TextAsset>(pathNoExt);
+            return textAsset.text;
         }
 
-        using (UnityWebRequest wwr = SendWwW(() => { return UnityWebRequest.Get(url); }))
+        using (UnityWebRequest request = SendAndWait(() => { return UnityWebRequest.Get(url); }))
         {
-            return wwr?.downloadHandler.text;
+            return request?.downloadHandler.text;
         }
     }
 
@@ -300,38 +300,38 @@ public class Asset
                 return (loadedRes as TextAsset)?.bytes;
             }
 
-            TextAsset text = Resources.Load<TextAsset>(pathNoExt);
-            return text.bytes;
+            TextAsset textAsset = Resources.Load<TextAsset>(pathNoExt);
+            return textAsset.bytes;
         }
 
-        using (UnityWebRequest wwr = SendWwW(() => { return UnityWebRequest.Get(url); }))
+        using (UnityWebRequest request = SendAndWait(() => { return UnityWebRequest.Get(url); }))
         {
-            return wwr?.downloadHandler.data;
+            return request?.downloadHandler.data;
         }
 
     }
 
-    UnityWebRequest SendWwW(Func<UnityWebRequest> method)
+    UnityWebRequest SendAndWait(Func<UnityWebRequest> method)
     {
         // Blocks the calling thread by spinning until the request is done, so every non-Unity load
         // is synchronous.
-        var wwr = method();
-        wwr.SendWebRequest();
+        var request = method();
+        request.SendWebRequest();
 
-        while (!wwr.isDone)
+        while (!request.isDone)
         {
 
         }
 
         // A non-empty error releases the request and makes this return null, which callers handle
         // with null-conditional access.
-        if (!wwr.error.IsNullOrEmpty())
+        if (!request.error.IsNullOrEmpty())
         {
-            wwr.Dispose();
+            request.Dispose();
             return null;
         }
 
-        return wwr;
+        return request;
     }
     #endregion
     #endregion

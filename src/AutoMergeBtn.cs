@@ -74,13 +74,13 @@ public class AutoMergeBtn : UIBehaviour
     [ListenAllEvent(typeof(BuffEvent))]
     private void UpdateView()
     {
-        var list = BuffComponent.GetBuffsByType(BuffType.AutoMerge);
-        if (list.Count > 0)
+        var buffs = BuffComponent.GetBuffsByType(BuffType.AutoMerge);
+        if (buffs.Count > 0)
         {
             // Only the first AutoMerge buff is shown and tracked. While one exists, the tag is
             // hidden and the finger and mask are shown.
-            buff = list[0];
-            var timer = list[0].timer; 
+            buff = buffs[0];
+            var timer = buffs[0].timer; 
             timerText.text = TimeUtil.ToTimeString(timer);
             tagImg.gameObject.SetActive(false);
             fingerImg.gameObject.SetActive(true);

@@ -31,12 +31,12 @@ public class AvatarData : ISerializable
     }
     public AvatarData(SerializationInfo info, StreamingContext context)
     {
-        Extend.Deserialize(this, info);
+        this.Deserialize(info);
     }
 
     public void GetObjectData(SerializationInfo info, StreamingContext context)
     {
-        Extend.Serialize(this, info);
+        this.Serialize(info);
     }
 
     public enum State

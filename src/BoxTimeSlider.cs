@@ -22,7 +22,7 @@ public class BoxTimeSlider : GameBehaviour
     public Image fullImage;
     public DOTweenAnimation do_animation;
     public EffectController m_effect;
-    private bool isfull;
+    private bool isFull;
     protected override void Awake()
     {
         base.Awake();
@@ -44,8 +44,8 @@ public class BoxTimeSlider : GameBehaviour
     private void UpdateFullState()
     {
         // Full means FindEmptyTableSlot returned null.
-        isfull = ShopComponent.FindEmptyTableSlot() == null;
-        fullImage.gameObject.SetActive(isfull);
+        isFull = ShopComponent.FindEmptyTableSlot() == null;
+        fullImage.gameObject.SetActive(isFull);
     }
     private void PlayAnim()
     {

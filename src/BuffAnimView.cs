@@ -1,7 +1,7 @@
 /*
  * Pop-up announcer for gift boxes and boosts. Box rewards and newly added or updated buffs of kind
  * 1 or 2 are collected into pending state. A single task queued on TaskQueueManager then plays
- * them one after another: the box first, then buffs in arrival order. The isplaying flag keeps a
+ * them one after another: the box first, then buffs in arrival order. The isPlaying flag keeps a
  * second task from being queued while one is running.
  */
 using System.Collections.Generic;
@@ -52,10 +52,10 @@ public class BuffAnimView : UIBehaviour
         ShowAnim();
     }
 
-    bool isplaying;
+    bool isPlaying;
     void ShowAnim()
     {
-        if (!isplaying)
+        if (!isPlaying)
         {
             if (buffList.Count > 0 || reward != null)
             {
@@ -68,7 +68,7 @@ public class BuffAnimView : UIBehaviour
 
     async Task StartAnim()
     {
-        isplaying = true;
+        isPlaying = true;
         if (reward != null)
         {
             TextConfig.SetTextTerm(name_text, "UI/Gifts");
@@ -93,7 +93,7 @@ public class BuffAnimView : UIBehaviour
             count_text.text = $"x{value + 1}!";
             await PlayAnim();
         }
-        isplaying = false;
+        isPlaying = false;
         ShowAnim();
     }
     async Task PlayAnim()

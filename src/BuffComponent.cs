@@ -123,29 +123,29 @@ public class BuffComponent : EntityComponent
         return buffs.Where(a => a.Value.Vo.BuffKind.Equals((int)type)).Select(a => a.Value).ToList();
     }
 
-    float autotime = 0;
+    float autoMergeTimer = 0;
     public override void Update(float deltaTime)
     {
         base.Update(deltaTime);
-        foreach (var b in buffs)
+        foreach (var entry in buffs)
         {
-            b.Value.timer -= deltaTime;
-            if (b.Value.timer <= 0)
+            entry.Value.timer -= deltaTime;
+            if (entry.Value.timer <= 0)
             {
-                removeList.Add(b.Value);
+                removeList.Add(entry.Value);
             }
 
-            if (b.Value.BuffType.Equals(BuffType.AutoMerge))
+            if (entry.Value.BuffType.Equals(BuffType.AutoMerge))
             {
                 if (UIManager.CurrentWindowType.Equals(WindowType.Main) && !GetModule<GuideModel>().IsGuiding)
                 {
-                    autotime += deltaTime;
+                    autoMergeTimer += deltaTime;
                 }
 
-                if (autotime >= 1.5f)
+                if (autoMergeTimer >= 1.5f)
                 {
                     GetCom<ShopComponent>().AutoMerge();
-                    autotime = 0f;
+                    autoMergeTimer = 0f;
                 }
 
             }
@@ -154,10 +154,10 @@ public class BuffComponent : EntityComponent
 
         if (removeList.Count > 0)
         {
-            foreach (var i in removeList)
+            foreach (var buff in removeList)
             {
-                Dispatch(LanterMes.BuffEnd, i.BuffType);
-                RemoveBuff(i.id);
+                Dispatch(LanterMes.BuffEnd, buff.BuffType);
+                RemoveBuff(buff.id);
             }
             removeList.Clear();
         }

@@ -75,12 +75,12 @@ public class BuffIconView : GameBehaviour
     }
     private void UpdateTime()
     {
-        var list= BuffComponent.GetBuffsByType(type);
+        var buffs= BuffComponent.GetBuffsByType(type);
         var timer = 0f;
-        if (list.Count > 0)
+        if (buffs.Count > 0)
         {
             // When several buffs share the type, the longest remaining one is shown.
-            timer = list.Max(a => a.timer);
+            timer = buffs.Max(a => a.timer);
         }
         if (timer <= 0)
         {

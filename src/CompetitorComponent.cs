@@ -40,9 +40,9 @@ public class CompetitorComponent : EntityComponent
             return false;
         }
         var rewards = GetRewards(CurCompetitor.Value.ShopLevel);
-        foreach (var i in rewards)
+        foreach (var reward in rewards)
         {
-            if (!DidRewardGive(i.id)) { return false; }
+            if (!DidRewardGive(reward.id)) { return false; }
         }
         if (GetCom<ShopComponent>().TotleEarning.Value < new BigInteger(CurCompetitor.Value.NextThreshold)) { return false; }
         return true;
@@ -54,11 +54,11 @@ public class CompetitorComponent : EntityComponent
     public List<EarningReward> GetRewards(int level)
     {
         var list = new List<EarningReward>();
-        var rewarCfgs = GetConfig<EarningRewardCfg>().ToList();
+        var rewardCfgs = GetConfig<EarningRewardCfg>().ToList();
         int firstIndex = 3 * (level - 1);
         for (int j = 0; j < 3; j++)
         {
-            var reward = rewarCfgs[firstIndex + j];
+            var reward = rewardCfgs[firstIndex + j];
             if (reward != null)
             {
                 list.Add(reward);
@@ -117,10 +117,10 @@ public class CompetitorComponent : EntityComponent
     public EarningReward GetFirstCanTakeReward()
     {
         var com = GetCom<ShopComponent>();
-        foreach (var i in GetConfig<EarningRewardCfg>())
+        foreach (var reward in GetConfig<EarningRewardCfg>())
         {
-            var need = new BigInteger(i.TotleEarning);
-            if (CanTakeReward(i.id)) { return i; }
+            var need = new BigInteger(reward.TotleEarning);
+            if (CanTakeReward(reward.id)) { return reward; }
         }
         return null;
     }

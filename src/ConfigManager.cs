@@ -28,8 +28,7 @@ public class ConfigManager : Singleton<ConfigManager>, IConfigData
 
     public T GetConfig<T>() where T:Config
     {
-        Type type = typeof(T);
-        return GetConfig(type) as T;
+        return GetConfig(typeof(T)) as T;
     }
 
     Config GetConfig(Type type)

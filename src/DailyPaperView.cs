@@ -81,8 +81,8 @@ public class DailyPaperView : UIWindow
 
         coinSpawner.OnFirstCoinDestroy = count =>
         {
-            float process = count * 1.0f / coinSpawner.SpawnTimes;
-            var earningShare = (BigInteger)(CurCompetitor.TotleEarning * process);
+            float progress = count * 1.0f / coinSpawner.SpawnTimes;
+            var earningShare = (BigInteger)(CurCompetitor.TotleEarning * progress);
             var value = shopComponent.TotleEarning.Value + earningShare;
            
             StartSingleCoroutine(my_earning.GetRollAnimEnumerator(value.NumberToString()));
@@ -216,8 +216,8 @@ public class DailyPaperView : UIWindow
         otherShopIcon.SetSprite(this.LoadAsset<Sprite>("Sprites/DailyPaper/OtherShopIcons/" + CurCompetitor.ShopLevel));
         otherShopIcon.gameObject.SetActive(true);
 
-        var totle = shopComponent.TotleEarning.Value + competitorEarning;
-        var earningPerCustomer = totle / 40;
+        var total = shopComponent.TotleEarning.Value + competitorEarning;
+        var earningPerCustomer = total / 40;
         bool isWin = shopComponent.TotleEarning.Value >= competitorEarning;
         var myShare = shopComponent.TotleEarning.Value / earningPerCustomer;
         int myCustomerCount = Mathf.Max(1, (int)myShare);
@@ -237,8 +237,8 @@ public class DailyPaperView : UIWindow
         }
         else
         {
-            var co = my_earning.PlayRollAnim(shopComponent.TotleEarning.Value.NumberToString());
-            var co2 = other_earning.PlayRollAnim(CurCompetitor.TotleEarning.NumberToString());
+            my_earning.PlayRollAnim(shopComponent.TotleEarning.Value.NumberToString());
+            other_earning.PlayRollAnim(CurCompetitor.TotleEarning.NumberToString());
 
             yield return SetCustomerAnim(myCustomersRoot, myCustomerCount);
             yield return SetCustomerAnim(otherCustomersRoot, otherCustomerCount);

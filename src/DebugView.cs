@@ -30,7 +30,7 @@ public class DebugView : GameBehaviour
     public Text avg_earning;
 
     private float startTime;
-    private double totleEarning;
+    private double totalEarning;
 
     protected override void Start()
     {
@@ -81,8 +81,8 @@ public class DebugView : GameBehaviour
         }
         var tex = ScreenCaptureUtil.CaptureCamera(Camera.main, Camera.main.pixelRect, null);
 
-        string floderPath = Application.streamingAssetsPath + "/ScreenShots";
-        ScreenCaptureUtil.SaveTexture(tex, floderPath, inputField.text + ".png");
+        string folderPath = Application.streamingAssetsPath + "/ScreenShots";
+        ScreenCaptureUtil.SaveTexture(tex, folderPath, inputField.text + ".png");
     }
 
     [ListenEventType("OnGameInitFinshed")]
@@ -111,15 +111,15 @@ public class DebugView : GameBehaviour
         }
         else
         {
-            totleEarning += value;
-            double avg = totleEarning / (Time.time - startTime);
+            totalEarning += value;
+            double avg = totalEarning / (Time.time - startTime);
             avg_earning.text = avg.NumberToString();
         }
     }
 
     public void ResetEarning()
     {
-        totleEarning = 0;
+        totalEarning = 0;
         startTime = 0;
         avg_earning.text = "0";
     }

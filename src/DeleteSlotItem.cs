@@ -25,16 +25,16 @@ public class DeleteSlotItem : GameBehaviour, IDropable
         base.Awake();
         rectTransform = GetComponent<RectTransform>();
     }
-    bool isdrag;
+    bool isDragging;
     [ListenEventType(InputEvent.OnBeginDrag)]
     public void OnBeginDrag()
     {
-        this.isdrag = true;
+        this.isDragging = true;
     }
     [ListenEventType(InputEvent.OnEndDrag)]
     public void OnEndDrag()
     {
-        this.isdrag = false;
+        this.isDragging = false;
     }
 
     Vector3[] corners = new Vector3[4];
@@ -45,7 +45,7 @@ public class DeleteSlotItem : GameBehaviour, IDropable
         {
             return;
         }
-        if (isdrag)
+        if (isDragging)
         {
             var ev = DragableComponent.currentEventData;
             if (ev != null)

@@ -22,7 +22,7 @@ public class DragableComponent : GameBehaviour, IBeginDragHandler, IDragHandler,
 
     public static PointerEventData currentEventData;
 
-    public bool IsDraging { get; private set; }
+    public bool IsDragging { get; private set; }
 
     public event Action onBeginDrag;
 
@@ -30,9 +30,9 @@ public class DragableComponent : GameBehaviour, IBeginDragHandler, IDragHandler,
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        if (!active || IsDraging)
+        if (!active || IsDragging)
             return;
-        IsDraging = true;
+        IsDragging = true;
         if (onBeginDrag != null)
             onBeginDrag();
         currentEventData = eventData;
@@ -55,9 +55,9 @@ public class DragableComponent : GameBehaviour, IBeginDragHandler, IDragHandler,
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        if (!IsDraging)
+        if (!IsDragging)
             return;
-        IsDraging = false;
+        IsDragging = false;
         if (onEndDrag != null)
             onEndDrag.Invoke();
 
@@ -90,7 +90,7 @@ public class DragableComponent : GameBehaviour, IBeginDragHandler, IDragHandler,
 
     void Update()
     {
-        if (curpos != Vector3.zero && IsDraging)
+        if (curpos != Vector3.zero && IsDragging)
             transform.position = Vector3.Lerp(transform.position, curpos, Time.deltaTime * speed);
     }
 

@@ -29,11 +29,11 @@ public class EarningEventView : UIWindow
 
 	private void GetReward()
 	{
-		RewardData rd = new RewardData (RewardSource.RandomEvent) {
+		RewardData rewardData = new RewardData (RewardSource.RandomEvent) {
 			type = RewardType.Buff,
 			value = 1
 		};
-		this.RewardComponent.AddReward (rd);
+		this.RewardComponent.AddReward (rewardData);
 		Close ();
 		AnalysisManager.Instance.Event ("RandomOutPut", "Type", "coins*5");
 	}

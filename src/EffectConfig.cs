@@ -68,13 +68,13 @@ public class EffectConfig : BaseScriptConfig<EffectConfig>
     /// Returns null without spawning when the prefab is unassigned, so the named helpers return
     /// null when their field is left empty.
     /// </summary>
-    public GameObject PlayEffect(GameObject obj, Transform parent = null)
+    public GameObject PlayEffect(GameObject prefab, Transform parent = null)
     {
-        if (!obj)
+        if (!prefab)
         {
             return null;
         }
-        GameObject go = PoolSpawnManager.Instance.Spawn(obj, parent);
+        GameObject go = PoolSpawnManager.Instance.Spawn(prefab, parent);
 
         // The position is reset only when a parent is given, which places the effect at the
         // parent's origin; an unparented instance keeps the position the pool gave it.
@@ -93,9 +93,9 @@ public class EffectConfig : BaseScriptConfig<EffectConfig>
     /// <summary>
     /// Hands a spawned effect back to the pool instead of destroying it.
     /// </summary>
-    public void DeSpawn(GameObject obj)
+    public void DeSpawn(GameObject effect)
     {
-        PoolSpawnManager.Instance.DeSpawn(obj);
+        PoolSpawnManager.Instance.DeSpawn(effect);
     }
 
     [Serializable]

@@ -48,8 +48,8 @@ public class EffectController : MonoBehaviour
     public void SortOrder()
     {
         var order = sortingOrder;
-        var t = transform.parent;
-        if (t && t is RectTransform)
+        var parent = transform.parent;
+        if (parent && parent is RectTransform)
         {
             var canvas = GetComponentInParent<Canvas>();
             if (canvas)
@@ -64,8 +64,8 @@ public class EffectController : MonoBehaviour
 
     void SetLayer(int layer, int order)
     {
-        var rs = gameObject.GetComponentsInChildren<Renderer>(true);
-        foreach (var r in rs)
+        var renderers = gameObject.GetComponentsInChildren<Renderer>(true);
+        foreach (var r in renderers)
         {
             r.sortingLayerID = layer;
             r.sortingOrder = order;
@@ -82,8 +82,8 @@ public class EffectController : MonoBehaviour
             Invoke("Finished", Duration);
         }
 
-        var ps = gameObject.GetComponentsInChildren<ParticleSystem>();
-        foreach (ParticleSystem p in ps)
+        var particleSystems = gameObject.GetComponentsInChildren<ParticleSystem>();
+        foreach (ParticleSystem p in particleSystems)
         {
             p.Play(false);
         }

@@ -87,7 +87,7 @@ public class ElementItemView : UIBehaviour, IPointerClickHandler
     }
     public void Reset()
     {
-        if (drag.IsDraging)
+        if (drag.IsDragging)
         {
             drag.OnEndDrag(null);
         }
@@ -185,7 +185,7 @@ public class ElementItemView : UIBehaviour, IPointerClickHandler
         {
             warningObj.SetActive(false);
         }
-        if (drag.IsDraging)
+        if (drag.IsDragging)
         {
             drag.OnEndDrag(null);
         }

@@ -36,9 +36,9 @@ public class EventListener : IDisposable
     {
         // The list is enumerated directly, so handlers must not construct or dispose listeners
         // during this loop.
-        foreach (EventListener l in allListener)
+        foreach (EventListener listener in allListener)
         {
-            l.Dispatch(type,args);
+            listener.Dispatch(type,args);
         }
     }
 
@@ -52,10 +52,10 @@ public class EventListener : IDisposable
         GetDispatcher<T>().AddListener(type, target, methodName, priority);
     }
 
-    public void AddListener<T>(T type, Delegate _delegate, int priority = 0)
+    public void AddListener<T>(T type, Delegate handler, int priority = 0)
     {
         // The delegate is split into Target and Method; Target is null for a static method.
-        GetDispatcher<T>().AddListener(type, _delegate.Target, _delegate.Method, priority);
+        GetDispatcher<T>().AddListener(type, handler.Target, handler.Method, priority);
     }
 
 
@@ -68,8 +68,7 @@ public class EventListener : IDisposable
     {
         // The key is the compile-time T, so an enum value passed as object goes to the object
         // dispatcher, not the enum's.
-        Type type = typeof(T);
-        return GetDispatcher(type);
+        return GetDispatcher(typeof(T));
     }
 
     EventDispatcher GetDispatcher(Type type)
@@ -104,8 +103,7 @@ public class EventManager : Singleton<EventManager>
 
     public EventDispatcher GetDispatcher<T>()
     {
-        Type type = typeof(T);
-        return GetDispatcher(type);
+        return GetDispatcher(typeof(T));
     }
 
     public EventDispatcher GetDispatcher(Type type)

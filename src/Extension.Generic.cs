@@ -14,7 +14,7 @@ public static class Extend
 {
     //单位
     private static string[] unitStrs = new string[] { "K", "M", "B", "G", "T" };
-    private const int startUnit = 97;
+    private const int firstLetterCode = 97;
     /// <summary>
     /// 设置多语言文本
     /// </summary>
@@ -71,9 +71,9 @@ public static class Extend
     public static int IndexOf(this Array array, object item)
     {
         int index = 0;
-        foreach (var tmp in array)
+        foreach (var element in array)
         {
-            if (item.Equals(tmp))
+            if (item.Equals(element))
                 break;
             index++;
         }
@@ -124,7 +124,7 @@ public static class Extend
     /// <param name="sign">If set to <c>true</c> sign.</param>
     public static string NumberToString(this double value, bool sign = false)
     {
-        double tmpValue = value;
+        double signedValue = value;
         value = Math.Abs(value);
 
         int unitIndex = 0;
@@ -158,18 +158,18 @@ public static class Extend
             }
             else
             {
-                int tmpindex = unitIndex - 6;
-                int index_0 = tmpindex / 26;
-                int index_1 = tmpindex % 26;
-                char zimu_0 = (char)(index_0 + startUnit);
-                char zimu_1 = (char)(index_1 + startUnit);
-                str = str + zimu_0.ToString().ToUpper() + zimu_1;
+                int letterIndex = unitIndex - 6;
+                int firstLetterIndex = letterIndex / 26;
+                int secondLetterIndex = letterIndex % 26;
+                char firstLetter = (char)(firstLetterIndex + firstLetterCode);
+                char secondLetter = (char)(secondLetterIndex + firstLetterCode);
+                str = str + firstLetter.ToString().ToUpper() + secondLetter;
             }
         }
 
         if (sign)
         {
-            str = (tmpValue >= 0 ? "+" : "-") + str;
+            str = (signedValue >= 0 ? "+" : "-") + str;
         }
 
         return str;
@@ -177,7 +177,7 @@ public static class Extend
 
     public static string NumberToString(this BigInteger value, bool sign = false)
     {
-        BigInteger tmpValue = value;
+        BigInteger signedValue = value;
         value = BigInteger.Abs(value);
 
         int unitIndex = 0;
@@ -221,18 +221,18 @@ public static class Extend
             }
             else
             {
-                int tmpindex = unitIndex - 6;
-                int index_0 = tmpindex / 26;
-                int index_1 = tmpindex % 26;
-                char zimu_0 = (char)(index_0 + startUnit);
-                char zimu_1 = (char)(index_1 + startUnit);
-                str = str + zimu_0.ToString().ToUpper() + zimu_1;
+                int letterIndex = unitIndex - 6;
+                int firstLetterIndex = letterIndex / 26;
+                int secondLetterIndex = letterIndex % 26;
+                char firstLetter = (char)(firstLetterIndex + firstLetterCode);
+                char secondLetter = (char)(secondLetterIndex + firstLetterCode);
+                str = str + firstLetter.ToString().ToUpper() + secondLetter;
             }
         }
 
         if (sign)
         {
-            str = (tmpValue >= 0 ? "+" : "-") + str;
+            str = (signedValue >= 0 ? "+" : "-") + str;
         }
 
         return str;

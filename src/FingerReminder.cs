@@ -81,7 +81,7 @@ public class FingerReminder : GameBehaviour
         if (shelfSlotItem == null)
             return false;
 
-        Shelf shelf = ShopComponent.FindShelfbyShelfSlot(shelfSlotItem.shelfSlot);
+        Shelf shelf = ShopComponent.FindShelfByShelfSlot(shelfSlotItem.shelfSlot);
         Vector3 shelfPos = shelfSlotItem.transform.position;
 
         List<Element> tableElements = ShopComponent.GetTableElements();

@@ -9,8 +9,8 @@ public class GameBehaviour : MonoBehaviour, IDespawnHandler
 {
     protected virtual bool ListenEventOnlyActive => false;
 
-    private EventRegister _eventListener;
-    protected EventRegister eventListener => _eventListener ?? (_eventListener = new EventRegister(this));
+    private EventRegister _eventRegister;
+    protected EventRegister eventRegister => _eventRegister ?? (_eventRegister = new EventRegister(this));
 
     protected virtual void Awake()
     {
@@ -21,7 +21,7 @@ public class GameBehaviour : MonoBehaviour, IDespawnHandler
 
     protected virtual void OnEnable()
     {
-        eventListener.Register();
+        eventRegister.Register();
     }
 
     protected virtual void Start()
@@ -52,13 +52,13 @@ public class GameBehaviour : MonoBehaviour, IDespawnHandler
     {
         if (!ListenEventOnlyActive)
         {
-            eventListener.Register();
+            eventRegister.Register();
         }
     }
 
     public void DeRegisterEvent()
     {
-        eventListener.DeRegister();
+        eventRegister.DeRegister();
     }
 
     public GameObject Spawn(string path, Transform parent = null)
@@ -81,9 +81,9 @@ public class GameBehaviour : MonoBehaviour, IDespawnHandler
         return ConfigManager.Instance.GetConfig<T>();
     }
 
-    public void DeSpawn(GameObject obj)
+    public void DeSpawn(GameObject spawned)
     {
-        PoolSpawnManager.Instance.DeSpawn(obj);
+        PoolSpawnManager.Instance.DeSpawn(spawned);
     }
 
     public void Dispatch<T>(T type, params object[] args)
@@ -91,22 +91,22 @@ public class GameBehaviour : MonoBehaviour, IDespawnHandler
         EventManager.Instance.GetDispatcher<T>().Dispatch(type, args);
     }
 
-    public void Log(object obj)
+    public void Log(object message)
     {
-        Debug.Log(obj);
+        Debug.Log(message);
     }
 
-    public void LogError(object obj)
+    public void LogError(object message)
     {
-        Debug.LogError(obj);
+        Debug.LogError(message);
     }
 
     public Coroutine DoAction(Action action, float delay)
     {
-        return StartCoroutine(Action(action, delay));
+        return StartCoroutine(RunAfterDelay(action, delay));
     }
 
-    IEnumerator Action(Action action, float delay)
+    IEnumerator RunAfterDelay(Action action, float delay)
     {
 
         if (delay == 0)
@@ -118,24 +118,24 @@ public class GameBehaviour : MonoBehaviour, IDespawnHandler
         action();
     }
 
-    Dictionary<Type, Coroutine> corDic = new Dictionary<Type, Coroutine>();
+    Dictionary<Type, Coroutine> singleCoroutines = new Dictionary<Type, Coroutine>();
     
     public void StartSingleCoroutine(IEnumerator enumerator)
     {
         var type = enumerator.GetType();
-        if (corDic.ContainsKey(type))
+        if (singleCoroutines.ContainsKey(type))
         {
-            StopCoroutine(corDic[type]);
+            StopCoroutine(singleCoroutines[type]);
         }
 
-        corDic[type] = StartCoroutine(SingleCoroutine(enumerator));
+        singleCoroutines[type] = StartCoroutine(SingleCoroutine(enumerator));
     }
 
     IEnumerator SingleCoroutine(IEnumerator enumerator)
     {
         yield return enumerator;
         
-        corDic.Remove(enumerator.GetType());
+        singleCoroutines.Remove(enumerator.GetType());
     }
 
 }

@@ -9,7 +9,7 @@ public class GameCustomer : Actor , IPointerClickHandler
     public GameObject gameWin;
 
 
-    public int snack_Leval { get; private set; }
+    public int SnackLevel { get; private set; }
     Transform endPos;
 
 
@@ -66,7 +66,7 @@ public class GameCustomer : Actor , IPointerClickHandler
 
     public void SetTargetSnack(int lv)
     {
-        snack_Leval = lv;
+        SnackLevel = lv;
         sr_snack.sprite = SpriteConfig.Instance.GetElementSprite(lv);
     }
 

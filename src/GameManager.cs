@@ -101,11 +101,11 @@ public class GameManager : GameBehaviour
         Singleton<TimeManager>.Instance.StopWatch("assembly");
         
         // Each preload is timed on its own under the prefab's name.
-        foreach (var obj in preLoadObjs)
+        foreach (var prefab in preLoadObjs)
         {
             Singleton<TimeManager>.Instance.StartWatch();
-            var item = Instantiate(obj, transform);
-            Singleton<TimeManager>.Instance.StopWatch(obj.name);
+            Instantiate(prefab, transform);
+            Singleton<TimeManager>.Instance.StopWatch(prefab.name);
         }
         
     }

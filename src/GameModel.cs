@@ -32,11 +32,11 @@ public class GameModel : Module
 
     public float Time { get; private set; }
 
-    public float DayTimeRemaining => secondPreDay - Time;
+    public float DayTimeRemaining => secondsPerDay - Time;
 
-    public float DayPrecent => (secondPreDay - Time) / secondPreDay;
+    public float DayPercent => (secondsPerDay - Time) / secondsPerDay;
 
-    private int secondPreDay => Day.Value == 1 ? 120 : Singleton<ConfigManager>.Instance.BasicConfig.SecondPreDay;
+    private int secondsPerDay => Day.Value == 1 ? 120 : Singleton<ConfigManager>.Instance.BasicConfig.SecondPreDay;
 
     public override void GetObjectData(SerializationInfo info, StreamingContext context)
     {
@@ -81,7 +81,7 @@ public class GameModel : Module
                 deltaTime *= TimeScale;
                 world.Update(deltaTime);
                 Time += deltaTime;
-                if (Time >= secondPreDay)
+                if (Time >= secondsPerDay)
                 {
                     dayState = DayState.Ending;
                     Dispatch(Event.OnDayEnd);

@@ -13,7 +13,7 @@ public class Goods : Base, ISerializable
 
   public Goods(SerializationInfo info, StreamingContext context)
   {
-    Extend.Deserialize(this, info);
+    this.Deserialize(info);
   }
 
   [Serialize("level", false)]
@@ -31,7 +31,7 @@ public class Goods : Base, ISerializable
         priceIncrease = Singleton<ConfigManager>.Instance.BasicConfig.increase1;
       else
         priceIncrease = Singleton<ConfigManager>.Instance.BasicConfig.increase2;
-      return Vo.sanckGold * Math.Pow((double) (priceIncrease + 1f), (double) buyTimes);
+      return Vo.sanckGold * Math.Pow(priceIncrease + 1f, buyTimes);
     }
   }
 
@@ -49,6 +49,6 @@ public class Goods : Base, ISerializable
 
   public void GetObjectData(SerializationInfo info, StreamingContext context)
   {
-    Extend.Serialize(this, info);
+    this.Serialize(info);
   }
 }

@@ -27,8 +27,8 @@ public class GreySpriteToggle : MonoBehaviour {
         var image = target.GetComponent<Image>();
         if (!image) return;
 
-        var comp = image.gameObject.GetOrAddComponent<GreySpriteToggle>();
-        comp.Value = isGrey;
+        var toggle = image.gameObject.GetOrAddComponent<GreySpriteToggle>();
+        toggle.Value = isGrey;
     }
 
     

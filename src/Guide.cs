@@ -28,7 +28,7 @@ public class GuideCustomer : GuideItem
 
     public Vector3 offset;
 
-    private int clickNum;
+    private int clickCount;
 
     public override void PlayAnim()
     {
@@ -74,9 +74,9 @@ public class GuideCustomer : GuideItem
 
     private async void AddBoxSpeed(CustomerActor actor)
     {
-        if (++clickNum >= 3)
+        if (++clickCount >= 3)
         {
-            eventListener.DeRegister();
+            eventRegister.DeRegister();
             GuideMask.Instance.RemoveMask(mask);
             hand.gameObject.SetActive(false);
             mask.gameObject.SetActive(false);
@@ -370,7 +370,7 @@ public class AutoMergeGuideTrigger : GuideTrigger
     protected override void OnGuideEnd()
     {
         base.OnGuideEnd();
-        eventListener.DeRegister();
+        eventRegister.DeRegister();
     }
 }
 public class CharmGuideTrigger : GuideTrigger
@@ -382,7 +382,7 @@ public class CharmGuideTrigger : GuideTrigger
         {
             return false;
         }
-        eventListener.DeRegister();
+        eventRegister.DeRegister();
         return Play();
     }
 }
@@ -443,7 +443,7 @@ public class UnlockGuideTrigger : GuideTrigger
     {
         if (!GuideView.currentGuide && type == data.UnlockType)
         {
-            eventListener.DeRegister();
+            eventRegister.DeRegister();
             Play();
         }
     }
@@ -476,7 +476,7 @@ public class GuideView : UIBehaviour, IDropable
 
     private bool waitTalk;
 
-    private Action talk_callBack;
+    private Action talkCallback;
 
     public static bool IsGuiding => currentGuide != null;
 
@@ -512,7 +512,7 @@ public class GuideView : UIBehaviour, IDropable
         talkObj.gameObject.SetActive(true);
         talkText.text = string.Empty;
         waitTalk = true;
-        talk_callBack = callBack;
+        talkCallback = callBack;
         DoAction(delegate
         {
             talkText.text = text;
@@ -532,7 +532,7 @@ public class GuideView : UIBehaviour, IDropable
             else
             {
                 talkObj.gameObject.SetActive(false);
-                talk_callBack?.Invoke();
+                talkCallback?.Invoke();
             }
         }
     }
@@ -575,11 +575,11 @@ public class StoryView : MonoBehaviour, IPointerClickHandler, IEventSystemHandle
 
     private List<GameConfig.TalkInfo> talks;
 
-    private Action _onFinish;
+    private Action finishCallback;
 
     public void StartTalk(int groupID, Action onFinish = null)
     {
-        _onFinish = onFinish;
+        finishCallback = onFinish;
         base.gameObject.SetActive(true);
         talks = (from a in Singleton<ConfigManager>.Instance.GetConfig<GameConfig.TalkInfoCfg>()
                  where a.GroupID == groupID
@@ -592,7 +592,7 @@ public class StoryView : MonoBehaviour, IPointerClickHandler, IEventSystemHandle
     {
         if (index >= talks.Count)
         {
-            _onFinish?.Invoke();
+            finishCallback?.Invoke();
             base.gameObject.SetActive(false);
             return;
         }

@@ -33,7 +33,7 @@ public class IdentityManager : Singleton<IdentityManager>
         }
     }
 
-    Dictionary<string, HandlerData> datas = new Dictionary<string, HandlerData>();
+    Dictionary<string, HandlerData> handlers = new Dictionary<string, HandlerData>();
 
     public IdentityManager()
     {
@@ -59,9 +59,9 @@ public class IdentityManager : Singleton<IdentityManager>
     /// </summary>
     public void DeregisterIdentity(string identity)
     {
-        if(datas.ContainsKey(identity))
+        if(handlers.ContainsKey(identity))
         {
-            datas.Remove(identity);
+            handlers.Remove(identity);
         }
        
     }
@@ -73,11 +73,11 @@ public class IdentityManager : Singleton<IdentityManager>
 
     public HandlerData GetHandler(string identity)
     {
-        if (!datas.ContainsKey(identity))
+        if (!handlers.ContainsKey(identity))
         {
-            datas.Add(identity, new HandlerData());
+            handlers.Add(identity, new HandlerData());
         }
-        return datas[identity];
+        return handlers[identity];
     }
 
     public Task<GameObject> Get(Identity identity)

@@ -137,7 +137,7 @@ public class LanterData
         {
             if (this.ShopComponent != null)
             {
-                lantermessage.info[0] = Extend.NumberToString(this.CompetitorComponent.GetCurCompetitor().TotleEarning, false);
+                lantermessage.info[0] = this.CompetitorComponent.GetCurCompetitor().TotleEarning.NumberToString(false);
             }
         }
 
@@ -169,7 +169,7 @@ public class LanterData
             instance.AddData(LanterEvent.ShopCanLevelUP, true, false, Color.red, "");
         }
         instance.AddData(LanterEvent.RivalIncome, true, false, Color.green,
-            Extend.NumberToString(this.CompetitorComponent.GetCurCompetitor().TotleEarning, false)
+            this.CompetitorComponent.GetCurCompetitor().TotleEarning.NumberToString(false)
             );
 
     }

@@ -95,8 +95,7 @@ public class LinkBoard : GameBehaviour
         print($"GetItemByPoint:{point} index:{i}");
         if (root.childCount > i)
         {
-            var item = root.GetChild(i).GetComponent<LinkItem>();
-            return item;
+            return root.GetChild(i).GetComponent<LinkItem>();
         }
         return null;
     }
@@ -121,8 +120,7 @@ public class LinkBoard : GameBehaviour
     //通过点得到序列
     //index = 0,1,2...
     private int GetIndexByPoint(Point point){
-        int index = (linkHelper.Row-2) * (point.Y-1) + point.X-1;
-        return index;
+        return (linkHelper.Row-2) * (point.Y-1) + point.X-1;
     }
 
     //更新道具显示
@@ -156,24 +154,23 @@ public class LinkBoard : GameBehaviour
     //随机生成匹配16个位置
     public List<int> GetRandomGroup(int level)
     {
-        var rs = new List<int>();
+        var levels = new List<int>();
 
         var keys = map.Keys.Where((lv)=>{return lv <= level;}).ToList();//可以理解为，有可能level是12，但是map里面没有12，那么这一局就抽11的组合
         int key = GetRandomItem(keys);
-        var temp = map[key].ToList();
-        while (temp.Count > 0)
+        var offsets = map[key].ToList();
+        while (offsets.Count > 0)
         {
-            int i = Random.Range(0, temp.Count);//随机的整数索引
-            rs.Add(level + temp[i]);//level為最高道具等級，temp是對應的組合
-            temp.RemoveAt(i);
+            int i = Random.Range(0, offsets.Count);//随机的整数索引
+            levels.Add(level + offsets[i]);//level為最高道具等級，offsets是對應的組合
+            offsets.RemoveAt(i);
         }
-        return rs;
+        return levels;
     }
 
     //(泛型)简单实现（getranditem<int>(keys)）
     private T GetRandomItem<T>(List<T> list){
-        int c = list.Count;
-        int i = Random.Range(0,c);
+        int i = Random.Range(0,list.Count);
         return list[i];
     }
 }

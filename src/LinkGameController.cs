@@ -16,7 +16,7 @@ public class LinkGameController : GameBehaviour
     public SliderGroup slider;
     public Image icon_img;
 
-    private Coroutine cor;
+    private Coroutine animCoroutine;
     private LinkItem selectItem;
     private bool isAnim;
     private bool isEndAnim;
@@ -45,8 +45,8 @@ public class LinkGameController : GameBehaviour
     public void Reset(){//reset和initboard的顺序是不能变的，不然会读到清空board的board,来mapping的，然后报错log
         linkBoard.ClearBoard();
         ClearLine();
-        if(cor!=null){
-            StopCoroutine(cor);
+        if(animCoroutine!=null){
+            StopCoroutine(animCoroutine);
         }
         over_img.gameObject.SetActive(false);
         win_img.gameObject.SetActive(false);
@@ -66,7 +66,7 @@ public class LinkGameController : GameBehaviour
             {
                 var lines = linkBoard.Link(selectItem,item);//linkboard.cs,返回的是发现他们可以匹配的路径
                 if(lines!=null){
-                    cor = StartCoroutine(PlayAnim(lines, selectItem, item));
+                    animCoroutine = StartCoroutine(PlayAnim(lines, selectItem, item));
                 }
                 SetSelectItem(null);
             }
@@ -102,9 +102,9 @@ public class LinkGameController : GameBehaviour
             icon_img.transform.DOScale(0.2f,1);//变小到消失
 
             linkBoard.ClearBoard();//道具消失
-            var f = icon_img.gameObject.GetComponent<FollowTarget>();
-            f.MoveToTarget(LinkGameManager.Ins.customer.model.blasket.transform,1);//游戏小游戏胜利后，美食飞入购物车。
-            f.onFinish = ()=>{//飞入结束后
+            var follower = icon_img.gameObject.GetComponent<FollowTarget>();
+            follower.MoveToTarget(LinkGameManager.Ins.customer.model.blasket.transform,1);//游戏小游戏胜利后，美食飞入购物车。
+            follower.onFinish = ()=>{//飞入结束后
                 isEndAnim = false;
                 icon_img.gameObject.SetActive(false);
                 //去掉指引
@@ -119,7 +119,7 @@ public class LinkGameController : GameBehaviour
         {
             CheckLinkable();
         }
-        cor = null;
+        animCoroutine = null;
     }
 
     void CheckLinkable(){//这个不是游戏机制，是为了玩家体验做的轮询，每行动一次就去查询一次
@@ -141,13 +141,13 @@ public class LinkGameController : GameBehaviour
     }
 
     void DrawLine(List<LinkGame.Line> lines){
-        var ps = new Vector3[lines.Count+1];
+        var points = new Vector3[lines.Count+1];
         for(int i=0;i<lines.Count;i++){
-            ps[i] = GetPos(lines[i].a);
+            points[i] = GetPos(lines[i].a);
         }
-        ps[ps.Length-1] = GetPos(lines[lines.Count-1].b);
-        lineRenderer.positionCount = ps.Length;
-        lineRenderer.SetPositions(ps);
+        points[points.Length-1] = GetPos(lines[lines.Count-1].b);
+        lineRenderer.positionCount = points.Length;
+        lineRenderer.SetPositions(points);
     }
 
     void ClearLine(){

@@ -56,7 +56,7 @@ public class LinkGameManager : GameBehaviour {
     //开启小游戏检查
     private void CheckLinkGameOpen() {
         //如果拥有buff,游戏不能开启
-        if(this.BuffComponent.HasBuff(4))
+        if(this.BuffComponent.HasBuff((int)BuffId.打包时间次数))
         {
             return;
         }
@@ -146,14 +146,14 @@ public class LinkGameManager : GameBehaviour {
         }
         if(ShopComponent.EnergyCount.Value >= 3)
         {
-            BuffComponent.AddBuff(4);//小游戏胜利后，五分钟打包食物时间增益
+            BuffComponent.AddBuff((int)BuffId.打包时间次数);//小游戏胜利后，五分钟打包食物时间增益
             ShopComponent.EnergyCount.Value = 0;
         }
 
         //客人走后休息一些时间，然后给钱
         //数据
-        var sells = ShopComponent.GetSellingElements();
-        double income = sells.Sum((e)=>e.Vo.sanckEarning);
+        var sellingElements = ShopComponent.GetSellingElements();
+        double income = sellingElements.Sum((e)=>e.Vo.sanckEarning);
         if(data != null)
         {
             income = income * data.Vo.Vaule;
@@ -189,13 +189,13 @@ public class LinkGameManager : GameBehaviour {
     }
 
     //设置小游戏结果
-    void SetResult(bool value){
+    void SetResult(bool isWin){
         if(IsPlaying)
         {
-            customer.SetResult(value);
+            customer.SetResult(isWin);
             customer.onCheckOut -= OnGameCustomerCheckOut;
             customer = null;
-            if(value)
+            if(isWin)
             {
                 AudioManager.PlayClip(AudioManager.Clip.小游戏胜利);
             }

@@ -46,7 +46,7 @@ public class MainViewTips : GameBehaviour
 		offLine_obj.gameObject.SetActive(money > 0);
 		Text label = offLine_obj.GetComponentInChildren<Text>();
 		if (label) {
-			label.text = Extend.NumberToString(money.Value, false);
+			label.text = money.Value.NumberToString(false);
 		}
 	}
 }

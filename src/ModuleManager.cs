@@ -27,15 +27,14 @@ public class ModuleManager : Singleton<ModuleManager>, IContext, ISerializable
 
     public T GetModule<T>() where T : Module
     {
-        Type type = typeof(T);
-        return GetModule(type) as T;
+        return GetModule(typeof(T)) as T;
     }
     public Module GetModule(Type type)
     {
         if(!dic.ContainsKey(type))
         {
-            Module model = Activator.CreateInstance(type) as Module;
-            dic.Add(type, model);
+            Module module = Activator.CreateInstance(type) as Module;
+            dic.Add(type, module);
         }
         return dic[type];
     }
@@ -46,9 +45,9 @@ public class ModuleManager : Singleton<ModuleManager>, IContext, ISerializable
     public void Init()
     {
         Version = Application.version;
-        foreach(var m in modulelList)
+        foreach(var module in modulelList)
         {
-            dic[m.GetType()] = m;
+            dic[module.GetType()] = module;
         }
         CreateModels();
         foreach(var module in dic.Values)
@@ -68,9 +67,9 @@ public class ModuleManager : Singleton<ModuleManager>, IContext, ISerializable
     public void GetObjectData(SerializationInfo info, StreamingContext context)
     {
         modulelList.Clear();
-        foreach(var m in dic.Values)
+        foreach(var module in dic.Values)
         {
-            modulelList.Add(m);
+            modulelList.Add(module);
         }
         this.Serialize(info);
     }
@@ -87,12 +86,12 @@ public class ModuleManager : Singleton<ModuleManager>, IContext, ISerializable
     void CreateModels()
     {
         var types = TypeExtend.GetSubTypes(typeof(Module));
-        foreach(var t in types)
+        foreach(var moduleType in types)
         {
-            if(!dic.ContainsKey(t))
+            if(!dic.ContainsKey(moduleType))
             {
-                Module module = Activator.CreateInstance(t) as Module;
-                dic.Add(t, module);
+                Module module = Activator.CreateInstance(moduleType) as Module;
+                dic.Add(moduleType, module);
             }
         }
     }

@@ -23,7 +23,7 @@ public class MoneyView : GameBehaviour
     [ListenEventType(GameStateEvent.OnMoneyUpdate)]
     void OnMoneyUpdate()
     {
-        text.text = Extend.NumberToString(stateModel.CurrentMoney.Value, false);
+        text.text = stateModel.CurrentMoney.Value.NumberToString(false);
         if (tween)
             tween.DORestart();
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MoveController : MonoBehaviour
 {
-    Vector3 rigth = new Vector3(-1, 1, 1);
+    Vector3 right = new Vector3(-1, 1, 1);
     Vector3 left = new Vector3( 1, 1, 1);
     public float Speed;
     Vector3 targetPos;
@@ -26,18 +26,18 @@ public class MoveController : MonoBehaviour
             else
             {
                 Vector3 dir = targetPos - transform.position;
-                Vector3 tragetDir = dir.normalized;
+                Vector3 targetDir = dir.normalized;
 
-                if (tragetDir.x > 0)
+                if (targetDir.x > 0)
                 {
-                    transform.localScale = rigth;
+                    transform.localScale = right;
                 }
                 else
                 {
                     transform.localScale = left;
                 }
 
-                Vector3 offset = (tragetDir * Speed * Time.deltaTime);
+                Vector3 offset = (targetDir * Speed * Time.deltaTime);
                 if(offset.magnitude > dir.magnitude)
                 {
                     offset = dir;

@@ -20,7 +20,7 @@ public class PlayerStateView : GameBehaviour
 
     TimeSpan CurrentTime
     {
-        get { return new TimeSpan(0, 0, (int)(GameModel.DayPrecent * 24)); }
+        get { return new TimeSpan(0, 0, (int)(GameModel.DayPercent * 24)); }
     }
 
     protected override void Awake()
@@ -48,7 +48,7 @@ public class PlayerStateView : GameBehaviour
 
     TimeSpan daySpan
     {
-        get { return TimeSpan.FromSeconds((1f - GameModel.DayPrecent) * openSecond + (daySecond * 0.25f)); }
+        get { return TimeSpan.FromSeconds((1f - GameModel.DayPercent) * openSecond + (daySecond * 0.25f)); }
     }
 
     void Update()

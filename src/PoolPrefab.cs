@@ -20,36 +20,36 @@ public class PoolPrefab : GameBehaviour
     /// <summary>
     /// Holds idle copies only; spawned copies are not tracked.
     /// </summary>
-    List<GameObject> prefabs = new List<GameObject>();
+    List<GameObject> idleCopies = new List<GameObject>();
 
 
     public void Init(GameObject prefab)
     {
         this.Prefab = prefab;
-        CreatePrefab();
+        CreateCopy();
     }
 
     public GameObject Spawn(Transform parent)
     {
         GameObject go;
-        if (prefabs.Count > 0)
+        if (idleCopies.Count > 0)
         {
-            go = prefabs[0];
+            go = idleCopies[0];
         }
         else
         {
-            go = CreatePrefab();
+            go = CreateCopy();
         }
 
-        // CreatePrefab has already added the new copy to the list, so it is removed here in both
+        // CreateCopy has already added the new copy to the list, so it is removed here in both
         // branches.
-        prefabs.Remove(go);
+        idleCopies.Remove(go);
 
         if (parent)
         {
             //重置层级
-            Transform[] childs = go.GetComponentsInChildren<Transform>();
-            foreach (Transform child in childs)
+            Transform[] children = go.GetComponentsInChildren<Transform>();
+            foreach (Transform child in children)
             {
                 child.gameObject.layer = parent.gameObject.layer;
             }
@@ -61,12 +61,12 @@ public class PoolPrefab : GameBehaviour
         return go;
     }
 
-    public void DeSpawn(GameObject obj)
+    public void DeSpawn(GameObject copy)
     {
-        if (!obj)
+        if (!copy)
             return;
         //执行对象池回收的代码 调用回收物体的OnDespawn
-        IDespawnHandler[] handlers = obj.GetComponentsInChildren<IDespawnHandler>();
+        IDespawnHandler[] handlers = copy.GetComponentsInChildren<IDespawnHandler>();
         if (handlers != null)
         {
             foreach (IDespawnHandler handler in handlers)
@@ -75,16 +75,16 @@ public class PoolPrefab : GameBehaviour
             }
         }
 
-        obj.SetActive(false);
+        copy.SetActive(false);
 
         // Only position is reset here; scale is reset by Spawn when a parent is given.
-        obj.transform.SetParent(transform);
+        copy.transform.SetParent(transform);
 
-        obj.transform.localPosition = Vector3.zero;
-        prefabs.Add(obj);
+        copy.transform.localPosition = Vector3.zero;
+        idleCopies.Add(copy);
     }
 
-    GameObject CreatePrefab()
+    GameObject CreateCopy()
     {
 
         GameObject go = GameObject.Instantiate(Prefab, transform);
@@ -94,7 +94,7 @@ public class PoolPrefab : GameBehaviour
         go.SetActive(false);
 
 
-        prefabs.Add(go);
+        idleCopies.Add(go);
 
         return go;
     }

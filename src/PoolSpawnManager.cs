@@ -44,21 +44,21 @@ public class PoolSpawnManager : MonoBehaviour
             pool.Init(prefab);
             pools.Add(prefab, pool);
         }
-        var obj = pool.Spawn(parent);
-        spawned[obj] = pool;
-        return obj;
+        var copy = pool.Spawn(parent);
+        spawned[copy] = pool;
+        return copy;
     }
 
-    public void DeSpawn(GameObject obj)
+    public void DeSpawn(GameObject copy)
     {
-        if (spawned.TryGetValue(obj, out var pool))
+        if (spawned.TryGetValue(copy, out var pool))
         {
-            spawned.Remove(obj);
-            pool.DeSpawn(obj);
+            spawned.Remove(copy);
+            pool.DeSpawn(copy);
         }
         else
         {
-            Destroy(obj);
+            Destroy(copy);
         }
     }
 }

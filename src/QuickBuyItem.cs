@@ -34,7 +34,7 @@ public class QuickBuyItem : View
 		Goods good = StoreComponent.GetGoodsByLevel(quickBuyLevel);
 		double value = StoreComponent.GetGoodsPrice(good);
 
-		price.text = "$" + Extend.NumberToString(value, false);
+		price.text = "$" + value.NumberToString(false);
 		level.text = "Lv." + quickBuyLevel;
 
 		GameConfig.ElemtValue elementCfg = GetConfig<GameConfig.ElemtValueCfg>()[quickBuyLevel];

@@ -98,9 +98,9 @@ public class RewardComponent : EntityComponent
 
     public void AddRewards(List<RewardData> rewards)
     {
-        foreach (var i in rewards)
+        foreach (var reward in rewards)
         {
-            AddReward(i);
+            AddReward(reward);
         }
     }
 
@@ -179,9 +179,9 @@ public class RewardComponent : EntityComponent
     public void ConfirmAllRewards()
     {
         var snapshot = rewards.ToArray();
-        foreach (var i in snapshot)
+        foreach (var reward in snapshot)
         {
-            ConfirmReward(i);
+            ConfirmReward(reward);
         }
     }
 
@@ -274,8 +274,8 @@ public class RewardComponent : EntityComponent
         var span = TimeManager.Now - lastTime;
         if (span.TotalSeconds >= 60)
         {
-            var times = Math.Min(span.TotalSeconds, Singleton<ConfigManager>.Instance.BasicConfig.OfflineMax * 3600f);
-            var addMoney = GetCom<ShopComponent>().GetOffLineEarningSpeed() * times;
+            var offlineSeconds = Math.Min(span.TotalSeconds, Singleton<ConfigManager>.Instance.BasicConfig.OfflineMax * 3600f);
+            var addMoney = GetCom<ShopComponent>().GetOffLineEarningSpeed() * offlineSeconds;
             OffLineReward.Value += addMoney;
             Dispatch(GameStateEvent.OnOffLineReward);
         }

@@ -40,8 +40,8 @@ public class RewardTypeConfig : BaseScriptConfig<RewardTypeConfig>
         else if (reward.type == RewardType.Buff)
         {
             int id = (int)reward.value;
-            var t = ConfigManager.Instance.GetConfig<GameConfig.BuffVauleCfg>()[id];
-            var type = (BuffType)t.BuffKind;
+            var buffVo = ConfigManager.Instance.GetConfig<GameConfig.BuffVauleCfg>()[id];
+            var type = (BuffType)buffVo.BuffKind;
             return buff_icons[type];
         }
 

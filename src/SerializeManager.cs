@@ -255,42 +255,42 @@ public class SerializeManager : Singleton<SerializeManager>
             objType = objType.BaseType;
         Dictionary<FieldInfo, List<Serialize>> fields = objType.GetFieldsIsDefinedRecursive<Serialize, ISerializable>(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic
                                                                         | BindingFlags.DeclaredOnly);
-        Dictionary<PropertyInfo, List<Serialize>> proties = objType.GetPropertiesDefinedRecursive<Serialize, ISerializable>(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic
+        Dictionary<PropertyInfo, List<Serialize>> properties = objType.GetPropertiesDefinedRecursive<Serialize, ISerializable>(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic
                                                                                 | BindingFlags.DeclaredOnly);
-        SerializationInfoEnumerator serenum = info.GetEnumerator();
-        while (serenum.MoveNext())
+        SerializationInfoEnumerator entries = info.GetEnumerator();
+        while (entries.MoveNext())
         {
             if (fields.Count > 0)
             {
-                List<KeyValuePair<FieldInfo, List<Serialize>>> fieldTemp = fields.Where(f => f.Value[0].name == serenum.Current.Name).ToList();
-                if (fieldTemp.Count > 0)
+                List<KeyValuePair<FieldInfo, List<Serialize>>> matchingFields = fields.Where(f => f.Value[0].name == entries.Current.Name).ToList();
+                if (matchingFields.Count > 0)
                 {
-                    KeyValuePair<FieldInfo, List<Serialize>> field = fieldTemp.First();
-                    field.Key.SetValue(obj, serenum.Value);
+                    KeyValuePair<FieldInfo, List<Serialize>> field = matchingFields.First();
+                    field.Key.SetValue(obj, entries.Value);
                     if (field.Value[0].deprecated)
                     {
-                        Debug.Log(string.Format("读取旧数据 , {0}.{1} ", objType.Name, serenum.Current.Name));
+                        Debug.Log(string.Format("读取旧数据 , {0}.{1} ", objType.Name, entries.Current.Name));
                     }
                     continue;
                 }
             }
-            if (proties.Count > 0)
+            if (properties.Count > 0)
             {
-                List<KeyValuePair<PropertyInfo, List<Serialize>>> proTemp = proties.Where(f => f.Value[0].name == serenum.Current.Name).ToList();
-                if (proTemp.Count > 0)
+                List<KeyValuePair<PropertyInfo, List<Serialize>>> matchingProperties = properties.Where(f => f.Value[0].name == entries.Current.Name).ToList();
+                if (matchingProperties.Count > 0)
                 {
-                    KeyValuePair<PropertyInfo, List<Serialize>> pro = proTemp.First();
-                    if (pro.Key.CanWrite)
+                    KeyValuePair<PropertyInfo, List<Serialize>> property = matchingProperties.First();
+                    if (property.Key.CanWrite)
                     {
-                        pro.Key.SetValue(obj, serenum.Value, null);
-                        if (pro.Value[0].deprecated)
+                        property.Key.SetValue(obj, entries.Value, null);
+                        if (property.Value[0].deprecated)
                         {
-                            Debug.Log(string.Format("读取旧数据 , {0}.{1} ", objType.Name, serenum.Current.Name));
+                            Debug.Log(string.Format("读取旧数据 , {0}.{1} ", objType.Name, entries.Current.Name));
                         }
                     }
                     else
                     {
-                        Debug.LogError("Can't set value to " + pro.Key.Name + " of:" + obj.GetType().Name);
+                        Debug.LogError("Can't set value to " + property.Key.Name + " of:" + obj.GetType().Name);
                     }
                 }
             }
@@ -309,38 +309,38 @@ public class SerializeManager : Singleton<SerializeManager>
                 continue;
             }
 
-            object temp = field.Key.GetValue(obj);
-            if (temp != null)
+            object value = field.Key.GetValue(obj);
+            if (value != null)
             {
-                info.AddValue(field.Value[0].name, temp);
+                info.AddValue(field.Value[0].name, value);
             }
         }
 
-        Dictionary<PropertyInfo, List<Serialize>> proties = objType.GetPropertiesDefinedRecursive<Serialize, ISerializable>(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic
+        Dictionary<PropertyInfo, List<Serialize>> properties = objType.GetPropertiesDefinedRecursive<Serialize, ISerializable>(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic
                                                                    | BindingFlags.DeclaredOnly);
-        foreach (KeyValuePair<PropertyInfo, List<Serialize>> p in proties)
+        foreach (KeyValuePair<PropertyInfo, List<Serialize>> property in properties)
         {
-            if (p.Value[0].deprecated)
+            if (property.Value[0].deprecated)
             {
                 continue;
             }
 
-            object temp = p.Key.GetValue(obj, null);
-            if (temp != null)
+            object value = property.Key.GetValue(obj, null);
+            if (value != null)
             {
-                info.AddValue(p.Value[0].name, temp);
+                info.AddValue(property.Value[0].name, value);
             }
         }
     }
 
-    private byte[] SerializeTaskBody(object o)
+    private byte[] SerializeTaskBody(object state)
     {
-        return SerializeToBytes(o);
+        return SerializeToBytes(state);
     }
 
-    private object DeSerializeTaskBody(object b)
+    private object DeSerializeTaskBody(object state)
     {
-        return DeSerializeFromBytes(b as byte[]);
+        return DeSerializeFromBytes(state as byte[]);
     }
 }
 
@@ -351,11 +351,9 @@ public sealed class VersionDeserializationBinder : SerializationBinder
     {
         if (!string.IsNullOrEmpty(assemblyName) && !string.IsNullOrEmpty(typeName))
         {
-            Type typeToDeserialize = null;
             assemblyName = Assembly.GetExecutingAssembly().FullName;
             // The following line of code returns the type.
-            typeToDeserialize = Type.GetType(String.Format("{0}, {1}", typeName, assemblyName));
-            return typeToDeserialize;
+            return Type.GetType(String.Format("{0}, {1}", typeName, assemblyName));
         }
         return null;
     }

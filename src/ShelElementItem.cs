@@ -47,8 +47,8 @@ public class ShelElementItem : GameBehaviour, IPointerClickHandler
     {
         if (element.quality == QualityType.Advance && element.state == Element.State.Idle  && !isInit && shouldAnnounce)
         {
-            double _earning = element.Vo.SecondEarning;
-            LanterData.instance.AddData(LanterEvent.SuperSnake, false, true, Color.green, element.Level.ToString(), _earning.NumberToString());
+            double earning = element.Vo.SecondEarning;
+            LanterData.instance.AddData(LanterEvent.SuperSnake, false, true, Color.green, element.Level.ToString(), earning.NumberToString());
         }
         this.text.text = this.element.Level.ToString();
         spriteRoot.gameObject.SetActive(true);

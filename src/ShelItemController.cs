@@ -23,11 +23,11 @@ public class ShelItemController : GameBehaviour
         }
         foreach (var child in childs)
         { 
-            foreach (var shelSlot in child.slotItems)
+            foreach (var slotItem in child.slotItems)
             {
-                if (shelSlot.shelfSlot == slot)
+                if (slotItem.shelfSlot == slot)
                 {
-                    return shelSlot;
+                    return slotItem;
                 }
             }
         }

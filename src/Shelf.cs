@@ -34,11 +34,11 @@ public class Shelf : ISerializable
     }
     public Shelf(SerializationInfo info, StreamingContext context)
     {
-        Extend.Deserialize(this, info);
+        this.Deserialize(info);
     }
     public void GetObjectData(SerializationInfo info, StreamingContext context)
     {
-        Extend.Serialize(this, info);
+        this.Serialize(info);
     }
 
 

@@ -79,8 +79,8 @@ public class ShelfItemView : GameBehaviour, IPointerClickHandler
             }
         }
         int needCount = (Pos + 1) * 2-1;
-        var maxLv = (int)stateModel.Level + 1;
-        for (int i = maxLv; i <= this.GetConfig<GameConfig.LevelValueCfg>().Count; ++i)
+        var nextLevel = (int)stateModel.Level + 1;
+        for (int i = nextLevel; i <= this.GetConfig<GameConfig.LevelValueCfg>().Count; ++i)
         {
             var value = this.GetConfig<GameConfig.LevelValueCfg>()[i];
             if(value.ShelfField > 0)

@@ -13,9 +13,9 @@ public class ShelfSlot : Base , ISerializable
     public readonly Property<bool> isLock = new Property<bool>(true);
     public ShelfSlot() { }
     public ShelfSlot(SerializationInfo info, StreamingContext context) {
-        Extend.Deserialize(this, info);
+        this.Deserialize(info);
     }
     public void GetObjectData(SerializationInfo info, StreamingContext context) {
-        Extend.Serialize(this, info);
+        this.Serialize(info);
     }
 }

@@ -49,22 +49,22 @@ public class ShopComponent : EntityComponent
     this.boxTimer = Singleton<ConfigManager>.Instance.BasicConfig.GetBoxSpacng;
     this.stateModel = this.GetModule<StateModel>();
     this.InitSlot();
-    this.UpdateCustomSpeed();
+    this.UpdateCustomerSpeed();
     foreach (Element tableElement in this.GetTableElements())
       this.AddUnlockElement(tableElement);
   }
 
   private void InitSlot()
   {
-    Shelf shelfByPos = this.GetShelfByPos(5);
-    if (shelfByPos == null)
+    Shelf advanceShelf = this.GetShelfByPos(5);
+    if (advanceShelf == null)
     {
-      shelfByPos = new Shelf();
-      shelfByPos.pos = 5;
-      this.shelfes.Add(shelfByPos);
+      advanceShelf = new Shelf();
+      advanceShelf.pos = 5;
+      this.shelfes.Add(advanceShelf);
     }
-    shelfByPos.shelfSlots[0].isLock.Value = false;
-    shelfByPos.shelfSlots[1].isLock.Value = false;
+    advanceShelf.shelfSlots[0].isLock.Value = false;
+    advanceShelf.shelfSlots[1].isLock.Value = false;
     IEnumerable<GameConfig.LevelValue> reachedLevels = this.GetConfig<GameConfig.LevelValueCfg>().Where(c => c.id <= (int) this.stateModel.Level);
     int tableFieldCount = Singleton<ConfigManager>.Instance.BasicConfig.DefaultField;
     int shelfFieldCount = Singleton<ConfigManager>.Instance.BasicConfig.DefaultShelf;
@@ -253,7 +253,7 @@ public class ShopComponent : EntityComponent
     this.Dispatch<GameEvent>(GameEvent.OnAddCustomer);
   }
 
-  public void UpdateCustomSpeed()
+  public void UpdateCustomerSpeed()
   {
     this.speedFactor = this.GetSellingElements().Sum(a => a.Vo.GuestReflash);
   }
@@ -273,7 +273,7 @@ public class ShopComponent : EntityComponent
     int critMultiplier = 1;
     if (customer.goods.Any(g => g.quality == QualityType.Advance))
       critMultiplier = UnityEngine.Random.value >= 0.8f ? 2 : 1;
-    double earn = baseEarning * (double) earningsFactor * (double) critMultiplier;
+    double earn = baseEarning * earningsFactor * critMultiplier;
     if (earn <= 0.0)
       return;
     this.TotleEarning.Value = this.TotleEarning.Value + new BigInteger(earn);
@@ -309,7 +309,7 @@ public class ShopComponent : EntityComponent
     {
       slot.element.Value = element;
       this.UpdateMaxLevelElement(element);
-      this.UpdateCustomSpeed();
+      this.UpdateCustomerSpeed();
       this.Dispatch<GameEvent>(GameEvent.OnAddElement);
     }
   }
@@ -329,7 +329,7 @@ public class ShopComponent : EntityComponent
     if (ele.Level > (int) this.MaxElementLevel)
     {
       this.MaxElementLevel.Value = ele.Level;
-      this.GetModule<StateModel>().AddMoney((double) ele.Vo.SanckReward);
+      this.GetModule<StateModel>().AddMoney(ele.Vo.SanckReward);
       this.GetCom<UnLockComponent>().CheckUnlock();
       this.Dispatch<GameEvent>(GameEvent.OnElementMaxLevelUpdate, this.MaxElementLevel.Value);
       if (this.GetCom<UnLockComponent>().IsUnlock(UnlockType.ShopLevelUp))
@@ -349,7 +349,7 @@ public class ShopComponent : EntityComponent
       return;
     slotByElement.element.Value = null;
     this.Dispatch<GameEvent>(GameEvent.OnShelfSlotUpdate, slotByElement);
-    this.UpdateCustomSpeed();
+    this.UpdateCustomerSpeed();
   }
 
   public bool IsMaxLevel(Element e)
@@ -388,7 +388,7 @@ public class ShopComponent : EntityComponent
       }
       ++targetItem.Level;
       this.RemoveElement(dragItem);
-      this.UpdateCustomSpeed();
+      this.UpdateCustomerSpeed();
       this.UpdateMaxLevelElement(targetItem);
       this.Dispatch<GameEvent>(GameEvent.OnElementMerged, targetItem);
       Dorrimex.Analysis.AnalysisManager.Instance.Event("Merge", "Level", targetItem.Level);
@@ -422,9 +422,9 @@ public class ShopComponent : EntityComponent
 
   public ShelfSlot FindShelfSlotByElement(Element element)
   {
-    foreach (Shelf shelfe in this.shelfes)
+    foreach (Shelf shelf in this.shelfes)
     {
-      foreach (ShelfSlot shelfSlot in shelfe.shelfSlots)
+      foreach (ShelfSlot shelfSlot in shelf.shelfSlots)
       {
         if (shelfSlot.element.Value == element)
           return shelfSlot;
@@ -443,14 +443,14 @@ public class ShopComponent : EntityComponent
     return null;
   }
 
-  public Shelf FindShelfbyShelfSlot(ShelfSlot shelfSlot)
+  public Shelf FindShelfByShelfSlot(ShelfSlot shelfSlot)
   {
-    foreach (Shelf shelfe in this.shelfes)
+    foreach (Shelf shelf in this.shelfes)
     {
-      foreach (ShelfSlot slot in shelfe.shelfSlots)
+      foreach (ShelfSlot slot in shelf.shelfSlots)
       {
         if (slot == shelfSlot)
-          return shelfe;
+          return shelf;
       }
     }
     return null;
@@ -464,7 +464,7 @@ public class ShopComponent : EntityComponent
     }
     else
     {
-      if (this.FindShelfbyShelfSlot(shelfSlot).quality != element.quality || shelfSlot.isLock.Value || !(shelfSlot.element.Value == null))
+      if (this.FindShelfByShelfSlot(shelfSlot).quality != element.quality || shelfSlot.isLock.Value || !(shelfSlot.element.Value == null))
         return;
       if (this.FindShelfSlotByElement(element) != null)
         this.TakeOffElement(element);
@@ -472,7 +472,7 @@ public class ShopComponent : EntityComponent
         return;
       element.state = Element.State.Selling;
       shelfSlot.element.Value = element;
-      this.UpdateCustomSpeed();
+      this.UpdateCustomerSpeed();
       this.Dispatch<GameEvent>(GameEvent.OnShelfSlotUpdate, shelfSlot);
       if (element.Level > 5)
         return;
@@ -482,13 +482,13 @@ public class ShopComponent : EntityComponent
 
   public void DropElementToTableSlot(Element element, TableSlot tableSlot)
   {
-    TableSlot slotByElement = this.FindTableSlotByElement(element);
-    if (slotByElement == null || slotByElement == tableSlot)
+    TableSlot currentSlot = this.FindTableSlotByElement(element);
+    if (currentSlot == null || currentSlot == tableSlot)
       return;
     if (tableSlot.element.Value == null)
     {
       tableSlot.element.Value = element;
-      slotByElement.element.Value = null;
+      currentSlot.element.Value = null;
     }
     else if (element.Level == tableSlot.element.Value.Level)
     {
@@ -496,9 +496,9 @@ public class ShopComponent : EntityComponent
     }
     else
     {
-      slotByElement.element.Value = (Element) tableSlot.element;
+      currentSlot.element.Value = (Element) tableSlot.element;
       tableSlot.element.Value = element;
-      this.Dispatch<GameEvent>(GameEvent.OnExchangeElement, slotByElement, tableSlot);
+      this.Dispatch<GameEvent>(GameEvent.OnExchangeElement, currentSlot, tableSlot);
     }
   }
 
@@ -542,11 +542,11 @@ public class ShopComponent : EntityComponent
 
   public ShelfSlot FindEmptyShelfSlot(QualityType type = QualityType.Normal)
   {
-    foreach (Shelf shelfe in this.shelfes)
+    foreach (Shelf shelf in this.shelfes)
     {
-      if (shelfe.quality == type)
+      if (shelf.quality == type)
       {
-        foreach (ShelfSlot shelfSlot in shelfe.shelfSlots)
+        foreach (ShelfSlot shelfSlot in shelf.shelfSlots)
         {
           if (!shelfSlot.isLock.Value && shelfSlot.element.Value == null)
             return shelfSlot;
@@ -594,31 +594,31 @@ public class ShopComponent : EntityComponent
     return this.GetEarningSpeed(this.GetSellingElements());
   }
 
-  public double GetEarningSpeed(List<Element> es)
+  public double GetEarningSpeed(List<Element> elements)
   {
-    double earning = es.Sum(a => a.Vo.sanckEarning);
+    double earning = elements.Sum(a => a.Vo.sanckEarning);
     float earningsFactor = 1f + this.GetCom<BuffComponent>().GetValueByType(BuffType.EarningsMultiplied);
     float buffSpeed = 1f + this.GetCom<BuffComponent>().GetValueByType(BuffType.SpeedMultiplied);
-    float speed = buffSpeed + es.Sum(a => a.Vo.GuestReflash);
+    float speed = buffSpeed + elements.Sum(a => a.Vo.GuestReflash);
     float charmedSpeed = speed * (1f + this.GetCom<StoreComponent>().CurrentInfo.CharmRate);
     float divisor = Singleton<ConfigManager>.Instance.BasicConfig.DefaultCustomerSpeed / charmedSpeed;
-    return earning * (double) earningsFactor / (double) divisor;
+    return earning * earningsFactor / divisor;
   }
 
   public double GetOffLineEarningSpeed()
   {
     int unlockedSlotCount = 0;
-    foreach (Shelf shelfe in this.shelfes)
-      unlockedSlotCount += shelfe.shelfSlots.Count(s => !s.isLock.Value);
+    foreach (Shelf shelf in this.shelfes)
+      unlockedSlotCount += shelf.shelfSlots.Count(s => !s.isLock.Value);
     List<Element> tableElements = this.GetTableElements();
     tableElements.Sort((a, b) => b.Level.CompareTo(a.Level));
-    List<Element> es = new List<Element>();
+    List<Element> topElements = new List<Element>();
     for (int index = 0; index < tableElements.Count && index < unlockedSlotCount; ++index)
-      es.Add(tableElements[index]);
-    double earningSpeed = this.GetEarningSpeed(es);
+      topElements.Add(tableElements[index]);
+    double earningSpeed = this.GetEarningSpeed(topElements);
     if ((bool) this.GetModule<StateModel>().Vip)
       earningSpeed *= 1.2f;
-    return earningSpeed * (double) Singleton<ConfigManager>.Instance.BasicConfig.OfflineRevenue;
+    return earningSpeed * Singleton<ConfigManager>.Instance.BasicConfig.OfflineRevenue;
   }
 
   public Element[] FindCanMergeElement()

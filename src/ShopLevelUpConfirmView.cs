@@ -48,11 +48,11 @@ public class ShopLevelUpConfirmView : UIWindow
 
         // The signs are fixed here, a minus for discounts and a plus for earnings, placed before
         // the RateToString text.
-        old_dis_lab.text = "-" + Extend.RateToString(StoreComponent.PreviousInfo.DiscountRate);
-        new_dis_lab.text = "-" + Extend.RateToString(StoreComponent.CurrentInfo.DiscountRate);
+        old_dis_lab.text = "-" + StoreComponent.PreviousInfo.DiscountRate.RateToString();
+        new_dis_lab.text = "-" + StoreComponent.CurrentInfo.DiscountRate.RateToString();
 
-        old_ear_lab.text = "+" + Extend.RateToString(StoreComponent.PreviousInfo.EarningRate);
-        new_ear_lab.text = "+" + Extend.RateToString(StoreComponent.CurrentInfo.EarningRate);
+        old_ear_lab.text = "+" + StoreComponent.PreviousInfo.EarningRate.RateToString();
+        new_ear_lab.text = "+" + StoreComponent.CurrentInfo.EarningRate.RateToString();
 
         AudioManager.PlayClip(AudioManager.Clip.引导结束);
     }

@@ -81,9 +81,9 @@ public class ShopLevelUpItem : GameBehaviour
             new_cha_lab.gameObject.SetActive(false);
             new_dis_lab.gameObject.SetActive(false);
             new_ear_lab.gameObject.SetActive(false);
-            old_cha_lab.text =  "+" + Extend.RateToString(info.StoreLevelInfo.CharmRate);
-            old_dis_lab.text =  "-" + Extend.RateToString(info.DiscountRate);
-            old_ear_lab.text =  "+" + Extend.RateToString(info.EarningRate);
+            old_cha_lab.text =  "+" + info.StoreLevelInfo.CharmRate.RateToString();
+            old_dis_lab.text =  "-" + info.DiscountRate.RateToString();
+            old_ear_lab.text =  "+" + info.EarningRate.RateToString();
             lvup_btn.gameObject.SetActive(false);
             lock_btn.gameObject.SetActive(false);
 
@@ -93,12 +93,12 @@ public class ShopLevelUpItem : GameBehaviour
             new_cha_lab.gameObject.SetActive(true);
             new_dis_lab.gameObject.SetActive(true);
             new_ear_lab.gameObject.SetActive(true);
-            new_cha_lab.text = "+" +  Extend.RateToString(info.StoreLevelInfo.CharmRate);
-            new_dis_lab.text =  "-" + Extend.RateToString(info.DiscountRate);
-            new_ear_lab.text =  "+" + Extend.RateToString(info.EarningRate);
-            old_cha_lab.text =  "+" + Extend.RateToString(pre_info.StoreLevelInfo.CharmRate);
-            old_dis_lab.text =  "-" + Extend.RateToString(pre_info.DiscountRate);
-            old_ear_lab.text =  "+" + Extend.RateToString(pre_info.EarningRate);
+            new_cha_lab.text = "+" +  info.StoreLevelInfo.CharmRate.RateToString();
+            new_dis_lab.text =  "-" + info.DiscountRate.RateToString();
+            new_ear_lab.text =  "+" + info.EarningRate.RateToString();
+            old_cha_lab.text =  "+" + pre_info.StoreLevelInfo.CharmRate.RateToString();
+            old_dis_lab.text =  "-" + pre_info.DiscountRate.RateToString();
+            old_ear_lab.text =  "+" + pre_info.EarningRate.RateToString();
             if (ShopComponent.MaxElementLevel >=pre_info.MaxSnackLv)
             {
                 cost_lab.text = pre_info.Cost.NumberToString().ToString();

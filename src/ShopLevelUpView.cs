@@ -99,7 +99,7 @@ public class ShopLevelUpView : UIWindow
         {
             StoreComponent.SpeedUpUpgrade(600);
             lab_timer.text = (StoreComponent.LevelUpTime - TimeManager.Now).ToString("h'h 'm'm 's's'");
-            CheckUpgradFinish();
+            CheckUpgradeFinish();
         });
     }
 
@@ -109,7 +109,7 @@ public class ShopLevelUpView : UIWindow
         {
             StoreComponent.SpeedUpUpgrade(600);
             lab_timer.text = (StoreComponent.LevelUpTime - TimeManager.Now).ToString("h'h 'm'm 's's'");
-            CheckUpgradFinish();
+            CheckUpgradeFinish();
         }
     }
 
@@ -195,12 +195,12 @@ public class ShopLevelUpView : UIWindow
         {
             lab_timer.text = (StoreComponent.LevelUpTime - TimeManager.Now).ToString("h'h 'm'm 's's'");
             yield return new WaitForSeconds(1);
-            CheckUpgradFinish();
+            CheckUpgradeFinish();
         }
 
     }
 
-    private void CheckUpgradFinish()
+    private void CheckUpgradeFinish()
     {
         if(StoreComponent.CanFinishLevelUp)
         {

@@ -80,20 +80,20 @@ public class SigninItemView : GameBehaviour
 
     string GetValueText(SigninRewardType type, int value )
     {
-        string ret = "x";
+        string text = "x";
         switch (type)
         {
             case SigninRewardType.Boots:
-                ret = ret  + value + "h";
+                text = text  + value + "h";
                 break;
 
             case SigninRewardType.Diamond:
             case SigninRewardType.Box:
-                ret = ret + value;
+                text = text + value;
                 break;
         }
 
-        return ret;
+        return text;
     }
 
     [Serializable]

@@ -27,7 +27,7 @@ public class SkinPhotoView : UIWindow
     public Transform title_root;
 
     int state = 0;
-    bool isFliping = false;
+    bool isFlipping = false;
     SkinPhotoData photoData;
     bool openedFromEntry;
     [Inject]
@@ -40,7 +40,7 @@ public class SkinPhotoView : UIWindow
     {
         base.OnEnable();
 
-        isFliping = false;
+        isFlipping = false;
         state0.transform.DOKill();
         state1.transform.DOKill();
         state0.transform.localScale = Vector3.one;
@@ -162,9 +162,9 @@ public class SkinPhotoView : UIWindow
     public void Flip()
     {
 
-        if (isFliping) return;
+        if (isFlipping) return;
 
-        isFliping = true;
+        isFlipping = true;
 
         if (state == 0)
         {
@@ -173,7 +173,7 @@ public class SkinPhotoView : UIWindow
             {
                 state1.transform.DOScaleX(1f, 0.2f).onComplete = () =>
                 {
-                    isFliping = false;
+                    isFlipping = false;
                 };
             };
         }
@@ -184,7 +184,7 @@ public class SkinPhotoView : UIWindow
             {
                 state0.transform.DOScaleX(1f, 0.2f).onComplete = () =>
                 {
-                    isFliping = false;
+                    isFlipping = false;
                 };
             };
 

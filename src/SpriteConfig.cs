@@ -59,10 +59,10 @@ public class SpriteConfig : ScriptableObject
         SetSprite(image, earningsBuffs[index]);
     }
 
-    public void SetSprite(GameConfig.ElemtValue vo, Image image, Image shdow = null)
+    public void SetSprite(GameConfig.ElemtValue vo, Image image, Image shadow = null)
     {
         SetSprite(image, this.ElementAtlas.GetSprite(vo.IconName));
-        SetSprite(shdow, this.ElementAtlas.GetSprite(vo.ShadowName));
+        SetSprite(shadow, this.ElementAtlas.GetSprite(vo.ShadowName));
     }
     public Sprite GetElementSprite(GameConfig.ElemtValue vo)
     {
@@ -76,12 +76,12 @@ public class SpriteConfig : ScriptableObject
     /// <summary>
     /// Leaves both images unchanged when the level has no row in ElemtValueCfg.
     /// </summary>
-    public void SetElementSprite(int level, Image image, Image shdow = null)
+    public void SetElementSprite(int level, Image image, Image shadow = null)
     {
         var config = ConfigManager.Instance.GetConfig<GameConfig.ElemtValueCfg>()[level];
         if (config != null)
         {
-            SetSprite(config, image, shdow);
+            SetSprite(config, image, shadow);
         }
     }
 
@@ -89,21 +89,21 @@ public class SpriteConfig : ScriptableObject
     /// The source type indexes both arrays at the same position, so each box sprite must sit at the
     /// same slot as its shadow.
     /// </summary>
-    public void SetBoxSprite(Element element, Image image, Image shdow = null)
+    public void SetBoxSprite(Element element, Image image, Image shadow = null)
     {
         SetSprite(image, boxSprites[(int)element.sourceType]);
-        SetSprite(shdow, boxShadowSprites[(int)element.sourceType]);
+        SetSprite(shadow, boxShadowSprites[(int)element.sourceType]);
     }
 
-    public void SetSprite(Element element, Image image, Image shdow = null)
+    public void SetSprite(Element element, Image image, Image shadow = null)
     {
         SetSprite(image, this.ElementAtlas.GetSprite(element.Vo.IconName));
-        SetSprite(shdow, this.ElementAtlas.GetSprite(element.Vo.ShadowName));
+        SetSprite(shadow, this.ElementAtlas.GetSprite(element.Vo.ShadowName));
     }
-    public void SetSprite(Goods element, Image image, Image shdow = null)
+    public void SetSprite(Goods goods, Image image, Image shadow = null)
     {
-        SetSprite(image, this.ElementAtlas.GetSprite(element.Vo.IconName));
-        SetSprite(shdow, this.ElementAtlas.GetSprite(element.Vo.ShadowName));
+        SetSprite(image, this.ElementAtlas.GetSprite(goods.Vo.IconName));
+        SetSprite(shadow, this.ElementAtlas.GetSprite(goods.Vo.ShadowName));
     }
 
     public void SetSprite(Image image, BuyType buyType)

@@ -12,7 +12,7 @@ public class SpriteRenderDragable : GameBehaviour, IBeginDragHandler, IDragHandl
 
     Vector3 curpos = Vector3.zero;
 
-    public bool IsDraging { get; private set; }
+    public bool IsDragging { get; private set; }
 
     public event Action onBeginDrag;
 
@@ -25,10 +25,10 @@ public class SpriteRenderDragable : GameBehaviour, IBeginDragHandler, IDragHandl
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        if (!active || IsDraging)
+        if (!active || IsDragging)
             return;
         startPos = transform.position;
-        IsDraging = true;
+        IsDragging = true;
         sg = GetComponent<UnityEngine.Rendering.SortingGroup>();
         sgAdded = sg == null;
         if(sgAdded)
@@ -60,10 +60,10 @@ public class SpriteRenderDragable : GameBehaviour, IBeginDragHandler, IDragHandl
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        if (!IsDraging)
+        if (!IsDragging)
             return;
         curpos = GetWorldPos(eventData);
-        IsDraging = false;
+        IsDragging = false;
 
         if (sgAdded)
         {
@@ -104,7 +104,7 @@ public class SpriteRenderDragable : GameBehaviour, IBeginDragHandler, IDragHandl
 
     void Update()
     {
-        if (curpos != Vector3.zero && IsDraging && active)
+        if (curpos != Vector3.zero && IsDragging && active)
         {
             curpos.z = startPos.z;
             transform.position = Vector3.Lerp(transform.position, curpos, Time.deltaTime * speed);

@@ -110,11 +110,11 @@ public class StateModel : Module
     /// </summary>
     public bool MinusMoney(double value)
     {
-        BigInteger m = new BigInteger(value);
+        BigInteger amount = new BigInteger(value);
 
-        if (CurrentMoney.Value >= m)
+        if (CurrentMoney.Value >= amount)
         {
-            CurrentMoney.Value -= m;
+            CurrentMoney.Value -= amount;
             return true;
         }
         this.Dispatch(GameEvent.GameMessage, MessageType.NoEnoughMoney);
@@ -128,9 +128,9 @@ public class StateModel : Module
     /// </summary>
     public void AddMoney(double value)
     {
-        BigInteger m = new BigInteger(value);
-        CurrentMoney.Value += m;
-        TotleMoney.Value += m;
+        BigInteger amount = new BigInteger(value);
+        CurrentMoney.Value += amount;
+        TotleMoney.Value += amount;
     }
 
     /// <summary>

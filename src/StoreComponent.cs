@@ -12,8 +12,8 @@ public class ShopLevelData : Base
     {
         StoreLevelInfo = this.GetConfig<StoreLevelInfoCfg>()[level];
         var techCfg = this.GetConfig<TechnologyValueCfg>();
-        DiscountVo = techCfg.Find(a => a.BuffName1 == 2 && a.Level == StoreLevelInfo.DiscountLv);
-        EarningVo = techCfg.Find(a => a.BuffName1 == 1 && a.Level == StoreLevelInfo.EarningLv);
+        DiscountVo = techCfg.Find(a => a.BuffName1 == (int)TechnologyType.Discount && a.Level == StoreLevelInfo.DiscountLv);
+        EarningVo = techCfg.Find(a => a.BuffName1 == (int)TechnologyType.Earnings && a.Level == StoreLevelInfo.EarningLv);
 
         if (level == 1)
         {
@@ -21,8 +21,8 @@ public class ShopLevelData : Base
         }
         else
         {
-            var pre = this.GetConfig<StoreLevelInfoCfg>()[level - 1];
-            MinSnackLv = StoreLevelInfo.id == 1 ? 1 : Math.Max(1, pre.MaxSnackLv - 5);
+            var previousInfo = this.GetConfig<StoreLevelInfoCfg>()[level - 1];
+            MinSnackLv = StoreLevelInfo.id == 1 ? 1 : Math.Max(1, previousInfo.MaxSnackLv - 5);
         }
     }
 
@@ -143,14 +143,14 @@ public class StoreComponent : EntityComponent
     public bool CanBuyElementByFree()
     {
         var state = GetModule<StateModel>();
-        var totalSeconds = TimeManager.Now - lastVideoTime;
-        return VideoRewardLevel >= 5 && totalSeconds.TotalSeconds > Singleton<ConfigManager>.Instance.BasicConfig.StoreVideoSpacing && (int)shopCom.MaxElementLevel - CurrentInfo.MinSnackLv >= 3 && ADInterface.Instance.IsInterstitialReady();
+        var sinceLastVideo = TimeManager.Now - lastVideoTime;
+        return VideoRewardLevel >= 5 && sinceLastVideo.TotalSeconds > Singleton<ConfigManager>.Instance.BasicConfig.StoreVideoSpacing && (int)shopCom.MaxElementLevel - CurrentInfo.MinSnackLv >= 3 && ADInterface.Instance.IsInterstitialReady();
     }
 
     public double GetGoodsPrice(Goods goods)
     {
-        float offsetOffRate = 1 - CurrentInfo.DiscountRate;
-        return goods.originalPrice * offsetOffRate;
+        float priceFactor = 1 - CurrentInfo.DiscountRate;
+        return goods.originalPrice * priceFactor;
     }
 
     public void BuyElement(int level, BuyType buyType)
@@ -167,8 +167,7 @@ public class StoreComponent : EntityComponent
             {
                 ADInterface.Instance.ShowInterstitial("Shop",()=> {
                     lastVideoTime = TimeManager.Now;
-                    var rewards = GetCom<RewardComponent>();
-                    rewards.AddReward(new RewardData(RewardSource.Shop) { type = RewardType.Element, value = level });
+                    GetCom<RewardComponent>().AddReward(new RewardData(RewardSource.Shop) { type = RewardType.Element, value = level });
                     Dispatch(ShopEvent.OnLastFreeTimeChange);
                     Dorrimex.Analysis.AnalysisManager.Instance.Event("SnackOutput",("Type", "RewardVedio"),("Level", level),("DiamondUsed", 0));
 
@@ -184,11 +183,11 @@ public class StoreComponent : EntityComponent
                 return;
             }
 
-            ElemtValue elemtValueCfg = this.GetConfig<ElemtValueCfg>()[level];
+            ElemtValue elementVo = this.GetConfig<ElemtValueCfg>()[level];
             Goods goods = GetGoodsByLevel(level);
             double totalCoin = GetGoodsPrice(goods);
 
-            int dio = 0;
+            int diamondsUsed = 0;
             if (buyType == BuyType.Glod)
             {
                 if (level > MaxGlodCanBuyLevel || !GetModule<StateModel>().MinusMoney(totalCoin)) {
@@ -200,10 +199,10 @@ public class StoreComponent : EntityComponent
             }
             if (buyType == BuyType.Dimond)
             {
-                if (level > MaxDimondCanBuyLevel || !GetModule<StateModel>().MinusDiamond(elemtValueCfg.sanckDemond))
+                if (level > MaxDimondCanBuyLevel || !GetModule<StateModel>().MinusDiamond(elementVo.sanckDemond))
                     return;
-                dio = elemtValueCfg.sanckDemond;
-                AnalysisManager.Instance.Event("DiamondUsed", ("Type", "SnackLevel"), ("Count",  elemtValueCfg.sanckDemond));
+                diamondsUsed = elementVo.sanckDemond;
+                AnalysisManager.Instance.Event("DiamondUsed", ("Type", "SnackLevel"), ("Count",  elementVo.sanckDemond));
             }
 
             HasBuy= true;
@@ -214,11 +213,11 @@ public class StoreComponent : EntityComponent
             shopCom.AddElementOnTable(element, emptyTable);
             Dispatch(ShopEvent.OnBuyGoods, goods);
 
-            AnalysisManager.Instance.Event("SnackOutput", ("Type", "SnackShop"), ("Level", level), ("DiamondUsed", dio));
+            AnalysisManager.Instance.Event("SnackOutput", ("Type", "SnackShop"), ("Level", level), ("DiamondUsed", diamondsUsed));
 
             if (CanFreeUpElementLv(element) && level >= 5 &&level+2<= CurrentInfo.MaxSnackLv && level + 2 <= this.GetConfig<ElemtValueCfg>().Count && buyType==BuyType.Glod)
             {
-                if (Extend.RandomRange(Singleton<ConfigManager>.Instance.BasicConfig.Crit, 0, 0.1f))
+                if (Singleton<ConfigManager>.Instance.BasicConfig.Crit.RandomRange(0, 0.1f))
                 {
                     lastElementFreeLeveUpTime = TimeManager.Now;
                     Dispatch(ShopEvent.OnCrit, element);
@@ -229,31 +228,31 @@ public class StoreComponent : EntityComponent
 
     public int MaxDimondCanBuyLevel{
         get {
-            Property<int> curmax = shopCom.MaxElementLevel;
-            Property<int> cur_cout = shopCom.maxLvElementCount;
-            int tar=0;
+            Property<int> maxLevel = shopCom.MaxElementLevel;
+            Property<int> maxLevelCount = shopCom.maxLvElementCount;
+            int level=0;
 
-            if (cur_cout>=9)
-                tar = curmax;
-            else if (cur_cout >= 5)
-                tar = curmax - 1;
+            if (maxLevelCount>=9)
+                level = maxLevel;
+            else if (maxLevelCount >= 5)
+                level = maxLevel - 1;
             else
-                tar = curmax-2;
+                level = maxLevel-2;
             
-            tar= Mathf.Min(tar, curmax);
-            tar = Mathf.Max(CurrentInfo.MinSnackLv, tar, 2);
-            return tar;
+            level= Mathf.Min(level, maxLevel);
+            level = Mathf.Max(CurrentInfo.MinSnackLv, level, 2);
+            return level;
         }
     }
     public int MaxGlodCanBuyLevel
     {
         get
         {
-            int tar = MaxDimondCanBuyLevel - 2;
+            int level = MaxDimondCanBuyLevel - 2;
 
-            tar = Mathf.Min(tar, shopCom.MaxElementLevel.Value);
-            tar = Mathf.Max(CurrentInfo.MinSnackLv, tar, 2);
-            return tar;
+            level = Mathf.Min(level, shopCom.MaxElementLevel.Value);
+            level = Mathf.Max(CurrentInfo.MinSnackLv, level, 2);
+            return level;
         }
     }
 
@@ -262,10 +261,9 @@ public class StoreComponent : EntityComponent
     public bool CanFreeUpElementLv(Element element)
     {
         var state = GetModule<StateModel>();
-        var totalSeconds = TimeManager.Now - lastElementFreeLeveUpTime;
+        var sinceLastFreeLevelUp = TimeManager.Now - lastElementFreeLeveUpTime;
 
-        bool check = totalSeconds.TotalSeconds > Singleton<ConfigManager>.Instance.BasicConfig.LevelUpSpacing;
-        return check && ADInterface.Instance.IsRewardedVideoReady();
+        return sinceLastFreeLevelUp.TotalSeconds > Singleton<ConfigManager>.Instance.BasicConfig.LevelUpSpacing && ADInterface.Instance.IsRewardedVideoReady();
     }
 
     public void UpgradeElement(Element element,bool isFree)
@@ -273,8 +271,7 @@ public class StoreComponent : EntityComponent
         if (isFree)
         {
             shopCom.RemoveElement(element);
-            var reward = GetCom<RewardComponent>();
-            reward.AddReward(new RewardData(RewardSource.UpgradeElement) { type = RewardType.Element, value = element.Level + 2 });
+            GetCom<RewardComponent>().AddReward(new RewardData(RewardSource.UpgradeElement) { type = RewardType.Element, value = element.Level + 2 });
             AnalysisManager.Instance.Event("SnackOutput", ("Type", "UpgradeElement"), ("Level",  element.Level), ("DiamondUsed", 0));
 
         }
@@ -283,8 +280,7 @@ public class StoreComponent : EntityComponent
             if (GetModule<StateModel>().MinusDiamond(Singleton<ConfigManager>.Instance.BasicConfig.CritDiamondPrice))
             {
                 shopCom.RemoveElement(element);
-                var reward = GetCom<RewardComponent>();
-                reward.AddReward(new RewardData(RewardSource.UpgradeElement) { type = RewardType.Element, value = element.Level + 2 });
+                GetCom<RewardComponent>().AddReward(new RewardData(RewardSource.UpgradeElement) { type = RewardType.Element, value = element.Level + 2 });
                 AnalysisManager.Instance.Event("SnackOutput", ("Type", "UpgradeElement"), ("Level",  element.Level), ("DiamondUsed", Singleton<ConfigManager>.Instance.BasicConfig.CritDiamondPrice));
 
             }
@@ -302,10 +298,9 @@ public class StoreComponent : EntityComponent
         if (GetModule<StateModel>().MinusDiamond(boosts.diamond))
         {
             AnalysisManager.Instance.Event("DiamondUsed", ("Type", "TimeMachine"), ("Count",  boosts.diamond));
-            var offGlod = shopCom.GetOffLineEarningSpeed() * boosts.hour * 3600d;
-            var rewardData = new RewardData(RewardSource.Boosts) { type = RewardType.Glod, value = offGlod };
-            var rew = GetCom<RewardComponent>();
-            rew.AddReward(rewardData);
+            var offlineGold = shopCom.GetOffLineEarningSpeed() * boosts.hour * 3600d;
+            var rewardData = new RewardData(RewardSource.Boosts) { type = RewardType.Glod, value = offlineGold };
+            GetCom<RewardComponent>().AddReward(rewardData);
         }
 
 

@@ -122,7 +122,7 @@ public class StoreView : View
         }
         else if (currentItem.level <= StoreComponent.MaxGlodCanBuyLevel)
         {
-            coinLab.text = Extend.NumberToString(StoreComponent.GetGoodsPrice(currentItem));
+            coinLab.text = StoreComponent.GetGoodsPrice(currentItem).NumberToString();
             buyType = BuyType.Glod;
             coinBtn.gameObject.SetActive(true);
         }

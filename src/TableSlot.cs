@@ -16,10 +16,10 @@ public class TableSlot : Base, ISerializable
     public TableSlot() { }
     public TableSlot(SerializationInfo info, StreamingContext context)
     {
-        Extend.Deserialize(this, info);
+        this.Deserialize(info);
     }
     public void GetObjectData(SerializationInfo info, StreamingContext context)
     {
-        Extend.Serialize(this, info);
+        this.Serialize(info);
     }
 }

@@ -83,9 +83,9 @@ public class TableSlotItemController : GameBehaviour
         UpdateAddButtonPos();
     }
 
-    public void MoveElemToSlot(ElementItemView ele, TableSlotItem solt)
+    public void MoveElemToSlot(ElementItemView ele, TableSlotItem slot)
     {
-        shop.DropElementToTableSlot(ele.element, solt.tableSlot);
+        shop.DropElementToTableSlot(ele.element, slot.tableSlot);
     }
 
     private void UpdateAddButtonPos()

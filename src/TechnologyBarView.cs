@@ -37,18 +37,18 @@ public class TechnologyBarView : GameBehaviour
 
         foreach(var type in Enum.GetValues(typeof(TechnologyType)))
         {
-            var tempList = cfg.Where(a => a.Level < TechnologyComponent.curLevels[(TechnologyType)type] + 1
+            var reachedLevels = cfg.Where(a => a.Level < TechnologyComponent.curLevels[(TechnologyType)type] + 1
              && a.BuffName1 == (int)type).ToList();
-            tempList.Sort((v1,v2) => v2.Level.CompareTo(v1.Level));
-            result.AddRange(tempList);
+            reachedLevels.Sort((v1,v2) => v2.Level.CompareTo(v1.Level));
+            result.AddRange(reachedLevels);
         }
 
         foreach (var type in Enum.GetValues(typeof(TechnologyType)))
         {
-            var tempList = cfg.Where(a => a.Level > TechnologyComponent.curLevels[(TechnologyType)type] + 1
+            var laterLevels = cfg.Where(a => a.Level > TechnologyComponent.curLevels[(TechnologyType)type] + 1
              && a.BuffName1 == (int)type);
 
-            result.AddRange(tempList);
+            result.AddRange(laterLevels);
         }
 
         scrollLoop.InitChilds(result.Count, itemPrefab, (i, cell) =>

@@ -37,8 +37,8 @@ public class TechnologyComponent : EntityComponent
 
         if(nextLevel == curLevels[type] + 1)
         {
-            TechnologyValue current = GetTechnologyVo(type, nextLevel);
-            if (stateModel.MinusMoney(current.BuffPrice))
+            TechnologyValue next = GetTechnologyVo(type, nextLevel);
+            if (stateModel.MinusMoney(next.BuffPrice))
             {
                 curLevels[type]++;
 
@@ -70,16 +70,16 @@ public class TechnologyComponent : EntityComponent
         });
     }
 
-    public List<TechnologyValue> GetCurTechnologys()
+    public List<TechnologyValue> GetCurTechnologies()
     {
         List<TechnologyValue> values = new List<TechnologyValue>();
         TechnologyValueCfg valueCfg = this.GetConfig<TechnologyValueCfg>();
 
-        foreach (var pir in curLevels)
+        foreach (var pair in curLevels)
         {
             TechnologyValue value = valueCfg.Find((a) =>
             {
-                return a.BuffName1 == (int)pir.Key && a.Level == pir.Value;
+                return a.BuffName1 == (int)pair.Key && a.Level == pair.Value;
             });
 
             if(value != null)

@@ -42,14 +42,14 @@ public class TechnologyView : View
     [ListenEventType(TechnologyEvent.OnCurLevelUpdate)]
     void UpdateView()
     {
-        TechnologyValueCfg techonologyCfg = GetConfig<TechnologyValueCfg>();
+        TechnologyValueCfg technologyCfg = GetConfig<TechnologyValueCfg>();
         List<TechnologyValue> list = new List<TechnologyValue>();
         // Pass one adds, for each type, the next level to buy (current level + 1). A type at level
         // 2 adds its level-3 row; a type with no such row adds nothing.
-        foreach (var item in Enum.GetValues(typeof(TechnologyType)))
+        foreach (var type in Enum.GetValues(typeof(TechnologyType)))
         {
-            TechnologyValue vo = techonologyCfg.Find((a) => a.Level == TechnologyComponent.curLevels[(TechnologyType)item] + 1
-            && a.BuffName1 == (int)item);
+            TechnologyValue vo = technologyCfg.Find((a) => a.Level == TechnologyComponent.curLevels[(TechnologyType)type] + 1
+            && a.BuffName1 == (int)type);
 
             if (vo != null)
             {
@@ -58,10 +58,10 @@ public class TechnologyView : View
         }
         // Pass two adds the levels already reached, newest first; for a type at level 2 that is
         // level 2, then level 1.
-        foreach (var item in Enum.GetValues(typeof(TechnologyType)))
+        foreach (var type in Enum.GetValues(typeof(TechnologyType)))
         {
-            List<TechnologyValue> reachedLevels = techonologyCfg.Where((a) => a.Level < TechnologyComponent.curLevels[(TechnologyType)item] + 1
-            && a.BuffName1 == (int)item).ToList();
+            List<TechnologyValue> reachedLevels = technologyCfg.Where((a) => a.Level < TechnologyComponent.curLevels[(TechnologyType)type] + 1
+            && a.BuffName1 == (int)type).ToList();
 
             reachedLevels.Sort((v1, v2) => v2.Level.CompareTo(v1.Level));
 
@@ -69,19 +69,19 @@ public class TechnologyView : View
         }
         // Pass three adds the levels past the next one, in config order, so every next-to-buy row
         // sits at the top of the list.
-        foreach (var item in Enum.GetValues(typeof(TechnologyType)))
+        foreach (var type in Enum.GetValues(typeof(TechnologyType)))
         {
-            var laterLevels = techonologyCfg.Where((a) => a.Level > TechnologyComponent.curLevels[(TechnologyType)item] + 1
-            && a.BuffName1 == (int)item);
+            var laterLevels = technologyCfg.Where((a) => a.Level > TechnologyComponent.curLevels[(TechnologyType)type] + 1
+            && a.BuffName1 == (int)type);
 
             list.AddRange(laterLevels);
         }
         scrollLoop.InitChilds(list.Count, itemPrefab,
             (i, cell) =>
             {
-                TechnologyItemView tItem = cell.GetComponent<TechnologyItemView>();
-                tItem.SetData(list[i], OnClickItem);
-                tItem.SetSelect(list[i] == currentItem);
+                TechnologyItemView itemView = cell.GetComponent<TechnologyItemView>();
+                itemView.SetData(list[i], OnClickItem);
+                itemView.SetSelect(list[i] == currentItem);
             });
 
         // With nothing selected, it tries the first entry, which is the next level of the first
@@ -122,7 +122,7 @@ public class TechnologyView : View
         }
         else if (TechnologyComponent.IsCanBuy(currentItem))
         {
-            cost.text = Extend.NumberToString(currentItem.BuffPrice);
+            cost.text = currentItem.BuffPrice.NumberToString();
             buyBtn.gameObject.SetActive(true);
         }
 

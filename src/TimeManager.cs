@@ -9,7 +9,7 @@ public class TimeManager : Singleton<TimeManager>
     private Coroutine timeCoroutine = null;
     const string timeURL = "http://cgi.im.qq.com/cgi-bin/cgi_svrtime";
 
-    Queue<Stopwatch> cache = new Queue<Stopwatch>();
+    Queue<Stopwatch> idleStopwatches = new Queue<Stopwatch>();
 
 
     public static DateTime Now { get { return DateTime.Now; } }
@@ -27,30 +27,30 @@ public class TimeManager : Singleton<TimeManager>
     /// </summary>
     public DateTime NetTime { get { return LastSyncTime.AddSeconds(Time.realtimeSinceStartup - LastSyncGameTime); } }
 
-    Stack<Stopwatch> stack = new Stack<Stopwatch>();
+    Stack<Stopwatch> runningStopwatches = new Stack<Stopwatch>();
     public void StartWatch()
     {
-        Stopwatch sw;
-        if (cache.Count > 0)
+        Stopwatch stopwatch;
+        if (idleStopwatches.Count > 0)
         {
-            sw = cache.Dequeue();
+            stopwatch = idleStopwatches.Dequeue();
         }
         else
         {
-            sw = new Stopwatch();
+            stopwatch = new Stopwatch();
         }
-        stack.Push(sw);
-        sw.Restart();
+        runningStopwatches.Push(stopwatch);
+        stopwatch.Restart();
     }
     public void StopWatch(string name,int min =0)
     {
-        Stopwatch sw = stack.Pop();
-        if (sw.ElapsedMilliseconds > min)
+        Stopwatch stopwatch = runningStopwatches.Pop();
+        if (stopwatch.ElapsedMilliseconds > min)
         {
-            UnityEngine.Debug.Log(string.Format("{0}---->{1}", name, sw.ElapsedMilliseconds));
+            UnityEngine.Debug.Log(string.Format("{0}---->{1}", name, stopwatch.ElapsedMilliseconds));
         }
-        sw.Stop();
-        cache.Enqueue(sw);
+        stopwatch.Stop();
+        idleStopwatches.Enqueue(stopwatch);
     }
     IEnumerator GetInternetTime()
     {
@@ -58,8 +58,7 @@ public class TimeManager : Singleton<TimeManager>
         yield return www;
         if (string.IsNullOrEmpty(www.error))
         {
-            var time = DateTime.Parse(www.text);
-            LastSyncTime = time;
+            LastSyncTime = DateTime.Parse(www.text);
             LastSyncGameTime = Time.realtimeSinceStartup;
             HaveSyncTime = true;
         }

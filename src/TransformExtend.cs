@@ -17,16 +17,16 @@ public static class TransformExtend
     /// <returns></returns>
     public static List<T> GetChilds<T>(this Transform transform)
     {
-        var childs = transform.childCount;
+        var childCount = transform.childCount;
 
         List<T> result = new List<T>();
 
         // Grandchildren are not searched, and children without a T are skipped.
-        for (int i = 0; i < childs; i++)
+        for (int i = 0; i < childCount; i++)
         {
-            var child = transform.GetChild(i).GetComponent<T>();
-            if (child != null)
-                result.Add(child);
+            var component = transform.GetChild(i).GetComponent<T>();
+            if (component != null)
+                result.Add(component);
         }
 
         return result;
@@ -86,7 +86,7 @@ public static class TransformExtend
         }
 
         //模板
-        var modle = grid.GetChild(0).gameObject;
+        var template = grid.GetChild(0).gameObject;
         // With 3 children and count 5, children 0–2 get updated and two clones get indices 3 and
         // 4. With count 1, child 0 is updated and children 1–2 are hidden. With count 0, the
         // template itself is hidden.
@@ -104,11 +104,11 @@ public static class TransformExtend
         {
             for (; i < count; i++)
             {
-                GameObject childgo = GameObject.Instantiate(modle, grid);
+                GameObject clone = GameObject.Instantiate(template, grid);
                 // The template may be hidden, and a clone starts in the template's state, so it is
                 // reactivated.
-                childgo.gameObject.SetActive(true);
-                updater?.Invoke(i, childgo.transform);
+                clone.gameObject.SetActive(true);
+                updater?.Invoke(i, clone.transform);
             }
         }
         else if (grid.childCount > count)//隐藏

@@ -31,9 +31,9 @@ public static class TypeExtend
     /// <summary>
     /// 获取他的所有子类
     /// </summary>
-    /// <param name="basetype"></param>
+    /// <param name="baseType"></param>
     /// <returns></returns>
-    public static List<Type> GetSubTypes(this Type basetype)
+    public static List<Type> GetSubTypes(this Type baseType)
     {
         List<Type> subtypes = new List<Type>();
         
@@ -42,7 +42,7 @@ public static class TypeExtend
             // Interfaces and abstract types count when assignable, so an interface base returns
             // every implementer and derived interface; the base itself is left out, and no match
             // gives an empty list.
-            if (type != basetype && basetype.IsAssignableFrom(type))
+            if (type != baseType && baseType.IsAssignableFrom(type))
             {
                 subtypes.Add(type);
             }
@@ -79,20 +79,20 @@ public static class TypeExtend
         Type oldType = oldObj.GetType();
         Type newType = newObj.GetType();
 
-        var list_NewFields = newType.GetFields(flags).ToList();
+        var newFields = newType.GetFields(flags).ToList();
 
-        var list_OldFields = oldType.GetFields(flags).ToList();
+        var oldFields = oldType.GetFields(flags).ToList();
 
-        foreach (var item in list_NewFields)
+        foreach (var newField in newFields)
         {
-            FieldInfo sameField = list_OldFields.Find(f1 => f1.Name == item.Name && f1.FieldType == item.FieldType);
+            FieldInfo sameField = oldFields.Find(f1 => f1.Name == newField.Name && f1.FieldType == newField.FieldType);
             if (sameField != null)
             {
                 var value = sameField.GetValue(oldObj);
                 // Null is skipped, so old {name=null, hp=5} onto new {name="a", hp=1} leaves new
                 // as {name="a", hp=5}.
                 if (value != null)
-                    item.SetValue(newObj, value);
+                    newField.SetValue(newObj, value);
            
             }
         }
@@ -112,9 +112,9 @@ public static class TypeExtend
     {
         Type attrType = typeof(T);
 
-        Dictionary<FieldInfo, List<T>> pair = new Dictionary<FieldInfo, List<T>>();
+        Dictionary<FieldInfo, List<T>> result = new Dictionary<FieldInfo, List<T>>();
 
-        Type baseType = null;
+        Type current = null;
 
         // Trace with C : B : A and Y = A: the body scans C, then B because B derives from A, then
         // A, then stops because object does not derive from A. The body always runs once, on type
@@ -122,33 +122,33 @@ public static class TypeExtend
         do
         {
 
-            if(baseType == null)
+            if(current == null)
             {
-                baseType = type;
+                current = type;
             }
             else
             {
-                baseType = baseType.BaseType;
+                current = current.BaseType;
             }
             
 
-            FieldInfo[] fileds = baseType.GetFields(flags | BindingFlags.DeclaredOnly);
+            FieldInfo[] fields = current.GetFields(flags | BindingFlags.DeclaredOnly);
 
-            foreach (var filed in fileds)
+            foreach (var field in fields)
             {
                 //存在自定义特性
-                if (filed.IsDefined(attrType, false))
+                if (field.IsDefined(attrType, false))
                 {
                     // Inherit false ignores attributes on overridden base members, and every
                     // attached T instance is kept, so a field with two T attributes maps to both.
-                    pair.Add(filed, new List<T>());
+                    result.Add(field, new List<T>());
                     //显示自定义特性
-                    var data = filed.GetCustomAttributes(false);
-                    foreach (var attr in data)
+                    var attributes = field.GetCustomAttributes(false);
+                    foreach (var attr in attributes)
                     {
                         if (attr is T)
                         {
-                            pair[filed].Add(attr as T);
+                            result[field].Add(attr as T);
                         }
 
                     }
@@ -156,10 +156,10 @@ public static class TypeExtend
             }
 
         }
-        while (typeof(Y).IsAssignableFrom(baseType.BaseType)) ;
+        while (typeof(Y).IsAssignableFrom(current.BaseType)) ;
 
 
-        return pair;
+        return result;
     }
 
 
@@ -175,32 +175,32 @@ public static class TypeExtend
 
         Type attrType = typeof(T);
 
-        Dictionary<FieldInfo, List<T>> pair = new Dictionary<FieldInfo, List<T>>();
+        Dictionary<FieldInfo, List<T>> result = new Dictionary<FieldInfo, List<T>>();
 
-        FieldInfo[] fileds = type.GetFields(flags);
+        FieldInfo[] fields = type.GetFields(flags);
 
-        foreach (var filed in fileds)
+        foreach (var field in fields)
         {
             //存在自定义特性
-            if (filed.IsDefined(attrType, false))
+            if (field.IsDefined(attrType, false))
             {
                 // Without recursion, the default Instance flags still return public fields
                 // declared by base classes, but not their private ones.
-                pair.Add(filed, new List<T>());
+                result.Add(field, new List<T>());
                 //显示自定义特性
-                var data = filed.GetCustomAttributes(false);
-                foreach (var attr in data)
+                var attributes = field.GetCustomAttributes(false);
+                foreach (var attr in attributes)
                 {
                     if(attr is T)
                     {
-                        pair[filed].Add(attr as T);
+                        result[field].Add(attr as T);
                     }
                     
                 }
             }
         }
      
-        return pair;
+        return result;
     }
 
 
@@ -216,39 +216,39 @@ public static class TypeExtend
     {
         Type attrType = typeof(T);
 
-        Dictionary<PropertyInfo, List<T>> pair = new Dictionary<PropertyInfo, List<T>>();
+        Dictionary<PropertyInfo, List<T>> result = new Dictionary<PropertyInfo, List<T>>();
 
-        Type baseType = null;
+        Type current = null;
 
         do
         {
 
             // Walks base classes by the same rule as the field version.
-            if (baseType == null)
+            if (current == null)
             {
-                baseType = type;
+                current = type;
             }
             else
             {
-                baseType = baseType.BaseType;
+                current = current.BaseType;
             }
 
 
-            PropertyInfo[] properties = baseType.GetProperties(flags | BindingFlags.DeclaredOnly);
+            PropertyInfo[] properties = current.GetProperties(flags | BindingFlags.DeclaredOnly);
 
             foreach (var property in properties)
             {
                 //存在自定义特性
                 if (property.IsDefined(attrType, false))
                 {
-                    pair.Add(property, new List<T>());
+                    result.Add(property, new List<T>());
                     //显示自定义特性
-                    var data = property.GetCustomAttributes(false);
-                    foreach (var attr in data)
+                    var attributes = property.GetCustomAttributes(false);
+                    foreach (var attr in attributes)
                     {
                         if (attr is T)
                         {
-                            pair[property].Add(attr as T);
+                            result[property].Add(attr as T);
                         }
 
                     }
@@ -256,10 +256,10 @@ public static class TypeExtend
             }
 
         }
-        while (typeof(Y).IsAssignableFrom(baseType.BaseType));
+        while (typeof(Y).IsAssignableFrom(current.BaseType));
 
 
-        return pair;
+        return result;
     }
 
 
@@ -274,7 +274,7 @@ public static class TypeExtend
 
         Type attrType = typeof(T);
 
-        Dictionary<PropertyInfo, List<T>> pair = new Dictionary<PropertyInfo, List<T>>();
+        Dictionary<PropertyInfo, List<T>> result = new Dictionary<PropertyInfo, List<T>>();
 
         PropertyInfo[] properties = type.GetProperties(flags);
 
@@ -283,21 +283,21 @@ public static class TypeExtend
             //存在自定义特性
             if (property.IsDefined(attrType, false))
             {
-                pair.Add(property, new List<T>());
+                result.Add(property, new List<T>());
                 //显示自定义特性
-                var data = property.GetCustomAttributes(false);
-                foreach (var attr in data)
+                var attributes = property.GetCustomAttributes(false);
+                foreach (var attr in attributes)
                 {
                     if (attr is T)
                     {
-                        pair[property].Add(attr as T);
+                        result[property].Add(attr as T);
                     }
 
                 }
             }
         }
 
-        return pair;
+        return result;
     }
 
 
@@ -312,7 +312,7 @@ public static class TypeExtend
 
         Type attrType = typeof(T);
 
-        Dictionary<MethodInfo, List<T>> pair = new Dictionary<MethodInfo, List<T>>();
+        Dictionary<MethodInfo, List<T>> result = new Dictionary<MethodInfo, List<T>>();
 
         // Inherited public methods are included, but an override matches only when it carries T
         // itself.
@@ -323,21 +323,21 @@ public static class TypeExtend
             //存在自定义特性
             if (method.IsDefined(attrType, false))
             {
-                pair.Add(method, new List<T>());
+                result.Add(method, new List<T>());
                 //显示自定义特性
-                var data = method.GetCustomAttributes(false);
-                foreach (var attr in data)
+                var attributes = method.GetCustomAttributes(false);
+                foreach (var attr in attributes)
                 {
                     if (attr is T)
                     {
-                        pair[method].Add(attr as T);
+                        result[method].Add(attr as T);
                     }
 
                 }
             }
         }
 
-        return pair;
+        return result;
     }
 
 

@@ -57,9 +57,9 @@ public class UIManager : GameBehaviour
     [Inject]
     UnLockComponent lockComponent { get; set; }
 
-    float ADtimer;
+    float nextInterstitialTime;
 
-    List<UIController> ctrls = new List<UIController>();
+    List<UIController> controllers = new List<UIController>();
 
     protected override void Awake()
     {
@@ -120,10 +120,10 @@ public class UIManager : GameBehaviour
     void CreateAllController()
     {
         var subTypes = TypeExtend.GetSubTypes(typeof(UIController));
-        foreach (var c in subTypes)
+        foreach (var controllerType in subTypes)
         {
-            var controller = gameObject.AddComponent(c) as UIController;
-            ctrls.Add(controller);
+            var controller = gameObject.AddComponent(controllerType) as UIController;
+            controllers.Add(controller);
         }
     }
 
@@ -139,10 +139,10 @@ public class UIManager : GameBehaviour
     /// 显示界面
     /// </summary>
     /// <param name="type">界面类型</param>
-    /// <param name="view_data"></param>
-    public UIWindow ShowView(WindowType type, object view_data = null)
+    /// <param name="viewData"></param>
+    public UIWindow ShowView(WindowType type, object viewData = null)
     {
-        var win = windows.Find((w) => { return w.Type == type; });
+        var win = windows.Find((window) => { return window.Type == type; });
         if (win == null)
         {
             var prefab = LoadAsset<GameObject>(GetUIPath(type));
@@ -157,7 +157,7 @@ public class UIManager : GameBehaviour
         if (win == null)
             return null;
 
-        win.ViewData = view_data;
+        win.ViewData = viewData;
         ShowView(win);
         return win;
     }
@@ -248,13 +248,13 @@ public class UIManager : GameBehaviour
     public void SortWindowLayer()
     {
         int order = 1;
-        foreach (var w in stack)
+        foreach (var window in stack)
         {
             int sorting = order * 100 + UIRoot.sortingOrder;
-            if (w.sortingOrder != sorting)
+            if (window.sortingOrder != sorting)
             {
-                w.sortingOrder = order * 100 + UIRoot.sortingOrder;
-                w.SortLayer();
+                window.sortingOrder = order * 100 + UIRoot.sortingOrder;
+                window.SortLayer();
             }
             order++;
         }
@@ -291,8 +291,8 @@ public class UIManager : GameBehaviour
             //当前类型退出，出栈
             if (window == CurrentWindow && stack.Count > 0)
             {
-                UIWindow nWindow = stack[stack.Count - 1];//栈顶窗口
-                SetCurrentWin(nWindow, false);
+                UIWindow topWindow = stack[stack.Count - 1];//栈顶窗口
+                SetCurrentWin(topWindow, false);
             }
         }
     }
@@ -304,7 +304,7 @@ public class UIManager : GameBehaviour
 
     void ShowInterstitialAd(WindowType windowType, bool isOpen)
     {
-        if (!ADInterface.Instance.IsInterstitialReady() || ADtimer > Time.time || GuideModel.IsGuiding)
+        if (!ADInterface.Instance.IsInterstitialReady() || nextInterstitialTime > Time.time || GuideModel.IsGuiding)
         {
             return;
         }
@@ -317,8 +317,8 @@ public class UIManager : GameBehaviour
 
     void ResetADtimer()
     {
-        ADtimer = Time.time + Singleton<ConfigManager>.Instance.BasicConfig.InterstitialAdInterval;
-        Debug.Log(string.Format("Reset ad timer {0} !", ADtimer));
+        nextInterstitialTime = Time.time + Singleton<ConfigManager>.Instance.BasicConfig.InterstitialAdInterval;
+        Debug.Log(string.Format("Reset ad timer {0} !", nextInterstitialTime));
     }
 
 }

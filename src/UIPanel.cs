@@ -21,9 +21,9 @@ public class UIPanel : UIWindow
         ToggleGroup group = this.gameObject.AddComponent<ToggleGroup>();
         for (int i = 0; i < panelRoot.childCount; i++)
         {
-            var p = panelRoot.GetChild(i);
-            panels.Add(p);
-            p.gameObject.SetActive(false);
+            var panel = panelRoot.GetChild(i);
+            panels.Add(panel);
+            panel.gameObject.SetActive(false);
         }
         for (int i = 0; i < toggleRoot.childCount; i++)
         {
@@ -31,13 +31,13 @@ public class UIPanel : UIWindow
             toggle.isOn = false;
             toggle.group = group;
             toggles.Add(toggle);
-            toggle.onValueChanged.AddListener(v =>
+            toggle.onValueChanged.AddListener(isOn =>
             {
                 int index = toggle.transform.GetSiblingIndex();
                 if (index < panels.Count)
                 {
-                    panels[index].gameObject.SetActive(v);
-                    if (v)
+                    panels[index].gameObject.SetActive(isOn);
+                    if (isOn)
                     {
                         CurrentChildIndex = index;
                         Dorrimex.Analysis.AnalysisManager.Instance.Event("UI_Interview", "Type", gameObject.name + ":" + panels[index].name);
@@ -124,19 +124,19 @@ public class UIPanel : UIWindow
         SetChildPanel(GetIndexByName(name));
     }
 
-    public void SetChildPanel(int id)
+    public void SetChildPanel(int index)
     {
-        if (id >= 0 && id < toggles.Count)
+        if (index >= 0 && index < toggles.Count)
         {
-            if (IsChildOpen(id))
+            if (IsChildOpen(index))
             {
-                if (toggles[id].isOn)
+                if (toggles[index].isOn)
                 {
-                    Dorrimex.Analysis.AnalysisManager.Instance.Event("UI_Interview", "Type", gameObject.name + ":" + panels[id].name);
+                    Dorrimex.Analysis.AnalysisManager.Instance.Event("UI_Interview", "Type", gameObject.name + ":" + panels[index].name);
                 }
                 else
                 {
-                    toggles[id].isOn = true;
+                    toggles[index].isOn = true;
                 }
             }
         }

@@ -51,28 +51,28 @@ public class UIWindow : View
         windowCanvas.additionalShaderChannels = UIManager.Instance.UIRoot.additionalShaderChannels;
 
         windowCanvas.sortingOrder = sortingOrder;
-        var ui = this.gameObject.GetOrAddComponent<GraphicRaycaster>();
+        this.gameObject.GetOrAddComponent<GraphicRaycaster>();
 
-        Canvas[] canvas = this.GetComponentsInChildren<Canvas>(true);
-        foreach (Canvas c in canvas)
+        Canvas[] canvases = this.GetComponentsInChildren<Canvas>(true);
+        foreach (Canvas childCanvas in canvases)
         {
-            if (c == windowCanvas) continue;
-            CanvasOrderComponent comp = c.gameObject.GetComponent<CanvasOrderComponent>();
-            if (comp == null)
+            if (childCanvas == windowCanvas) continue;
+            CanvasOrderComponent orderComponent = childCanvas.gameObject.GetComponent<CanvasOrderComponent>();
+            if (orderComponent == null)
             {
-                comp = c.gameObject.AddComponent<CanvasOrderComponent>();
-                comp.localOrder = c.sortingOrder;
-                c.overrideSorting = true;
-                c.sortingLayerID = windowCanvas.sortingLayerID;
+                orderComponent = childCanvas.gameObject.AddComponent<CanvasOrderComponent>();
+                orderComponent.localOrder = childCanvas.sortingOrder;
+                childCanvas.overrideSorting = true;
+                childCanvas.sortingLayerID = windowCanvas.sortingLayerID;
             }
-            comp.SetOrder(sortingOrder);
+            orderComponent.SetOrder(sortingOrder);
         }
 
         EffectController[] effects = this.GetComponentsInChildren<EffectController>(true);
-        foreach (EffectController e in effects)
+        foreach (EffectController effect in effects)
         {
-            e.sortingLayer = windowCanvas.sortingLayerID;
-            e.SortOrder();
+            effect.sortingLayer = windowCanvas.sortingLayerID;
+            effect.SortOrder();
         }
     }
 

@@ -50,7 +50,7 @@ public class UnlockElementView : UIWindow
         if (cfg.SanckReward>0)
         {
             rewardLab.gameObject.SetActive(true);
-            rewardLab.text = Extend.NumberToString((double)cfg.SanckReward);
+            rewardLab.text = ((double)cfg.SanckReward).NumberToString();
         }
         else
         {

@@ -45,14 +45,14 @@ public class UnlockStateCtrl : GameBehaviour
 
     private void UpdateState()
     {
-        var state = UnLockComponent.IsUnlock(unlockType);
+        var isUnlocked = UnLockComponent.IsUnlock(unlockType);
         Image image = GetComponent<Image>();
         if (image)
         {
-            image.raycastTarget = state;
+            image.raycastTarget = isUnlocked;
         }
 
-        GreySpriteToggle.SetValue(gameObject, !state);
+        GreySpriteToggle.SetValue(gameObject, !isUnlocked);
     }
 
     [ListenEventType(UIEvent.OnCurrentUIChange)]

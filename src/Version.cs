@@ -6,7 +6,7 @@
 /// </summary>
 public class Version : System.IComparable<Version>
 {
-    private int[] num_array;
+    private int[] numbers;
 
     /// <summary>
     /// int.Parse throws on any part that is not a whole number, including the empty part that
@@ -15,10 +15,10 @@ public class Version : System.IComparable<Version>
     public Version(string version)
     {
         string[] parts = version.Split(new char[] { '.' });
-        num_array = new int[parts.Length];
+        numbers = new int[parts.Length];
         for (int i = 0; i < parts.Length; i++)
         {
-            num_array[i] = int.Parse(parts[i]);
+            numbers[i] = int.Parse(parts[i]);
         }
     }
 
@@ -26,7 +26,7 @@ public class Version : System.IComparable<Version>
     {
         get
         {
-            return num_array != null ? num_array.Length : 0;
+            return numbers != null ? numbers.Length : 0;
         }
     }
 
@@ -35,17 +35,17 @@ public class Version : System.IComparable<Version>
     /// </summary>
     public void Add(int index, int count)
     {
-        if (num_array != null)
+        if (numbers != null)
         {
-            num_array[index] += count;
+            numbers[index] += count;
         }
     }
 
     public void AddLast(int count)
     {
-        if (num_array != null)
+        if (numbers != null)
         {
-            num_array[num_array.Length - 1] += count;
+            numbers[numbers.Length - 1] += count;
         }
     }
 
@@ -55,11 +55,11 @@ public class Version : System.IComparable<Version>
     /// </summary>
     public int CompareTo(Version other)
     {
-        if (num_array == null)
+        if (numbers == null)
         {
             return -1;
         }
-        if (other.num_array == null)
+        if (other.numbers == null)
         {
             return 1;
         }
@@ -70,11 +70,11 @@ public class Version : System.IComparable<Version>
             int theirs = 0;
             if (i < Length)
             {
-                mine = num_array[i];
+                mine = numbers[i];
             }
             if (i < other.Length)
             {
-                theirs = other.num_array[i];
+                theirs = other.numbers[i];
             }
             int result = mine.CompareTo(theirs);
             if (result != 0)
@@ -134,10 +134,10 @@ public class Version : System.IComparable<Version>
         {
             return string.Empty;
         }
-        string result = num_array[0].ToString();
-        for (int i = 1; i < num_array.Length; i++)
+        string result = numbers[0].ToString();
+        for (int i = 1; i < numbers.Length; i++)
         {
-            result = result + "." + num_array[i];
+            result = result + "." + numbers[i];
         }
         return result;
     }

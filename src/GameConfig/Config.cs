@@ -20,10 +20,10 @@ namespace GameConfig
 
         public new IEnumerator<T> GetEnumerator()
         {
-            IEnumerator e = base.GetEnumerator();
-            while (e.MoveNext())
+            IEnumerator enumerator = base.GetEnumerator();
+            while (enumerator.MoveNext())
             {
-                yield return (T)e.Current;
+                yield return (T)enumerator.Current;
             }
         }
 
@@ -59,15 +59,15 @@ namespace GameConfig
             // The first row's type alone picks the subtype used for every row.
             var type = table[0].GetType();
 
-            var listType = type.GetSubTypes();
+            var subTypes = type.GetSubTypes();
             Debug.Log($"Init config --->{type.Name}");
 
             foreach (var row in table)
             {
                 var data = row as IConfig;
-                if(listType.Count >0)
+                if(subTypes.Count >0)
                 {
-                    var newConfig = Activator.CreateInstance(listType[0]) as IConfig;
+                    var newConfig = Activator.CreateInstance(subTypes[0]) as IConfig;
                     data.OverrideValue(newConfig, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     data = newConfig;
 
@@ -76,7 +76,7 @@ namespace GameConfig
                 Dic.Add(data.id, data);
                 datas.Add(data);
             }
-            if (listType.Count > 0) Debug.Log($"overrid config --->{ listType[0].Name}");
+            if (subTypes.Count > 0) Debug.Log($"overrid config --->{ subTypes[0].Name}");
 
         }
         public IEnumerator GetEnumerator()

@@ -50,9 +50,9 @@ namespace Dorrimex.AD
             client.ShowInterstitialAd();
         }
 
-        void OnADEvent(ADEvent e)
+        void OnADEvent(ADEvent adEvent)
         {
-            switch (e)
+            switch (adEvent)
             {
                 case ADEvent.OnRewardVideoLoadFinish:
                     OnRewardedVideoLoaded?.Invoke(true);
